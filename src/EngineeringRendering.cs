@@ -31,10 +31,10 @@ namespace Startron
 				GeneralDrawUtil.DrawText("]", GameState.midScreenX + 18, GameState.midScreenY + i - 5);
 				switch (GameState.addons[i])
 				{
-					case (short)AddonType.GRABBER:
+					case AddonType.GRABBER:
 						GeneralDrawUtil.DrawText(GameState.text.GetText("grabberAddon"), GameState.midScreenX - 17, GameState.midScreenY + i - 5);
 						break;
-					case (short)AddonType.WORMHOLE_DRIVE:
+					case AddonType.WORMHOLE_DRIVE:
 						GeneralDrawUtil.DrawText(GameState.text.GetText("wormHoleAddon"), GameState.midScreenX - 17, GameState.midScreenY + i - 5);
 						break;
 					default:
@@ -54,16 +54,16 @@ namespace Startron
 
 				switch (GameState.damages[i])
 				{
-					case (short)Tile.COSMOS_DRIVE:
+					case Tile.COSMOS_DRIVE:
 						GeneralDrawUtil.DrawText(GameState.text.GetText("cosmosDriveDamage"), GameState.midScreenX - 17, GameState.midScreenY + i + 2);
 						break;
-					case (short)Tile.SYSTEM_DRIVE:
+					case Tile.SYSTEM_DRIVE:
 						GeneralDrawUtil.DrawText(GameState.text.GetText("systemDriveDamage"), GameState.midScreenX - 17, GameState.midScreenY + i + 2);
 						break;
-					case (short)Tile.COMMS:
+					case Tile.COMMS:
 						GeneralDrawUtil.DrawText(GameState.text.GetText("communicationsDamage"), GameState.midScreenX - 17, GameState.midScreenY + i + 2);
 						break;
-					case (short)Tile.TP:
+					case Tile.TP:
 						GeneralDrawUtil.DrawText(GameState.text.GetText("telepopperDamage"), GameState.midScreenX - 17, GameState.midScreenY + i + 2);
 						break;
 					default:

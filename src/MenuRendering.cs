@@ -1,5 +1,6 @@
+using System.Threading.Tasks;
+
 namespace Startron {
-    using System.Threading.Tasks;
 
     class MenuRendering {
         const int DRAW_PAD_X = 24;

@@ -186,6 +186,16 @@ namespace Startron {
                    (type >= 196 && type <= 203);
         }
 
+        /// <summary> Whether the tile is a monorail or road, which link to their neighbours </summary>
+        public static bool IsConnector(byte type) {
+            return type >= 184 && type <= 195;
+        }
+
+        /// <summary> Whether the tile is a wire, which links to its neighbours </summary>
+        public static bool IsConnectorWire(byte type) {
+            return type >= 196 && type <= 203;
+        }
+
         public static bool IsAdjacentToPopulatedRoad(Entity entity, int x, int y) {
             // Checks the four neighbours in tempMap for an active road (193-195) or active
             // monorail (185-191); bare 192 and 184 do not count.

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace Startron.Tests
+{
+    public class ImageTests
+    {
+        /// <summary>
+        /// Starts a game on a 120 by 60 screen, which loads the resources and builds the arena map.
+        /// </summary>
+        private static Game NewGame()
+        {
+            InitialisationUtil.ResetSettings();
+            Game game = new Game(120, 60);
+            GeneralDrawUtil.CreateScreen();
+            return game;
+        }
+
+        [Fact]
+        public void ImageFileIsDrawnTwoPixelRowsToACell()
+        {
+            NewGame();
+            // Three pixels wide and three tall: row 0 over row 1 in the first cell row, row 2 alone
+            // in the second.
+            File.WriteAllText("res/images/imageTest.img", "1,2,3,\n4,5,6,\n9,10,11,\n");
+            short[,] image = ReadUtil.LoadImage("images/imageTest");
+            File.Delete("res/images/imageTest.img");
+
+            GameState.wipeColour = 12;
+            GeneralDrawUtil.ClearScreenBuffer();
+            ImageDrawUtil.DrawImage(image, 50, 20);
+
+            Assert.Equal('▀', GeneralDrawUtil.screen[52, 20].Character);
+            Assert.Equal(3, GeneralDrawUtil.screen[52, 20].FrontColour);
+            Assert.Equal(6, GeneralDrawUtil.screen[52, 20].BackColour);
+            Assert.Equal(9, GeneralDrawUtil.screen[50, 21].FrontColour);
+            // The odd last row keeps the cleared background below it.
+            Assert.Equal(12, GeneralDrawUtil.screen[50, 21].BackColour);
+            Assert.Equal(' ', GeneralDrawUtil.screen[53, 20].Character);
+            Assert.Equal(' ', GeneralDrawUtil.screen[50, 22].Character);
+        }
+
+        /// <summary>
+        /// Places the camera for the angle as the promenade handler does, then draws a frame.
+        /// </summary>
+        private static Cell[,] DrawPromenade(Game game, double angle)
+        {
+            GameState.cam3DAY = angle;
+            StationProcessing.Process(new Input(), new Beeper());
+            GeneralDrawUtil.ClearScreenBuffer();
+            game.Draw();
+            return (Cell[,])GeneralDrawUtil.screen.Clone();
+        }
+
+        [Fact]
+        public void PromenadeTurnsWithTheCamera()
+        {
+            Game game = NewGame();
+            System system = new System("Test", 12, 0, 0, 1);
+            system.entities[0] = new Entity("Test Station", 7, 0, 10, 0);
+            GameState.systems = new System[] { system };
+            GameState.transmissions = new List<Transmission>();
+            GameState.inSystem = 0;
+            GameState.inEntity = 0;
+            GameState.mode = 4;
+            GameState.perspective = 5;
+            GameState.room = Constant.OUTSIDE;
+            GameState.captainsLogOpen = false;
+            GameState.transmissionsOpen = false;
+
+            Cell[,] ahead = DrawPromenade(game, 0);
+            Cell[,] turned = DrawPromenade(game, 120);
+
+            // Stars move with the angle too, so only cells that are not stars in either view count:
+            // those differ only where walls, floor and light strips are drawn differently.
+            int wallCells = 0;
+            int changed = 0;
+            for (int x = 0; x < 120; x++)
+            {
+                for (int y = 0; y < 60; y++)
+                {
+                    if (ahead[x, y].Character == '▀' || ahead[x, y].Character == '▄') wallCells++;
+                    if (ahead[x, y].Character != '.' && turned[x, y].Character != '.'
+                        && (ahead[x, y].Character != turned[x, y].Character || ahead[x, y].BackColour != turned[x, y].BackColour))
+                    {
+                        changed++;
+                    }
+                }
+            }
+
+            Assert.True(wallCells > 0);
+            Assert.True(changed > 0);
+        }
+    }
+}

@@ -92,6 +92,30 @@ namespace Startron
         /// </summary>
         public static void DrawLine(short colour, int x1, int y1, int x2, int y2)
         {
+            // The line is first cut to the buffer, so an end far off it (a node at the camera's
+            // own spot has an infinite height) does not make the walk below billions of steps long
+            double from = 0, to = 1;
+            double[] starts = { x1, y1 };
+            double[] deltas = { (double)x2 - x1, (double)y2 - y1 };
+            for (int axis = 0; axis < 2; axis++)
+            {
+                double last = pixels.GetLength(axis) - 1;
+                if (deltas[axis] == 0)
+                {
+                    if (starts[axis] < 0 || starts[axis] > last) return;
+                    continue;
+                }
+                double a = -starts[axis] / deltas[axis];
+                double b = (last - starts[axis]) / deltas[axis];
+                from = global::System.Math.Max(from, global::System.Math.Min(a, b));
+                to = global::System.Math.Min(to, global::System.Math.Max(a, b));
+            }
+            if (from > to) return;
+            x2 = x1 + (int)global::System.Math.Round(to * deltas[0]);
+            y2 = y1 + (int)global::System.Math.Round(to * deltas[1]);
+            x1 += (int)global::System.Math.Round(from * deltas[0]);
+            y1 += (int)global::System.Math.Round(from * deltas[1]);
+
             int dx = global::System.Math.Abs(x2 - x1);
             int dy = -global::System.Math.Abs(y2 - y1);
             int stepX = x1 < x2 ? 1 : -1;

@@ -125,15 +125,15 @@ namespace Startron {
 
                     string[] values;
                     if(GameState.playerDataObfuscated && !line.StartsWith("system") && !line.StartsWith("entity") && !line.StartsWith("entityMap") && !line.StartsWith("entityInventory")) {
-                        values = ObfuscationUtil.Deobfuscate(line).Split(':');
+                        values = ObfuscationUtil.Deobfuscate(line).Split(':', 2);
                     }
                     else {
-                        values = line.Split(':');
+                        values = line.Split(':', 2);
                     }
                     
                     
-                    // Lines whose value itself contains a colon split into more than two parts and
-                    // are skipped entirely.
+                    // Only the first colon splits, so a value such as a log entry may hold colons;
+                    // lines without a colon are skipped.
                     if(values.Length == 2) {
 
                         string[] temp;

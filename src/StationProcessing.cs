@@ -260,11 +260,11 @@ namespace Startron
                 lastMoveTime = millis;
             }
 
-            // The angle is wrapped before use. The camera orbits at radius 20 with a 15 degree
-            // offset; for example, at 105 degrees it sits at X = -20·cos 90° = 0 and Z = 20.
+            // The angle is wrapped before use. The camera orbits at radius 20 with a 90 degree
+            // offset, so it faces the centre; for example, at 180 degrees it sits at X = 0, Z = 20.
             GameState.cam3DAY = ProgramUtil.WrapValue(GameState.cam3DAY);
-            GameState.cam3DX = 20 * -Math.Cos((GameState.cam3DAY - 15) * (Math.PI / 180));
-            GameState.cam3DZ = 20 * Math.Sin((GameState.cam3DAY - 15) * (Math.PI / 180));
+            GameState.cam3DX = 20 * -Math.Cos((GameState.cam3DAY - 90) * (Math.PI / 180));
+            GameState.cam3DZ = 20 * Math.Sin((GameState.cam3DAY - 90) * (Math.PI / 180));
         }
 
         private static void HandleAddonShop(Input input)

@@ -177,19 +177,19 @@ namespace Startron
                 Graphics3DUtil.DrawLine(line.lightColour,
                                     nodeA.drawX - 1,
                                     (int)(GameState.screenHeight - ((nodeA.drawY + heightA - GameState.cam3DY) * 2)),
-                                    GameState.screenWidth - 1,
+                                    nodeB.drawX - 1,
                                     (int)(GameState.screenHeight - ((nodeB.drawY + heightB - GameState.cam3DY) * 2)));
 
                 Graphics3DUtil.DrawLine(line.darkColour,
                                     nodeA.drawX,
                                     (int)(GameState.screenHeight - ((nodeA.drawY + heightA - GameState.cam3DY) * 2)),
-                                    GameState.screenWidth,
+                                    nodeB.drawX,
                                     (int)(GameState.screenHeight - ((nodeB.drawY + heightB - GameState.cam3DY) * 2)));
 
                 Graphics3DUtil.DrawLine(line.darkColour,
                                     nodeA.drawX + 1,
                                     (int)(GameState.screenHeight - ((nodeA.drawY + heightA - GameState.cam3DY) * 2)),
-                                    GameState.screenWidth + 1,
+                                    nodeB.drawX + 1,
                                     (int)(GameState.screenHeight - ((nodeB.drawY + heightB - GameState.cam3DY) * 2)));
               }
             }

@@ -72,24 +72,24 @@ namespace Startron.Tests
             Cell[,] ahead = DrawPromenade(game, 0);
             Cell[,] turned = DrawPromenade(game, 120);
 
-            // Stars move with the angle too, so only cells that are not stars in either view count:
-            // those differ only where walls, floor and light strips are drawn differently.
-            int wallCells = 0;
+            // Only the rows between the name tab and the door labels count, above the floor: the
+            // wall tops and light strips. Stars move with the angle too, so star cells are skipped.
+            int drawnCells = 0;
             int changed = 0;
             for (int x = 0; x < 120; x++)
             {
-                for (int y = 0; y < 60; y++)
+                for (int y = 3; y < 30; y++)
                 {
-                    if (ahead[x, y].Character == '▀' || ahead[x, y].Character == '▄') wallCells++;
+                    if (ahead[x, y].Character == '▀' || ahead[x, y].Character == '▄') drawnCells++;
                     if (ahead[x, y].Character != '.' && turned[x, y].Character != '.'
-                        && (ahead[x, y].Character != turned[x, y].Character || ahead[x, y].BackColour != turned[x, y].BackColour))
+                        && (ahead[x, y].Character != turned[x, y].Character || ahead[x, y].FrontColour != turned[x, y].FrontColour || ahead[x, y].BackColour != turned[x, y].BackColour))
                     {
                         changed++;
                     }
                 }
             }
 
-            Assert.True(wallCells > 0);
+            Assert.True(drawnCells > 0);
             Assert.True(changed > 0);
         }
     }

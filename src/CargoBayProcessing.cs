@@ -110,6 +110,10 @@ namespace Startron {
 									if(GameState.inventory[GameState.cargoChoice, 0] == 0 || GameState.inventory[GameState.cargoChoice, 1] <= 0) {
 										GameUtil.SetWarning(GameState.text.GetText("nothingToBeam"));
 									}
+									else if(tx < 0 || tx >= host.width || ty + ta < 0 || ty + ta >= host.height) {
+										// Off the edge of the map there is no site to beam to.
+										GameUtil.SetWarning(GameState.text.GetText("noBeamSite"));
+									}
 									else {
 										// Resource 97 placed on tile 103 turns it into 121, clears
 										// the supply there and starts the shop cooldown. If the

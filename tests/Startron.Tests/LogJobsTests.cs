@@ -170,9 +170,12 @@ namespace Startron.Tests
             typeof(Game).GetField("lastAutosaveUpdate", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, ProgramUtil.GetMillis() - 600000);
 
-            // 10000 ms is the option's "off"
+            // 10000 ms is the option's "off": no save task is started or replaced
+            Task before = WriteUtil.saveThread;
+            TaskStatus status = before.Status;
             game.Process(new Input(), beeper);
-            Assert.Equal(TaskStatus.Created, WriteUtil.saveThread.Status);
+            Assert.Same(before, WriteUtil.saveThread);
+            Assert.Equal(status, WriteUtil.saveThread.Status);
 
             GameState.autosaveInterval = 600000;
             game.Process(new Input(), beeper);

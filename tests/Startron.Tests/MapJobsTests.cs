@@ -71,16 +71,17 @@ namespace Startron.Tests
             File.Delete(GameState.cosmosName + ".cms");
             GameState.mode = 3;
             GameState.menuMode = 0;
-            GameState.savingTick = 0;
             GameState.keyLock = false;
             GameState.devMode = false;
 
-            // An idle poll first replaces a generation task already used by another test
+            // An idle poll first replaces a task already used by another test; the save wait it
+            // may start is ended
             Thread.Sleep(110);
             game.Process(new Input(), beeper);
+            GameState.savingTick = 0;
             game.Process(new Input { gKey = true }, beeper);
             Task generation = WriteUtil.generationThread;
-            Assert.True(SpinWait.SpinUntil(() => generation.IsCompleted, 60000));
+            Assert.True(SpinWait.SpinUntil(() => generation.IsCompleted, 30000));
             // The menu finds the new cosmos on its next 100 ms poll
             for (int i = 0; i < 20 && !GameState.cosmosExists; i++)
             {

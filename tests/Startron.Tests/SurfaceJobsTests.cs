@@ -45,11 +45,7 @@ namespace Startron.Tests
             GameState.bodyPosX = GameState.camPosX = -32;
             GameState.bodyPosY = GameState.camPosY = 0;
             GameState.keyLock = false;
-            GameState.captainsLogOpen = GameState.transmissionsOpen = false;
-            GameState.userInterface = 0;
-            GameState.buildMenuOpen = false;
             GameState.energyFunnelZoomedIn = false;
-            GameState.mineTick = 0;
             // Holds the surface clock off until a test lets it tick
             GameState.cosmosTick = 20;
         }
@@ -88,8 +84,9 @@ namespace Startron.Tests
             SetUp();
             moon.map[32, 16] = 7;
 
+            // Twenty steps of 100 ms; the first may pass in the same frame
             Frame(new Input { nKey = true });
-            Assert.Equal(20, GameState.mineTick);
+            Assert.InRange(GameState.mineTick, 19, 20);
             Assert.Equal(0, InventoryUtil.GetAmount(GameState.inventory, 7));
 
             GameState.mineTick = 1;

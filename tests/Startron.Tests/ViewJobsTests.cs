@@ -6,8 +6,8 @@ namespace Startron.Tests
     public class ViewJobsTests
     {
         /// <summary>
-        /// A game on a 120 by 60 screen, in the overview of a system holding a station (0) and a
-        /// moon (1), the ship at the station
+        /// A game on a 120 by 60 screen in a system of a station (0) and a moon (1), in the
+        /// overview at the station
         /// </summary>
         private static Game SetUpGame()
         {
@@ -16,7 +16,7 @@ namespace Startron.Tests
             GeneralDrawUtil.CreateScreen();
             GameUtil.ResetPlayer();
 
-            System system = new System("Testa", 1, 0, 0, 2);
+            System system = new System("Testa", 12, 0, 0, 2);
             system.entities[0] = new Entity("Dockyard", Constant.ENTITY_STATION, 0, 30, 0);
             system.entities[1] = new Entity("Moonie", Constant.ENTITY_MOON, 0, 60, 90);
             CosmosGenerator.GeneratePlanetMap(system.entities[0], false, false);
@@ -26,21 +26,23 @@ namespace Startron.Tests
             GameState.inSystem = 0;
             GameState.inEntity = GameState.targetEntity = 0;
             GameState.mode = 4;
-            GameState.location = 1;
+            GameState.location = 2;
             GameState.perspective = 0;
+            GameState.room = Constant.OUTSIDE;
             GameState.transitionCinematics = false;
             GameState.transitionStage = 0;
-            GameState.keyLock = false;
             GameState.captainsLogOpen = false;
             GameState.transmissionsOpen = false;
             GameState.transmissions = new List<Transmission>();
             GameState.message = null;
             GameState.warning = null;
+            // Holds the surface clock off
+            GameState.cosmosTick = 1000;
             return game;
         }
 
         /// <summary>
-        /// One frame: the key is processed, then the screen is drawn
+        /// One frame: the keys are processed, then the screen is drawn
         /// </summary>
         private static void Frame(Game game, Input input)
         {
@@ -65,27 +67,110 @@ namespace Startron.Tests
         }
 
         [Fact]
-        public void Scratch()
+        public void OverviewMenuLeadsToTheCargoBay()
         {
             Game game = SetUpGame();
-            GameState.chits = 10000;
-            GameState.perspective = 5;
-            foreach (byte room in new byte[] { 4, 8, 7, 6, 3, 1, 0, 5 })
-            {
-                GameState.room = room;
-                GameState.menuChoice = 0;
-                GameState.currentMenu = room == 8 ? Constant.PIRATE_MENU : room == 6 ? Constant.SCRAP_MENU : room == 3 ? Constant.PARTS_MENU : room == 1 ? Constant.BAR_MENU : null;
-                Frame(game, new Input());
-                Frame(game, new Input { downKey = true });
-                Frame(game, new Input { enterKey = true });
-                Frame(game, new Input());
-                global::System.Console.WriteLine("ROOM " + room + " chits " + GameState.chits + " warn " + GameState.warning + " addons " + string.Join(",", GameState.addons));
-                global::System.Console.WriteLine(Screen());
-            }
-            GameState.perspective = 1;
-            GameState.damages[0] = Tile.COMMS;
+
             Frame(game, new Input());
-            global::System.Console.WriteLine(Screen());
+            Assert.Contains(GameState.text.GetText("cargoBay"), Screen());
+
+            Frame(game, new Input { cKey = true });
+            Assert.Equal(Constant.CARGO_BAY, GameState.perspective);
+            Assert.Contains(GameState.text.GetText("noCargo"), Screen());
+        }
+
+        [Fact]
+        public void CargoBayBeamsTheItemDownOnlyOntoTheMap()
+        {
+            Game game = SetUpGame();
+            GameState.inEntity = 1;
+            GameState.perspective = Constant.CARGO_BAY;
+            Entity moon = GameState.systems[0].entities[1];
+            byte resource = TileUtil.GetResourceFromTile(7);
+            InventoryUtil.Give(GameState.inventory, resource, 2);
+
+            // Ship at 0,0 over the moon's near side: the site is 32 rows below the ground tile 64,16
+            moon.map[64, 48] = 0;
+            CargoBayProcessing.Process(new Input { enterKey = true }, new Beeper());
+            Assert.Equal(TileUtil.GetTileFromResource(resource), moon.map[64, 48]);
+            Assert.Equal(1, InventoryUtil.GetAmount(GameState.inventory, resource));
+
+            // The far side of the same spot is past the map's edge
+            GameState.flipSide = true;
+            CargoBayProcessing.Process(new Input { enterKey = true }, new Beeper());
+            Assert.Equal(GameState.text.GetText("noBeamSite"), GameState.warning);
+            Assert.Equal(1, InventoryUtil.GetAmount(GameState.inventory, resource));
+
+            GeneralDrawUtil.ClearScreenBuffer();
+            game.Draw();
+            Assert.Contains(GameState.text.GetResourceName(resource) + " (x1)", Screen());
+        }
+
+        [Fact]
+        public void BarTalkOpensAPatronLineAndLeaves()
+        {
+            Game game = SetUpGame();
+            GameState.perspective = 5;
+            GameState.cam3DAY = 290;
+
+            Frame(game, new Input { bKey = true });
+            Assert.Equal(1, GameState.room);
+            Assert.Same(Constant.BAR_MENU, GameState.currentMenu);
+
+            Frame(game, new Input { tKey = true });
+            List<string> lines = new List<string>();
+            for (int i = 0; i < 25; i++)
+            {
+                lines.Add(GameState.text.GetText("patronConversation" + i));
+            }
+            Assert.Contains(GameState.conversation.text, lines);
+            Assert.DoesNotContain("patronConversation", GameState.conversation.text);
+            Assert.Contains(GameState.text.GetText("randomPatron"), Screen());
+
+            // l closes the talk but stays in the bar
+            Frame(game, new Input { lKey = true });
+            Assert.Null(GameState.conversation);
+            Assert.Equal(1, GameState.room);
+        }
+
+        [Fact]
+        public void DatabasePagesTurnAndStopAtTheLast()
+        {
+            Game game = SetUpGame();
+            GameState.perspective = 5;
+            GameState.cam3DAY = 10;
+
+            Frame(game, new Input { dKey = true });
+            Assert.Equal(0, GameState.room);
+            Frame(game, new Input { leftKey = true });
+            Assert.Equal(0, GameState.page);
+
+            int pages = GameState.text.database.GetLength(0);
+            Assert.True(pages > 1);
+            for (int i = 0; i < pages + 2; i++)
+            {
+                Frame(game, new Input { rightKey = true });
+            }
+            Assert.Equal(pages - 1, GameState.page);
+            Assert.Contains(GameState.text.GetText("page") + pages + GameState.text.GetText("of") + pages, Screen());
+            Assert.Contains(GameState.text.database[pages - 1, 0], Screen());
+        }
+
+        [Fact]
+        public void ReadyRoomShelfShowsTheCollectibleLookedAt()
+        {
+            Game game = SetUpGame();
+            GameState.perspective = 4;
+            GameState.lookingAtCollectible = 0;
+            AttributeUtil.Add(GameState.collectibles, 241);
+
+            Frame(game, new Input { aKey = true });
+            Assert.Equal(Constant.CAREER, GameState.perspective);
+            Assert.Contains(GameState.text.GetText("noCollectible"), Screen());
+
+            Frame(game, new Input { rightKey = true });
+            Assert.Equal(1, GameState.lookingAtCollectible);
+            Assert.Contains(GameState.text.GetTileName(241), Screen());
         }
     }
 }

@@ -169,8 +169,7 @@ namespace Startron
         {
             if (x >= 0 && x < GameState.screenWidth && y >= 0 && y < GameState.screenHeight)
             {
-                short back = screen[x, y].BackColour;
-                bool light = back == 6 || back == 7 || back == 10 || back == 11 || back == 14 || back == 15;
+                bool light = IsLight(screen[x, y].BackColour);
                 if (highlighted)
                 {
                     DrawCharacter(light ? (short)4 : (short)ColourCore.highlight, character, x, y);
@@ -180,6 +179,14 @@ namespace Startron
                     DrawCharacter(light ? (short)0 : (short)15, character, x, y);
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether a colour is light enough that black reads better on it than white
+        /// </summary>
+        private static bool IsLight(short colour)
+        {
+            return colour == 6 || colour == 7 || colour == 10 || colour == 11 || colour == 14 || colour == 15;
         }
 
         /// <summary>
@@ -329,8 +336,7 @@ namespace Startron
         /// </summary>
         public static void DrawBox(short colour, int startX, int startY, int endX, int endY)
         {
-            bool light = colour == 6 || colour == 7 || colour == 10 || colour == 11 || colour == 14 || colour == 15;
-            short frame = light ? (short)8 : (short)7;
+            short frame = IsLight(colour) ? (short)8 : (short)7;
             string corners = colour == 6 ? "╭╮╰╯" : "┌┐└┘";
 
             for (int x = startX; x < endX; x++)

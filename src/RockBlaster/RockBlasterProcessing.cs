@@ -25,14 +25,14 @@ namespace Startron.RockBlaster
 
         public static double[] rockX = new double[MAX_ROCKS];
         public static double[] rockY = new double[MAX_ROCKS];
-        public static double[] rockDrift = new double[MAX_ROCKS];
+        private static double[] rockDrift = new double[MAX_ROCKS];
         public static int[] rockRadius = new int[MAX_ROCKS];
         public static int[] rockAngle = new int[MAX_ROCKS];
-        public static int[] rockSpin = new int[MAX_ROCKS];
+        private static int[] rockSpin = new int[MAX_ROCKS];
         public static bool[] rockActive = new bool[MAX_ROCKS];
 
         // Game ticks are 50 ms; a new rock comes when spawnTicks runs out
-        public static long lastTick;
+        private static long lastTick;
         public static int spawnTicks;
 
         private static Random random = new Random();
@@ -112,7 +112,7 @@ namespace Startron.RockBlaster
         }
 
         /// <summary> Ends the game; a score above the high score becomes the high score </summary>
-        public static void EndGame()
+        private static void EndGame()
         {
             mode = 0;
 

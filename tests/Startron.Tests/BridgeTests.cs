@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Xunit;
+using static Startron.Tests.ScreenText;
 
 namespace Startron.Tests
 {
@@ -48,16 +49,6 @@ namespace Startron.Tests
             BridgeProcessing.Process(input, new Beeper());
             GeneralDrawUtil.ClearScreenBuffer();
             BridgeRendering.Draw();
-        }
-
-        private static string Row(int y)
-        {
-            char[] row = new char[GameState.screenWidth];
-            for (int x = 0; x < row.Length; x++)
-            {
-                row[x] = GeneralDrawUtil.screen[x, y].Character;
-            }
-            return new string(row);
         }
 
         [Fact]

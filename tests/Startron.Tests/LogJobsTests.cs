@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
+using static Startron.Tests.ScreenText;
 
 namespace Startron.Tests
 {
@@ -48,16 +49,6 @@ namespace Startron.Tests
             }
             File.Delete(cosmosName + ".cms");
             return game;
-        }
-
-        private static string Row(int y)
-        {
-            char[] row = new char[GameState.screenWidth];
-            for (int x = 0; x < row.Length; x++)
-            {
-                row[x] = GeneralDrawUtil.screen[x, y].Character;
-            }
-            return new string(row);
         }
 
         private static void Draw(Game game)

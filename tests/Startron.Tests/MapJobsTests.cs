@@ -2,6 +2,7 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
+using static Startron.Tests.ScreenText;
 
 namespace Startron.Tests
 {
@@ -31,16 +32,6 @@ namespace Startron.Tests
             GameState.centreScale = 1f;
             // Holds the clock off, so no damage is taken in the frames tested
             GameState.cosmosTick = 1000;
-        }
-
-        private static string Row(int y)
-        {
-            char[] row = new char[GameState.screenWidth];
-            for (int x = 0; x < row.Length; x++)
-            {
-                row[x] = GeneralDrawUtil.screen[x, y].Character;
-            }
-            return new string(row);
         }
 
         /// <summary> One cosmos map frame, after waiting for the next 100 ms movement step </summary>

@@ -1,9 +1,9 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
+using static Startron.Tests.ScreenText;
 
 namespace Startron.Tests
 {
@@ -48,16 +48,6 @@ namespace Startron.Tests
             Frame();
             Frame();
             Frame();
-        }
-
-        static string Row(int y)
-        {
-            StringBuilder row = new StringBuilder();
-            for (int x = 0; x < GameState.screenWidth; x++)
-            {
-                row.Append(GeneralDrawUtil.screen[x, y].Character);
-            }
-            return row.ToString();
         }
 
         /// <summary> Lets the splash finish its slide on the next frame </summary>

@@ -306,14 +306,14 @@ namespace Startron
 
         /// <summary> Ship factory: nine factories </summary>
         public static readonly byte[,] SUPER_STRUCTURE_SHIP_FACTORY_GROUND = {
-            { 254, 254, 254 },
-            { 254, 254, 254 },
-            { 254, 254, 254 }
-        };
-        public static readonly byte[,] SUPER_STRUCTURE_SHIP_FACTORY_AIR = {
             { 108, 108, 108 },
             { 108, 108, 108 },
             { 108, 108, 108 }
+        };
+        public static readonly byte[,] SUPER_STRUCTURE_SHIP_FACTORY_AIR = {
+            { 255, 255, 255 },
+            { 255, 255, 255 },
+            { 255, 255, 255 }
         };
 
         /// <summary> Glyphs of the centre types: 1-52 dark, dwarf, wormhole, stars, nebula, giants, binaries; then belt and galaxy </summary>

@@ -386,6 +386,12 @@ namespace Startron
 
                     GameUtil.SetMessage(null);
 
+                    // The line being typed in the log is kept, as on every other way out of it.
+                    if (GameState.captainsLogOpen)
+                    {
+                        GameState.captainsLog[GameState.captainsLogLine] = GameState.typedString;
+                    }
+
                     ProgramUtil.Save();
                     GameState.mode = 3;
                 }

@@ -204,11 +204,11 @@ namespace Startron
         }
 
         /// <summary>
-        /// Gives the arrow for one of twelve 30 degree directions clockwise from north
+        /// Gives the arrow for one of twelve 30 degree directions clockwise from south
         /// </summary>
         public static char GetArrow12(byte direction)
         {
-            return "↑↗↗→↘↘↓↙↙←↖↖"[direction % 12];
+            return "↓↙↙←↖↖↑↗↗→↘↘"[direction % 12];
         }
 
         #endregion

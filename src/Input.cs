@@ -40,7 +40,7 @@ namespace Startron
 
         /// <summary>
         /// Clears this frame's keys and sets the flags of the keys read since, for the next frame.
-        /// While the captain's log is open, characters and Backspace edit the typed string instead
+        /// While the captain's log is open in play, characters and Backspace edit the typed string instead
         /// </summary>
         public void Reset()
         {
@@ -52,7 +52,7 @@ namespace Startron
             {
                 bool grave = key.KeyChar == '`' || key.KeyChar == '~' || key.KeyChar == '¬';
 
-                if (GameState.captainsLogOpen && !grave)
+                if (GameState.captainsLogOpen && GameState.mode == Constant.MODE_SEEKING && !grave)
                 {
                     string typed = GameState.typedString ?? "";
                     if (key.Key == ConsoleKey.Backspace)

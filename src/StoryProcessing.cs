@@ -89,10 +89,9 @@ namespace Startron
                             GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story4"));
                             GameState.storyPoint++;
                         }
-                        else
+                        // Without silver the hint is sent once, unless it is already the last one.
+                        else if (GameState.GetLastTransmission() == null || !GameState.GetLastTransmission().text.Equals(GameState.text.GetText("story4N")))
                         {
-                            // Without silver this message is sent again on every call while an
-                            // asteroid is present, since storyPoint does not advance.
                             GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story4N"));
                         }
                     }

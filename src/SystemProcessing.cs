@@ -80,7 +80,11 @@ namespace Startron
                 {
                     beeper.Beep(Constant.ARP_ENTER, 50);
                     // Visiting just selects the body; the ship then flies to it in the movement
-                    // step.
+                    // step, and is at the new body only once that step finds it there.
+                    if (GameState.inEntity != GameState.targetEntity)
+                    {
+                        GameState.bodyAvailable = false;
+                    }
                     GameState.inEntity = GameState.targetEntity;
                 }
                 else if (input.oKey && GameState.transmissions.Count > 0)
@@ -529,6 +533,8 @@ namespace Startron
                         // Re-read so the arrival message and the later steps in this call use the
                         // destination system.
                         system = GameUtil.GetCurrentSystem();
+                        GameState.targetEntity = -1;
+                        GameState.inEntity = -1;
 
                         GameUtil.SetMessage(GameState.text.GetText("wormHoled1") + system.name + GameState.text.GetText("wormHoled2"));
 

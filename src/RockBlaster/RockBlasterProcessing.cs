@@ -49,6 +49,11 @@ namespace Startron.RockBlaster
 
         public static void Process(Input input)
         {
+            if (GameState.captainsLogOpen)
+            {
+                return;
+            }
+
             if (mode == 0)
             {
                 if (input.pKey || input.enterKey || input.spaceKey)

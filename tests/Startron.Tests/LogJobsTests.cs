@@ -100,6 +100,15 @@ namespace Startron.Tests
             StoryProcessing.Process();
             Assert.Equal(GameState.text.GetText("story2"), GameState.GetLastTransmission().text);
             Assert.Equal(1, GameState.storyPoint);
+
+            // At the mining step, a mine over no silver gives its hint once
+            GameState.storyPoint = 2;
+            GameState.inEntity = 0;
+            GameState.systems[0].entities[0].map[3, 20] = 105;
+            StoryProcessing.Process();
+            StoryProcessing.Process();
+            Assert.Equal(3, GameState.transmissions.Count);
+            Assert.Equal(GameState.text.GetText("story4N"), GameState.GetLastTransmission().text);
         }
 
         [Fact]

@@ -134,9 +134,10 @@ namespace Startron.Tests
         [Fact]
         public void SystemMapFliesToACacheAndGrabsItOnlyWithTheProbe()
         {
-            System system = new System("Testa", 12, 0, 0, 1);
+            System system = new System("Testa", 12, 0, 0, 2);
             Entity cache = new Entity("Kassa", Constant.ENTITY_TREASURE_CACHE, 0, 16, 90);
             system.entities[0] = cache;
+            system.entities[1] = new Entity("Kiste", Constant.ENTITY_TREASURE_CACHE, 0, 100, 270);
             SetUp(system);
             GameState.location = Constant.LOCATION_SYSTEM;
             GameState.targetEntity = 0;
@@ -153,7 +154,14 @@ namespace Startron.Tests
             SystemFrame(new Input { gKey = true });
             Assert.Same(cache, system.entities[0]);
 
+            // With the probe, a cache far away is only flown to
             AttributeUtil.Add(GameState.addons, Constant.ADDON_SENSOR_PROBE);
+            GameState.targetEntity = 1;
+            SystemFrame(new Input { gKey = true });
+            Assert.NotNull(system.entities[1]);
+
+            GameState.targetEntity = 0;
+            SystemFrame(new Input { gKey = true });
             SystemFrame(new Input { gKey = true });
             Assert.Null(system.entities[0]);
             Assert.NotNull(GameState.message);
@@ -162,7 +170,7 @@ namespace Startron.Tests
         [Fact]
         public void WormholeJumpsToTheNextWormholeOrFailsWithoutOne()
         {
-            System first = new System("Wurma", 3, 0, 0, 0);
+            System first = new System("Wurma", 3, 0, 0, 5);
             System other = new System("Plain", 12, 5, 0, 0);
             System last = new System("Wurmo", 12, 9, 0, 0);
             SetUp(first, other, last);
@@ -175,6 +183,7 @@ namespace Startron.Tests
             Assert.Equal(GameState.text.GetText("wormHoledFail"), GameState.message);
 
             last.type = 3;
+            GameState.targetEntity = GameState.inEntity = 4;
             SystemFrame(new Input { hKey = true });
             Assert.Equal(2, GameState.wormHoleTargetSystem);
             for (int i = 0; i < 40 && GameState.inSystem == 0; i++)
@@ -182,6 +191,8 @@ namespace Startron.Tests
                 SystemFrame(new Input());
             }
             Assert.Equal(2, GameState.inSystem);
+            Assert.Equal(-1, GameState.targetEntity);
+            Assert.Equal(-1, GameState.inEntity);
             Assert.Equal(0, GameState.systemPosX);
             Assert.Equal(-1, GameState.wormHoleTargetSystem);
             Assert.Equal(GameState.text.GetText("wormHoled1") + "Wurmo" + GameState.text.GetText("wormHoled2"), GameState.message);

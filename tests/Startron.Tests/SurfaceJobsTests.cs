@@ -158,6 +158,34 @@ namespace Startron.Tests
         }
 
         [Fact]
+        public void NineFactoriesBecomeTheShipFactoryWithThreeShips()
+        {
+            SetUp();
+            // Eight factories from (30, 14) to (32, 16); the ninth is built under the ship
+            for (int x = 30; x <= 32; x++)
+            {
+                for (int y = 14; y <= 16; y++)
+                {
+                    moon.map[x, y] = 108;
+                }
+            }
+            moon.map[32, 16] = 98;
+            GameState.buildUnlimited = true;
+            GameState.buildMenuOpen = true;
+            GameState.buildChoice = 13;
+
+            Frame(new Input { enterKey = true });
+            Assert.Equal(108, moon.map[32, 16]);
+
+            GameState.cosmosTick = 0;
+            Thread.Sleep(60);
+            Frame(new Input());
+            Assert.Equal(214, moon.map[31, 47]);
+            Assert.Equal(98, moon.map[30, 14]);
+            Assert.Equal(6, GameState.systems[0].entities.Length);
+        }
+
+        [Fact]
         public void EnergyFunnelChargedFromTheSunBurnsABodyElsewhere()
         {
             SetUp();

@@ -28,8 +28,8 @@ namespace Startron
         }
 
         /// <summary>
-        /// Plays queued notes until running is cleared: a tone on Windows, the terminal bell
-        /// elsewhere
+        /// Plays queued notes until running is cleared: a tone on Windows; elsewhere a note is
+        /// only taken off the queue
         /// </summary>
         public void Update()
         {
@@ -40,13 +40,6 @@ namespace Startron
                     if (ProgramUtil.isWindows)
                     {
                         Console.Beep(note.frequency, note.duration);
-                    }
-                    else
-                    {
-                        // The bell cannot be pitched, so it sounds once and the note's length
-                        // passes before the next
-                        Console.Beep();
-                        Thread.Sleep(note.duration);
                     }
                 }
                 else

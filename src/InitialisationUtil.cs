@@ -23,14 +23,9 @@ namespace Startron {
             SwitchLanguage(Constant.LANGUAGES[0]);
         }
 
-        /// <summary> Loads the texts of the named language, or of the first language if it has no file </summary>
+        /// <summary> Loads the texts of the named language </summary>
         ///
         public static void SwitchLanguage(string language) {
-            // The config hands the name over untrimmed.
-            language = language.Trim();
-            if(!global::System.IO.File.Exists("res/" + language + ".txt")) {
-                language = Constant.LANGUAGES[0];
-            }
             GameState.language = language;
             GameState.text = new Text(language);
         }

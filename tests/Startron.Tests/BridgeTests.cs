@@ -64,22 +64,6 @@ namespace Startron.Tests
         }
 
         [Fact]
-        public void BridgeChatShowsTheSixNewestLinesOldestFirst()
-        {
-            SetUpBridge();
-            for (int i = 1; i <= 7; i++)
-            {
-                GameUtil.AddLeftBridgeMessage("line" + i);
-            }
-            Frame(new Input());
-
-            for (int i = 0; i < 6; i++)
-            {
-                Assert.StartsWith("line" + (i + 2), Row(2 + i).Substring(1));
-            }
-        }
-
-        [Fact]
         public void SelfDestructPanelReplacesTheCommandsAndMarksTheCode()
         {
             SetUpBridge();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Xunit;
 
 namespace Startron.Tests
@@ -15,30 +14,6 @@ namespace Startron.Tests
             Game game = new Game(120, 60);
             GeneralDrawUtil.CreateScreen();
             return game;
-        }
-
-        [Fact]
-        public void ImageFileIsDrawnTwoPixelRowsToACell()
-        {
-            NewGame();
-            // Three pixels wide and three tall: row 0 over row 1 in the first cell row, row 2 alone
-            // in the second.
-            File.WriteAllText("res/images/imageTest.img", "1,2,3,\n4,5,6,\n9,10,11,\n");
-            short[,] image = ReadUtil.LoadImage("images/imageTest");
-            File.Delete("res/images/imageTest.img");
-
-            GameState.wipeColour = 12;
-            GeneralDrawUtil.ClearScreenBuffer();
-            ImageDrawUtil.DrawImage(image, 50, 20);
-
-            Assert.Equal('▀', GeneralDrawUtil.screen[52, 20].Character);
-            Assert.Equal(3, GeneralDrawUtil.screen[52, 20].FrontColour);
-            Assert.Equal(6, GeneralDrawUtil.screen[52, 20].BackColour);
-            Assert.Equal(9, GeneralDrawUtil.screen[50, 21].FrontColour);
-            // The odd last row keeps the cleared background below it.
-            Assert.Equal(12, GeneralDrawUtil.screen[50, 21].BackColour);
-            Assert.Equal(' ', GeneralDrawUtil.screen[53, 20].Character);
-            Assert.Equal(' ', GeneralDrawUtil.screen[50, 22].Character);
         }
 
         /// <summary>

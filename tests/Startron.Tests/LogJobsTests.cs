@@ -117,14 +117,14 @@ namespace Startron.Tests
             game.Process(new Input { gravKey = true }, beeper);
             Assert.True(GameState.captainsLogOpen);
             Input typing = new Input();
-            foreach (char c in "12:30 dockx")
+            foreach (char c in "12:30 quayx")
             {
-                typing.keys.Enqueue(new ConsoleKeyInfo(c, ConsoleKey.NoName, false, false, false));
+                typing.keys.Enqueue(new ConsoleKeyInfo(c, (ConsoleKey)char.ToUpper(c), false, false, false));
             }
             typing.keys.Enqueue(new ConsoleKeyInfo('\b', ConsoleKey.Backspace, false, false, false));
             game.Process(typing, beeper);
             game.Process(new Input { gravKey = true }, beeper);
-            Assert.Equal("12:30 dock", GameState.captainsLog[0]);
+            Assert.Equal("12:30 quay", GameState.captainsLog[0]);
 
             game.Process(new Input { escapeKey = true }, beeper);
             Assert.Equal(3, GameState.mode);
@@ -144,7 +144,7 @@ namespace Startron.Tests
             Assert.Equal(2, GameState.location);
             Assert.Equal(5, GameState.perspective);
             Assert.Equal(0, GameState.inEntity);
-            Assert.Equal("12:30 dock", GameState.captainsLog[0]);
+            Assert.Equal("12:30 quay", GameState.captainsLog[0]);
 
             // The first frame after a fresh start draws the station before its camera is placed
             GameState.cam3DX = GameState.cam3DZ = GameState.cam3DAY = 0;

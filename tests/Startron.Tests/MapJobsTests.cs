@@ -80,6 +80,7 @@ namespace Startron.Tests
                 game.Process(new Input(), beeper);
             }
             Assert.True(GameState.cosmosExists);
+            Assert.NotNull(GameState.cosmosReadout);
 
             game.Process(new Input { pKey = true }, beeper);
             GeneralDrawUtil.ClearScreenBuffer();
@@ -89,6 +90,15 @@ namespace Startron.Tests
             Assert.Equal(4, GameState.mode);
             Assert.Equal(Constant.LOCATION_SYSTEM, GameState.location);
             Assert.StartsWith(GameState.systems[0].name + " " + GameState.text.GetText("system"), Row(0));
+            Assert.Equal(100, GameState.systemCount);
+            Assert.Equal(0, GameState.inSystem);
+            Assert.Equal(GameState.systems[0].x, GameState.cosmosPosX);
+            Assert.Equal(GameState.systems[0].y, GameState.cosmosPosY);
+            // Not replaced by the tamper text
+            Assert.Equal(GameState.text.GetText("eventSpace"), GameState.headline);
+            Assert.Equal(128, GameState.systems[0].entities[0].map.GetLength(1));
+            Assert.InRange(GameState.lintorianSystem, 1, 99);
+            Assert.InRange(GameState.beeboopSystem, 1, 99);
         }
 
         [Fact]

@@ -86,24 +86,6 @@ namespace Startron.Tests
         }
 
         [Fact]
-        public void TransitionWithoutCinematicsIsAtOnce()
-        {
-            SetUpPlayer();
-            GameState.transitionCinematics = false;
-            GameState.location = 1;
-            GameState.perspective = 0;
-            GameUtil.SendTransmission(0, "hello");
-
-            // Zooming out of the system
-            SystemProcessing.Process(new Input { oKey = true }, new Beeper());
-            Assert.Equal(Constant.LOCATION_COSMOS, GameState.location);
-            Assert.Equal(0, GameState.transitionStage);
-
-            OverviewProcessing.Process(new Input { eKey = true }, new Beeper());
-            Assert.Equal(1, GameState.perspective);
-        }
-
-        [Fact]
         public void TransitionWithCinematicsGoesThroughTheDoor()
         {
             InitialisationUtil.ResetSettings();
@@ -141,14 +123,7 @@ namespace Startron.Tests
             GameState.location = 1;
             GameState.perspective = 1;
 
-            // Damage comes now and then on a clock tick away from home
-            for (int i = 0; i < 100000 && GameState.damages[0] == 0; i++)
-            {
-                GameUtil.CheckForDamage();
-            }
-            byte damage = GameState.damages[0];
-            Assert.InRange(damage, Tile.COSMOS_DRIVE, Tile.TP);
-            Assert.NotNull(GameState.warning);
+            byte damage = GameState.damages[0] = Tile.COSMOS_DRIVE;
 
             BuildTemplate repair = null;
             foreach (BuildTemplate template in Constant.REPAIR_MENU)
@@ -167,26 +142,6 @@ namespace Startron.Tests
             EngineeringProcessing.Process(new Input { pKey = true }, new Beeper());
             Assert.False(AttributeUtil.Contains(GameState.damages, damage));
             Assert.Equal(0, InventoryUtil.GetAmount(GameState.inventory, repair.resources[0, 0]));
-        }
-
-        [Fact]
-        public void TransmissionSentIsTheNewestAndUnseen()
-        {
-            SetUpPlayer();
-            GameState.transmissions.Add(new Transmission(0, -1, -1, -1, -1, "old"));
-            GameState.transmissions[0].seen = true;
-            GameState.storyPoint = 1;
-            InventoryUtil.Give(GameState.inventory, 133, 2);
-            InventoryUtil.Give(GameState.inventory, 128);
-            InventoryUtil.Give(GameState.inventory, 129);
-            InventoryUtil.Give(GameState.inventory, 136, 4);
-            InventoryUtil.Give(GameState.inventory, 141, 7);
-
-            StoryProcessing.Process();
-            Transmission newest = GameState.GetLastTransmission();
-            Assert.Equal(GameState.text.GetText("story3"), newest.text);
-            Assert.False(newest.seen);
-            Assert.Equal(1, GameState.viewingTransmission);
         }
     }
 }

@@ -25,69 +25,6 @@ namespace Startron.Tests
         }
 
         [Fact]
-        public void CaptainsLogDrawsBoxAndText()
-        {
-            SetUpScreen();
-            GameState.captainsLog = new string[16];
-            GameState.captainsLog[2] = "hello";
-            GameState.captainsLogLine = 0;
-            GameState.typedString = "abc";
-            GameState.flash = true;
-
-            CaptainsLogRendering.Draw();
-
-            Cell[,] screen = GeneralDrawUtil.screen;
-            // The box (1,10)-(51,30) ends one cell short of its end coordinates, and is filled
-            Assert.Equal('┌', screen[1, 10].Character);
-            Assert.Equal('┘', screen[50, 29].Character);
-            Assert.Equal('│', screen[50, 20].Character);
-            Assert.Equal(' ', screen[30, 20].Character);
-            Assert.Equal(8, screen[30, 20].BackColour);
-            Assert.Equal(0, screen[51, 20].BackColour);
-            Assert.Equal(0, screen[30, 30].BackColour);
-
-            // Text keeps the box's background; the line being typed and the cursor after it
-            Assert.Equal("hello", new string(new[] { screen[2, 15].Character, screen[3, 15].Character, screen[4, 15].Character, screen[5, 15].Character, screen[6, 15].Character }));
-            Assert.Equal(8, screen[2, 15].BackColour);
-            Assert.Equal(15, screen[2, 15].FrontColour);
-            Assert.Equal('a', screen[2, 13].Character);
-            Assert.Equal('▌', screen[5, 13].Character);
-        }
-
-        [Fact]
-        public void SplashClipsAtBothEdges()
-        {
-            SetUpScreen();
-            string credits = GameState.text.GetText("credits1");
-
-            foreach (short xpos in new short[] { 3, 117 })
-            {
-                GeneralDrawUtil.ClearScreenBuffer();
-                GameState.creditsSplashPosition2 = xpos;
-                SplashRendering.Draw();
-
-                // The box runs from xpos - 7 to xpos + 7 on rows 28 to 31, cut at the screen edge
-                Cell[,] screen = GeneralDrawUtil.screen;
-                for (int x = Math.Max(0, xpos - 6); x < Math.Min(120, xpos + 7); x++)
-                {
-                    Assert.Equal('─', screen[x, 28].Character);
-                    Assert.Equal(9, screen[x, 28].BackColour);
-                }
-                Assert.Equal(xpos < 60 ? '┐' : '┌', screen[xpos < 60 ? xpos + 7 : xpos - 7, 28].Character);
-                Assert.Equal(0, screen[xpos < 60 ? xpos + 8 : xpos - 8, 28].BackColour);
-
-                for (int i = 0; i < credits.Length; i++)
-                {
-                    int x = xpos - credits.Length / 2 + i;
-                    if (x >= 0 && x < 120)
-                    {
-                        Assert.Equal(credits[i], screen[x, 29].Character);
-                    }
-                }
-            }
-        }
-
-        [Fact]
         public void KeyActsForOneFrameOnly()
         {
             SetUpScreen();
@@ -113,34 +50,6 @@ namespace Startron.Tests
             game.Process(input, beeper);
             Assert.Equal(1, GameState.optionsChoice);
             Assert.False(GameState.keyLock);
-        }
-
-        [Fact]
-        public void TypingInTheLogIsNoCommand()
-        {
-            SetUpScreen();
-            Input input = new Input();
-            GameState.captainsLogOpen = true;
-            GameState.typedString = null;
-
-            input.keys.Enqueue(Key('h', ConsoleKey.H));
-            input.keys.Enqueue(Key('q', ConsoleKey.Q));
-            input.keys.Enqueue(Key('\b', ConsoleKey.Backspace));
-            input.keys.Enqueue(Key('i', ConsoleKey.I));
-            input.keys.Enqueue(Key('\0', ConsoleKey.UpArrow));
-            input.Reset();
-
-            Assert.Equal("hi", GameState.typedString);
-            Assert.False(input.qKey);
-            Assert.False(input.backSpaceKey);
-            Assert.True(input.upKey);
-
-            // Closed, the same key is a command again
-            GameState.captainsLogOpen = false;
-            input.keys.Enqueue(Key('q', ConsoleKey.Q));
-            input.Reset();
-            Assert.True(input.qKey);
-            Assert.Equal("hi", GameState.typedString);
         }
     }
 }

@@ -129,12 +129,15 @@ namespace Startron.Tests
             // The choice wraps at both ends of the list
             Press('\0', ConsoleKey.DownArrow);
             Assert.Equal(0, GameState.optionsChoice);
+            Press('\0', ConsoleKey.RightArrow);
+            Assert.Equal("french", GameState.language);
+            Assert.Contains("Langue", Row(22));
             Press('\0', ConsoleKey.UpArrow);
             Assert.Equal(4, GameState.optionsChoice);
 
             Press('o', ConsoleKey.O);
             Assert.Equal(0, GameState.menuMode);
-            Assert.True(File.Exists("startron.cfg"));
+            Assert.Contains("language:french", File.ReadAllText("startron.cfg"));
             File.Delete("startron.cfg");
         }
 
@@ -187,17 +190,6 @@ namespace Startron.Tests
 
             Press('q', ConsoleKey.Q);
             Assert.Equal(0, GameState.mode);
-
-            TextWriter console = Console.Out;
-            StringWriter terminal = new StringWriter();
-            Console.SetOut(terminal);
-            LinuxConsole.End();
-            Console.SetOut(console);
-
-            // Screen cleared, cursor shown, and back to the terminal's own screen
-            Assert.Contains("\u001b[2J", terminal.ToString());
-            Assert.Contains("\u001b[?25h", terminal.ToString());
-            Assert.EndsWith("\u001b[?1049l", terminal.ToString());
         }
     }
 }

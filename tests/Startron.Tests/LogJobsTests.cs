@@ -132,11 +132,11 @@ namespace Startron.Tests
             }
             typing.keys.Enqueue(new ConsoleKeyInfo('\b', ConsoleKey.Backspace, false, false, false));
             game.Process(typing, beeper);
-            game.Process(new Input { gravKey = true }, beeper);
-            Assert.Equal("12:30 quay", GameState.captainsLog[0]);
 
+            // Esc with the log open keeps the line being typed
             game.Process(new Input { escapeKey = true }, beeper);
             Assert.Equal(3, GameState.mode);
+            Assert.Equal("12:30 quay", GameState.captainsLog[0]);
             WriteUtil.saveThread.Wait();
             GameState.captainsLog[0] = "";
             GameState.location = Constant.LOCATION_SYSTEM;
@@ -148,7 +148,10 @@ namespace Startron.Tests
                 Thread.Sleep(110);
                 game.Process(new Input(), beeper);
             }
-            game.Process(new Input { pKey = true }, beeper);
+            // On the menu a key is a command again, though the log was left open
+            typing.keys.Enqueue(new ConsoleKeyInfo('p', ConsoleKey.P, false, false, false));
+            game.Process(typing, beeper);
+            game.Process(typing, beeper);
             Assert.Equal(4, GameState.mode);
             Assert.Equal(2, GameState.location);
             Assert.Equal(5, GameState.perspective);

@@ -10,6 +10,7 @@ namespace Startron.Tests
         {
             GameState.midScreenX = 60;
             GameState.midScreenY = 30;
+            GameState.captainsLogOpen = false;
             RockBlasterProcessing.Start();
             RockBlasterProcessing.spawnTicks = 100;
         }
@@ -23,6 +24,13 @@ namespace Startron.Tests
             RockBlasterProcessing.bulletX[0] = 60;
             RockBlasterProcessing.bulletY[0] = 22;
 
+            // Under the open captain's log the game waits
+            GameState.captainsLogOpen = true;
+            RockBlasterProcessing.Process(new Input { leftKey = true });
+            Assert.Equal(60, RockBlasterProcessing.shipX);
+            Assert.True(RockBlasterProcessing.bulletActive[0]);
+
+            GameState.captainsLogOpen = false;
             RockBlasterProcessing.Process(new Input());
 
             Assert.Equal(10, RockBlasterProcessing.score);

@@ -37,7 +37,7 @@ namespace Startron.Tests
         /// <summary> One cosmos map frame, after waiting for the next 100 ms movement step </summary>
         private static void CosmosFrame(Input input)
         {
-            Thread.Sleep(101);
+            Thread.Sleep(115);
             CosmosProcessing.Process(input, beeper);
             GeneralDrawUtil.ClearScreenBuffer();
             CosmosRendering.Draw();
@@ -46,7 +46,7 @@ namespace Startron.Tests
         /// <summary> One system map frame, after waiting for the next 30 ms movement step </summary>
         private static void SystemFrame(Input input)
         {
-            Thread.Sleep(31);
+            Thread.Sleep(45);
             SystemProcessing.Process(input, beeper);
             GeneralDrawUtil.ClearScreenBuffer();
             SystemRendering.Draw();

@@ -446,9 +446,10 @@ namespace Startron
 									{
 										GameUtil.SetWarning(GameState.text.GetText("damagedTelepopper"));
 									}
-									else if (GameState.GetLastTransmission() != null)
+									else
 									{
-										if (GameState.GetLastTransmission().systemIndex != GameState.inSystem ||
+										if (GameState.GetLastTransmission() == null ||
+										    GameState.GetLastTransmission().systemIndex != GameState.inSystem ||
 										    GameState.GetLastTransmission().entityIndex != GameState.inEntity)
 										{
 											GameUtil.SendTransmission(5,
@@ -725,7 +726,7 @@ namespace Startron
 										if (GameState.petroop < GameState.maxPetroop)
 										{
 											// Can we afford it?
-											if (GameState.chits > 100 || GameState.buildUnlimited)
+											if (GameState.chits >= 100 || GameState.buildUnlimited)
 											{
 												beeper.Beep(392, 50);
 

@@ -351,14 +351,14 @@ namespace Startron
                                             default:
                                                 // Detail bands (93) are shaded by comparing against
                                                 // neighbouring band cells. The right-edge test uses
-                                                // halfWidth - 1, not width - 1.
-                                                backLit = lookX == halfWidth - 1 || entity.map[lookX + 1, y + height] != 93;
+                                                // the visible column x, so it holds on either side.
+                                                backLit = x == halfWidth - 1 || entity.map[lookX + 1, y + height] != 93;
                                                 break;
                                             case 1:
                                                 backLit = lookX != 0 && entity.map[lookX - 1, y + height] == 93;
                                                 break;
                                             case 2:
-                                                backLit = lookX != halfWidth - 1 && entity.map[lookX + 1, y + height] == 93;
+                                                backLit = x != halfWidth - 1 && entity.map[lookX + 1, y + height] == 93;
                                                 break;
                                             case 3:
                                                 backLit = lookX == 0 || entity.map[lookX - 1, y + height] != 93;

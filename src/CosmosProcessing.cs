@@ -173,19 +173,19 @@ namespace Startron
                         {
                             GameUtil.SendTransmission(Constant.EVENT_BEEBOOP_GUIDE, GameState.inSystem, GameState.text.GetText("beeboopWelcome"));
                         }
+
+                        // Counted on the first entry only, so this is a count of distinct systems.
+                        GameState.visitedSystems++;
+
+                        // Equality fires the headline once, when the count passes through 64, and
+                        // not again after that.
+                        if (GameState.visitedSystems == 64)
+                        {
+                            GameState.headline = GameState.text.GetText("eventGrogReveal");
+                        }
                     }
                 
                     system.visited = true;
-                    // Counted on every entry, including systems already visited, so this is a
-                    // count of entries rather than of distinct systems.
-                    GameState.visitedSystems++;
-                
-                    // Equality fires the headline once, when the count passes through 64, and not
-                    // again after that.
-                    if (GameState.visitedSystems == 64)
-                    {
-                        GameState.headline = GameState.text.GetText("eventGrogReveal");
-                    }
                 }
                 else if (input.fKey && GameState.systemAvailable)
                 {

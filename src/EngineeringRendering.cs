@@ -112,14 +112,14 @@ namespace Startron
 			}
 			if (template != null)
 			{
-				// The cost header is drawn at midScreenY + 7, the same row as the petroop header.
-				// The cost lines from + 8 overlap the fuel box area.
-				GeneralDrawUtil.DrawText(GameState.text.GetText("repairCost"), GameState.midScreenX - 19, GameState.midScreenY + 7);
+				// The cost header is drawn at midScreenY + 6 and the cost lines below it, right of
+				// the petroop header and above the fuel box.
+				GeneralDrawUtil.DrawText(GameState.text.GetText("repairCost"), GameState.midScreenX - 3, GameState.midScreenY + 6);
 				for (int i = 0; i < template.resources.GetLength(0); i++)
 				{
 					// Each cost line reads "name (have/need)". Column 0 of template.resources is
 					// the resource id and column 1 is the required amount.
-					GeneralDrawUtil.DrawText(GameState.text.GetResourceName(template.resources[i, 0]) + " (" + InventoryUtil.GetAmount(GameState.inventory, template.resources[i, 0]) + "/" + template.resources[i, 1] + ")", GameState.midScreenX - 19, GameState.midScreenY + 8 + i);
+					GeneralDrawUtil.DrawText(GameState.text.GetResourceName(template.resources[i, 0]) + " (" + InventoryUtil.GetAmount(GameState.inventory, template.resources[i, 0]) + "/" + template.resources[i, 1] + ")", GameState.midScreenX - 3, GameState.midScreenY + 7 + i);
 				}
 			}
 		}

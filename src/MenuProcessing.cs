@@ -49,7 +49,8 @@ namespace Startron {
 									Play();
 								}
 							}
-							else if(input.gKey) {
+							// A Task starts only once, so a press while generating is ignored.
+							else if(input.gKey && WriteUtil.generationThread.Status == TaskStatus.Created) {
 								GameState.cosmosReadout = null;
 								GameState.cosmosExists = false;
 								WriteUtil.generationThread.Start();

@@ -254,11 +254,10 @@ namespace Startron {
             
             int mapWidth = map.GetLength(0);
             int mapHeight = map.GetLength(1);
-            int patternWidth = pattern.GetLength(0);
-            int patternHeight = pattern.GetLength(1);
+            int patternWidth = pattern.GetLength(1);
+            int patternHeight = pattern.GetLength(0);
 
-            // The pattern is indexed [j, i], so its first dimension is rows; a non-square pattern
-            // is read transposed relative to map[x, y].
+            // The pattern is indexed [j, i], so its first dimension is rows and its second columns.
             for(int i = 0; i < patternWidth; i++) {
                 for(int j = 0; j < patternHeight; j++) {
 

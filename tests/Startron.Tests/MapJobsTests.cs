@@ -72,6 +72,8 @@ namespace Startron.Tests
             GameState.savingTick = 0;
             game.Process(new Input { gKey = true }, beeper);
             Task generation = WriteUtil.generationThread;
+            // A second press while it generates is ignored
+            game.Process(new Input { gKey = true }, beeper);
             Assert.True(SpinWait.SpinUntil(() => generation.IsCompleted, 30000));
             // The menu finds the new cosmos on its next 100 ms poll
             for (int i = 0; i < 20 && !GameState.cosmosExists; i++)

@@ -139,6 +139,13 @@ namespace Startron.Tests
             }
 
             GameState.damageChoice = 0;
+            // The repair cost is drawn clear of the petroop header
+            new Game(120, 60);
+            GeneralDrawUtil.CreateScreen();
+            EngineeringRendering.Draw();
+            Assert.StartsWith(GameState.text.GetText("petroop"), ScreenText.Row(37).Substring(41));
+            Assert.Contains(GameState.text.GetText("repairCost"), ScreenText.Row(36));
+
             EngineeringProcessing.Process(new Input { pKey = true }, new Beeper());
             Assert.False(AttributeUtil.Contains(GameState.damages, damage));
             Assert.Equal(0, InventoryUtil.GetAmount(GameState.inventory, repair.resources[0, 0]));

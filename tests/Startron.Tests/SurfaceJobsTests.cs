@@ -79,6 +79,19 @@ namespace Startron.Tests
         }
 
         [Fact]
+        public void FarSideBandInTheLastColumnIsDrawn()
+        {
+            SetUp();
+            // Angle 120 faces direction 0; the far side shows columns 64 to 127
+            moon.angle = 120;
+            moon.map[127, 40] = 93;
+            GameState.flipSide = true;
+
+            Frame(new Input());
+            Assert.Equal(Constant.LOCATION_BATTLE, GameState.location);
+        }
+
+        [Fact]
         public void MiningGivesTheGroundResourceWhenTheCountdownEnds()
         {
             SetUp();

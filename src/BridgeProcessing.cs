@@ -61,10 +61,10 @@ namespace Startron {
 						GameUtil.Transition(GameState.location, Constant.ENGINEERING);
 					}
 					if(input.vKey || input.bKey) {
-						GameUtil.Transition(GameState.location, Constant.SCIENCE);
+						GameUtil.Transition(GameState.location, Constant.OVERVIEW);
 					}
 					if(input.aKey) {
-						GameUtil.Transition(GameState.location, Constant.CAREER);
+						GameUtil.Transition(GameState.location, Constant.READY_ROOM);
 					}
 					if(input.rKey) {
 						if(GameUtil.SystemHasBlackHole(GameState.systems[GameState.inSystem])) {

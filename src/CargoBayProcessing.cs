@@ -7,9 +7,9 @@ namespace Startron {
 	/// </summary>
 	class CargoBayProcessing {
 		public static void Process(Input input, Beeper beeper) {
-			if(GameState.location == Constant.CARGO_BAY) {
+			if(GameState.location == Constant.LOCATION_BODY) {
 				Entity host = GameUtil.GetCurrentEntity();
-				if(GameState.location == Constant.CARGO_BAY) {
+				if(GameState.location == Constant.LOCATION_BODY) {
 					// Only bodies with a surface map are handled; beaming is possible only on
 					// planets, moons, gas giants and rocks.
 					if(host.type == Constant.ENTITY_PLANET || host.type == Constant.ENTITY_MOON || host.type == Constant.ENTITY_GAS_GIANT || host.type == Constant.ENTITY_ROCKS) {
@@ -146,7 +146,7 @@ namespace Startron {
 
 			if(!GameState.captainsLogOpen && !GameState.keyLock) {
 				if(input.bKey) {
-					GameUtil.Transition(GameState.location, Constant.ENGINE_ROOM);
+					GameUtil.Transition(GameState.location, Constant.BRIDGE);
 				}
 				else if(input.eKey) {
 					GameUtil.Transition(GameState.location, Constant.ENGINEERING);

@@ -70,7 +70,7 @@ namespace Startron
 				Entity entity = GameUtil.GetCurrentEntity();
 				// Beam down is only offered over these four entity types, and only when inside a
 				// system or entity with a non-empty selected slot.
-				if (entity.type == (short)EntityType.PLANET_GREEN || entity.type == (short)EntityType.PLANET_BROWN || entity.type == (short)EntityType.MUSHROOM || entity.type == (short)EntityType.VT)
+				if (entity.type == EntityType.MOON || entity.type == EntityType.PLANET || entity.type == EntityType.ROCKS || entity.type == EntityType.GAS_GIANT)
 				{
 					if (GameState.inSystem != 0 || GameState.inEntity != 0)
 					{

@@ -9,28 +9,23 @@ namespace Startron
     static class Constant
     {
         // Modes (GameState.mode): 3 is the menu, 4 is play
-        public const byte MODE_PLAY = 3;
-        public const byte MODE_GAMEPLAY = 3;
-        public const byte MODE_SEEKING = 4;
+        public const byte MODE_MENU = 3;
+        public const byte MODE_PLAY = 4;
 
         // Locations (GameState.location)
         public const byte LOCATION_COSMOS = 0;
         public const byte LOCATION_SYSTEM = 1;
-        public const byte LOCATION_BATTLE = 2;
+        public const byte LOCATION_BODY = 2;
         public const byte CARGO_BAY = 2;
 
         /// <summary> Locations by name </summary>
         public enum Location : byte { COSMOS = 0, SYSTEM = 1, SPACE = 2 }
 
-        // Perspectives (GameState.perspective)
-        public const byte PERSPECTIVE_TOP = 0;
-        public const byte PERSPECTIVE_CARD = 4;
-
-        // Ship rooms reached from the bridge and cargo bay (also perspectives)
-        public const byte SCIENCE = 0;
+        // Perspectives (GameState.perspective): the ship views
+        public const byte OVERVIEW = 0;
         public const byte ENGINEERING = 1;
-        public const byte ENGINE_ROOM = 4;
-        public const byte CAREER = 6;
+        public const byte BRIDGE = 4;
+        public const byte READY_ROOM = 6;
 
         // Station rooms (GameState.room)
         public const byte OUTSIDE = 5;
@@ -66,7 +61,7 @@ namespace Startron
         public const byte SYSTEM_GALAXY = 54;
 
         // Addons, damages and collectibles
-        public const byte ADDON_SENSOR_PROBE = 1;
+        public const byte ADDON_GRABBER = 1;
         public const byte ADDON_GRAVITON_DRIVE = 2;
         public const byte DAMAGE_COSMOS_MOVEMENT_SPEED = 1;
         public const byte DAMAGE_SYSTEM_MOVEMENT_SPEED = 2;
@@ -88,15 +83,15 @@ namespace Startron
 
         // Maths, timing and particles
         public const double ANGLE_TO_RADIAN = global::System.Math.PI / 180;
-        public const int ANGLE_DIRECTIONS = 30;
+        public const int DEGREES_PER_DIRECTION = 30;
         public const int ANGLE_OFFSET = 80;
         public const int CENTRE_AREA = 10;
-        public const int CIRCLE_BUFFER_CENTRE = 10;
+        public const int VISIT_RANGE = 10;
         public const float PARTICLE_ACCELERATION_MULTIPLIER = 0.2f;
         public const int PARTICLE_FIRST_LIFESPAN = 100;
         public const int PARTICLE_COUNT = 64;
-        public const short STARLANE_SYMBOL = 8;
-        public const short DOT_SYMBOL = 7;
+        public const short DUST_DARK_COLOUR = 8;
+        public const short DUST_LIGHT_COLOUR = 7;
         public const short COSMOS_UPDATE_RATE = 20;
         public const byte FLAG_NUM = 7;
         public const int PETROOP_WARNING_LEVEL = 2;

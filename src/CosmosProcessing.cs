@@ -32,7 +32,7 @@ namespace Startron
         {
             System system = GameUtil.GetCurrentSystem();
             
-            if (GameState.perspective == Constant.PERSPECTIVE_TOP && !GameState.captainsLogOpen)
+            if (GameState.perspective == Constant.OVERVIEW && !GameState.captainsLogOpen)
             {
                 if (input.upKey && GameState.systemAvailable)
                 {
@@ -138,7 +138,7 @@ namespace Startron
             // just selected.
             system = GameUtil.GetCurrentSystem();
             
-            if (GameState.perspective == Constant.PERSPECTIVE_TOP && !GameState.keyLock)
+            if (GameState.perspective == Constant.OVERVIEW && !GameState.keyLock)
             {
                 if (input.iKey && GameState.systemAvailable)
                 {

@@ -5,10 +5,9 @@ namespace Startron
     /// </summary>
     class EntityType
     {
-        public const short MUSHROOM = 1;
-        public const short PLANET_GREEN = 2;
-        public const short PLANET_BROWN = 3;
-        public const short community = 3;
-        public const short VT = 4;
+        public const short ROCKS = 1;
+        public const short MOON = 2;
+        public const short PLANET = 3;
+        public const short GAS_GIANT = 4;
     }
 }

@@ -397,7 +397,7 @@ namespace Startron
                 }
 
                 // Captain's log
-                if (input.gravKey)
+                if (input.graveKey)
                 {
                     if (GameState.captainsLogOpen)
                     {

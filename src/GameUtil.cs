@@ -54,7 +54,7 @@ namespace Startron {
             GameState.seekingPerspective = perspective;
 
             // The cloud limits are worked out again for the surface being entered
-            if(location == Constant.LOCATION_BATTLE) {
+            if(location == Constant.LOCATION_BODY) {
                 GameState.cloudLimits = null;
             }
 

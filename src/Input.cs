@@ -10,7 +10,7 @@ namespace Startron
     class Input
     {
         public bool aKey, bKey, cKey, dKey, eKey, fKey, gKey, hKey, iKey, jKey, kKey, lKey, mKey, nKey, oKey, pKey, qKey, rKey, sKey, tKey, uKey, vKey, zKey;
-        public bool upKey, downKey, leftKey, rightKey, enterKey, escapeKey, spaceKey, backSpaceKey, minusKey, plusKey, gravKey;
+        public bool upKey, downKey, leftKey, rightKey, enterKey, escapeKey, spaceKey, backSpaceKey, minusKey, plusKey, graveKey;
 
         // Keys read since the last Reset
         public readonly ConcurrentQueue<ConsoleKeyInfo> keys = new ConcurrentQueue<ConsoleKeyInfo>();
@@ -45,14 +45,14 @@ namespace Startron
         public void Reset()
         {
             aKey = bKey = cKey = dKey = eKey = fKey = gKey = hKey = iKey = jKey = kKey = lKey = mKey = nKey = oKey = pKey = qKey = rKey = sKey = tKey = uKey = vKey = zKey = false;
-            upKey = downKey = leftKey = rightKey = enterKey = escapeKey = spaceKey = backSpaceKey = minusKey = plusKey = gravKey = false;
+            upKey = downKey = leftKey = rightKey = enterKey = escapeKey = spaceKey = backSpaceKey = minusKey = plusKey = graveKey = false;
             anyKey = false;
 
             while (keys.TryDequeue(out ConsoleKeyInfo key))
             {
                 bool grave = key.KeyChar == '`' || key.KeyChar == '~' || key.KeyChar == '¬';
 
-                if (GameState.captainsLogOpen && GameState.mode == Constant.MODE_SEEKING && !grave)
+                if (GameState.captainsLogOpen && GameState.mode == Constant.MODE_PLAY && !grave)
                 {
                     string typed = GameState.typedString ?? "";
                     if (key.Key == ConsoleKey.Backspace)
@@ -71,7 +71,7 @@ namespace Startron
                 anyKey = true;
                 if (grave)
                 {
-                    gravKey = true;
+                    graveKey = true;
                 }
                 else if (key.KeyChar == '-' || key.KeyChar == '_' || key.Key == ConsoleKey.Subtract)
                 {

@@ -11,7 +11,7 @@ namespace Startron
             // A key press skips the intro.
             if (GameState.keyLock)
             {
-                GameState.mode = Constant.MODE_GAMEPLAY;
+                GameState.mode = Constant.MODE_MENU;
             }
             
             long millis = ProgramUtil.GetMillis();
@@ -25,7 +25,7 @@ namespace Startron
                 // after the last slide.
                 if (GameState.introSlide >= Resource.introSlides.Length)
                 {
-                    GameState.mode = Constant.MODE_GAMEPLAY;
+                    GameState.mode = Constant.MODE_MENU;
                 }
                 else if (frameCount > Resource.introSlides[GameState.introSlide].displayFor)
                 {

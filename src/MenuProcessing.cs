@@ -322,12 +322,12 @@ namespace Startron {
 		}
 
 		/// <summary>
-		/// Loads the cosmos and enters seeking mode; on failure the mode is unchanged and a warning
+		/// Loads the cosmos and enters play; on failure the mode is unchanged and a warning
 		/// is shown.
 		/// </summary>
 		static void Play() {
 			if(ReadUtil.LoadCosmos(GameState.cosmosName)) {
-				GameState.mode = Constant.MODE_SEEKING;
+				GameState.mode = Constant.MODE_PLAY;
 			}
 			else {
 				GameUtil.SetWarning(GameState.text.GetText("missingFile"));

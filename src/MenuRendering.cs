@@ -52,7 +52,7 @@ namespace Startron {
             int startCounter = (int) ((360 - entity.angle - 90) / 360f * circumference);
             int endCounter = (int) ((360 - entity.angle + 90) / 360f * circumference);
 
-            if (entity.type == EntityType.community) {
+            if (entity.type == EntityType.PLANET) {
                 switch (entity.subType) {
                     case CommunityType.town: {
                         GameState.litGroundColour = 14;

@@ -47,7 +47,7 @@ namespace Startron
         /// Draws a face-up card centred on (x, y). Sideways cards are twice CARD_HEIGHT wide and
         /// HALF_CARD_WIDTH tall, so they still look about right in console cells.
         /// </summary>
-        public static void DrawingPlayingCardFront(byte card, int x, int y, bool sideways)
+        public static void DrawPlayingCardFront(byte card, int x, int y, bool sideways)
         {
             int width;
             int height;
@@ -140,7 +140,7 @@ namespace Startron
             }
         }
 
-        public static void DrawingPlayingCardBack(int x, int y, bool sideways)
+        public static void DrawPlayingCardBack(int x, int y, bool sideways)
         {
             int width;
             int height;

@@ -1,6 +1,6 @@
 namespace Startron {
 	/// <summary>
-	/// Credits splash: two banners slide left, then the game moves on to play or to mode 2 when no
+	/// Credits splash: two banners slide left, then the game moves on to the menu or to mode 2 when no
 	/// cosmos exists.
 	/// </summary>
 	class SplashProcessing {
@@ -10,7 +10,7 @@ namespace Startron {
 		public static void Process(Input input, Beeper beeper) {
 			// Any key sets keyLock here, which skips the splash.
 			if(GameState.keyLock) {
-				GameState.mode = Constant.MODE_PLAY;
+				GameState.mode = Constant.MODE_MENU;
 			}
 
 			long millis = ProgramUtil.GetMillis();
@@ -29,7 +29,7 @@ namespace Startron {
 					else {
 						ReadUtil.CheckForCosmos(GameState.cosmosName);
 						if(GameState.cosmosExists) {
-							GameState.mode = Constant.MODE_PLAY;
+							GameState.mode = Constant.MODE_MENU;
 						}
 						else {
 							GameState.mode = 2;

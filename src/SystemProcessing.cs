@@ -33,7 +33,7 @@ namespace Startron
         {
             System system = GameUtil.GetCurrentSystem();
             
-            if (GameState.perspective == Constant.PERSPECTIVE_TOP && !GameState.captainsLogOpen)
+            if (GameState.perspective == Constant.OVERVIEW && !GameState.captainsLogOpen)
             {
                 if (input.upKey)
                 {
@@ -65,7 +65,7 @@ namespace Startron
                 }
             }
 
-            if (GameState.perspective == Constant.PERSPECTIVE_TOP && !GameState.keyLock)
+            if (GameState.perspective == Constant.OVERVIEW && !GameState.keyLock)
             {
                 if (input.fKey)
                 {
@@ -139,7 +139,7 @@ namespace Startron
                             break;
                         case Constant.ENTITY_PIRATE:
                             {
-                                GameUtil.Transition(GameState.location, Constant.PERSPECTIVE_CARD);
+                                GameUtil.Transition(GameState.location, Constant.BRIDGE);
                     
                                 // At a pirate that already sent its intro, the clue follows; once
                                 // the clue is the last transmission, it is not repeated.
@@ -160,7 +160,7 @@ namespace Startron
                             break;
                         case 8:
                         {
-                            GameUtil.Transition(GameState.location, Constant.PERSPECTIVE_CARD);
+                            GameUtil.Transition(GameState.location, Constant.BRIDGE);
                     
                             if (GameState.GetLastTransmission() != null && (GameState.GetLastTransmission().systemIndex != GameState.inSystem || GameState.GetLastTransmission().entityIndex != GameState.inEntity))
                             {
@@ -170,7 +170,7 @@ namespace Startron
                             break;
                         case 9:
                         {
-                            GameUtil.Transition(GameState.location, Constant.PERSPECTIVE_CARD);
+                            GameUtil.Transition(GameState.location, Constant.BRIDGE);
 
                             if (GameState.GetLastTransmission() != null)
                             {
@@ -181,13 +181,13 @@ namespace Startron
                             }
                         }
                             break;
-                        // Any other body opens the battle view at the player's last position on it
+                        // Any other body opens the body view at the player's last position on it
                         // and catches its stock up for the time the ship was away.
                         default:
                             {
                                 ClearParticles();
                     
-                                GameUtil.Transition(Constant.LOCATION_BATTLE, GameState.perspective);
+                                GameUtil.Transition(Constant.LOCATION_BODY, GameState.perspective);
                     
                                 GameState.bodyPosX = entity.lastPlayerX;
                                 GameState.bodyPosY = entity.lastPlayerY;
@@ -205,7 +205,7 @@ namespace Startron
                     }
                 }
 
-                if (input.gKey && GameState.bodyAvailable && AttributeUtil.Contains(GameState.addons, Constant.ADDON_SENSOR_PROBE))
+                if (input.gKey && GameState.bodyAvailable && AttributeUtil.Contains(GameState.addons, Constant.ADDON_GRABBER))
                 {
                     Entity entity = GameUtil.GetCurrentEntity(system);
 
@@ -324,8 +324,8 @@ namespace Startron
                             }
 
                             // Heading comes from the angle to the body, rounded by +15 and
-                            // bucketed by ANGLE_DIRECTIONS.
-                            GameState.shipDirection = (byte) (((int) ProgramUtil.ATanFull(GameState.systemPosX - entity.x, entity.y - GameState.systemPosY) + 15) / Constant.ANGLE_DIRECTIONS);
+                            // bucketed by DEGREES_PER_DIRECTION.
+                            GameState.shipDirection = (byte) (((int) ProgramUtil.ATanFull(GameState.systemPosX - entity.x, entity.y - GameState.systemPosY) + 15) / Constant.DEGREES_PER_DIRECTION);
                             
                             if (AttributeUtil.Contains(GameState.damages, Constant.DAMAGE_SYSTEM_MOVEMENT_SPEED))
                             {
@@ -337,12 +337,12 @@ namespace Startron
                             moveTicks--;
                         }
 
-                        // Visiting is possible within CIRCLE_BUFFER_CENTRE on both axes of the
+                        // Visiting is possible within VISIT_RANGE on both axes of the
                         // body.
-                        if (GameState.systemPosX >= entity.x - Constant.CIRCLE_BUFFER_CENTRE
-                            && GameState.systemPosX <= entity.x + Constant.CIRCLE_BUFFER_CENTRE
-                            && GameState.systemPosY >= entity.y - Constant.CIRCLE_BUFFER_CENTRE
-                            && GameState.systemPosY <= entity.y + Constant.CIRCLE_BUFFER_CENTRE)
+                        if (GameState.systemPosX >= entity.x - Constant.VISIT_RANGE
+                            && GameState.systemPosX <= entity.x + Constant.VISIT_RANGE
+                            && GameState.systemPosY >= entity.y - Constant.VISIT_RANGE
+                            && GameState.systemPosY <= entity.y + Constant.VISIT_RANGE)
                         {
                             GameState.bodyAvailable = true;
                         }
@@ -396,10 +396,10 @@ namespace Startron
                                         e.y--;
                                     }
 
-                                    if (e.x >= e.target.x - Constant.CIRCLE_BUFFER_CENTRE
-                                        && e.x <= e.target.x + Constant.CIRCLE_BUFFER_CENTRE
-                                        && e.y >= e.target.y - Constant.CIRCLE_BUFFER_CENTRE
-                                        && e.y <= e.target.y + Constant.CIRCLE_BUFFER_CENTRE)
+                                    if (e.x >= e.target.x - Constant.VISIT_RANGE
+                                        && e.x <= e.target.x + Constant.VISIT_RANGE
+                                        && e.y >= e.target.y - Constant.VISIT_RANGE
+                                        && e.y <= e.target.y + Constant.VISIT_RANGE)
                                     {
                                         if (random.Next(200) == 0)
                                         {
@@ -436,7 +436,7 @@ namespace Startron
                     var an = random.Next(360);
                     EmitDustParticle((int) (Math.Sin(an * Constant.ANGLE_TO_RADIAN) * 30), (int) (Math.Cos(an * Constant.ANGLE_TO_RADIAN) * 15), (float) (Math.Sin((an + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * Constant.PARTICLE_ACCELERATION_MULTIPLIER),
                         (float) (Math.Cos((an + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * Constant.PARTICLE_ACCELERATION_MULTIPLIER), Constant.PARTICLE_FIRST_LIFESPAN,
-                        random.Next(2) == 0 ? Constant.STARLANE_SYMBOL : Constant.DOT_SYMBOL);
+                        random.Next(2) == 0 ? Constant.DUST_DARK_COLOUR : Constant.DUST_LIGHT_COLOUR);
                 }
                 else  if (system.type == Constant.SYSTEM_WORMHOLE)
                 {
@@ -446,7 +446,7 @@ namespace Startron
                         var an = random.Next(360);
                         EmitDustParticle((int) (Math.Sin(an * Constant.ANGLE_TO_RADIAN) * 30), (int) (Math.Cos(an * Constant.ANGLE_TO_RADIAN) * 15), (float) (Math.Sin((an + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * 0.2f),
                             (float) (Math.Cos((an + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * 0.2f), Constant.PARTICLE_FIRST_LIFESPAN,
-                            random.Next(2) == 0 ? Constant.STARLANE_SYMBOL : Constant.DOT_SYMBOL);
+                            random.Next(2) == 0 ? Constant.DUST_DARK_COLOUR : Constant.DUST_LIGHT_COLOUR);
                     }
                 }
                 else
@@ -461,7 +461,7 @@ namespace Startron
                         {
                             EmitDustParticle(ent.x, ent.y, (float) ((Math.Sin((ent.angle - 130 + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * 0.2f)),
                                 (float) -(Math.Cos((ent.angle - 130 + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * 0.2f), Constant.PARTICLE_FIRST_LIFESPAN,
-                                random.Next(2) == 0 ? Constant.STARLANE_SYMBOL : Constant.DOT_SYMBOL);
+                                random.Next(2) == 0 ? Constant.DUST_DARK_COLOUR : Constant.DUST_LIGHT_COLOUR);
                         }
                     }
 

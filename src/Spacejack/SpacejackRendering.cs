@@ -17,17 +17,17 @@ namespace Startron.Spacejack
             GeneralDrawUtil.DrawText(GameState.text.GetText("spacejack"), midX - 57, midY - 19);
 
             // The deck, then the cards in deal order, so later cards lie over earlier ones.
-            MiniGameDrawUtil.DrawingPlayingCardBack(midX, midY - 2, false);
+            MiniGameDrawUtil.DrawPlayingCardBack(midX, midY - 2, false);
             for(int i = 0; i < SpacejackGameState.lastCard; i++)
             {
                 Card card = SpacejackGameState.cards[i];
                 if(card.shown)
                 {
-                    MiniGameDrawUtil.DrawingPlayingCardFront(card.face, card.x, card.y, card.sideways);
+                    MiniGameDrawUtil.DrawPlayingCardFront(card.face, card.x, card.y, card.sideways);
                 }
                 else
                 {
-                    MiniGameDrawUtil.DrawingPlayingCardBack(card.x, card.y, card.sideways);
+                    MiniGameDrawUtil.DrawPlayingCardBack(card.x, card.y, card.sideways);
                 }
             }
 

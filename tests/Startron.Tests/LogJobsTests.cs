@@ -123,7 +123,7 @@ namespace Startron.Tests
             // Past the docking message, so no transmission banner covers the station's name
             GameState.storyPoint = 1;
 
-            game.Process(new Input { gravKey = true }, beeper);
+            game.Process(new Input { graveKey = true }, beeper);
             Assert.True(GameState.captainsLogOpen);
             Input typing = new Input();
             foreach (char c in "12:30 quayx")

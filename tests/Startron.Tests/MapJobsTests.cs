@@ -144,7 +144,7 @@ namespace Startron.Tests
         }
 
         [Fact]
-        public void SystemMapFliesToACacheAndGrabsItOnlyWithTheProbe()
+        public void SystemMapFliesToACacheAndGrabsItOnlyWithTheGrabber()
         {
             System system = new System("Testa", 12, 0, 0, 2);
             Entity cache = new Entity("Kassa", Constant.ENTITY_TREASURE_CACHE, 0, 16, 90);
@@ -166,8 +166,8 @@ namespace Startron.Tests
             SystemFrame(new Input { gKey = true });
             Assert.Same(cache, system.entities[0]);
 
-            // With the probe, a cache far away is only flown to
-            AttributeUtil.Add(GameState.addons, Constant.ADDON_SENSOR_PROBE);
+            // With the grabber, a cache far away is only flown to
+            AttributeUtil.Add(GameState.addons, Constant.ADDON_GRABBER);
             GameState.targetEntity = 1;
             SystemFrame(new Input { gKey = true });
             Assert.NotNull(system.entities[1]);
@@ -224,7 +224,7 @@ namespace Startron.Tests
             GameState.bodyAvailable = true;
 
             SystemProcessing.Process(new Input { iKey = true }, beeper);
-            Assert.Equal(Constant.PERSPECTIVE_CARD, GameState.perspective);
+            Assert.Equal(Constant.BRIDGE, GameState.perspective);
             Transmission hail = GameState.GetLastTransmission();
             Assert.Equal(GameState.text.GetText("pirate1") + "ISV Raider" + GameState.text.GetText("pirate2"), hail.text);
             Assert.Equal(0, hail.entityIndex);
@@ -233,14 +233,14 @@ namespace Startron.Tests
             Assert.Contains("ISV Raider", Row(3));
 
             // The worm sends static, once, because the last transmission came from another body
-            GameState.perspective = Constant.PERSPECTIVE_TOP;
+            GameState.perspective = Constant.OVERVIEW;
             GameState.inEntity = GameState.targetEntity = 1;
             GameState.bodyAvailable = true;
             SystemProcessing.Process(new Input { iKey = true }, beeper);
-            Assert.Equal(Constant.PERSPECTIVE_CARD, GameState.perspective);
+            Assert.Equal(Constant.BRIDGE, GameState.perspective);
             Assert.Equal(GameState.text.GetText("static"), GameState.GetLastTransmission().text);
             Assert.Equal(1, GameState.GetLastTransmission().entityIndex);
-            GameState.perspective = Constant.PERSPECTIVE_TOP;
+            GameState.perspective = Constant.OVERVIEW;
             GameState.bodyAvailable = true;
             SystemProcessing.Process(new Input { iKey = true }, beeper);
             Assert.Equal(2, GameState.transmissions.Count);

@@ -41,7 +41,7 @@ namespace Startron.Tests
             GameState.inEntity = GameState.targetEntity = 1;
 
             GameState.mode = 4;
-            GameState.location = Constant.LOCATION_BATTLE;
+            GameState.location = Constant.LOCATION_BODY;
             GameState.bodyPosX = GameState.camPosX = -32;
             GameState.bodyPosY = GameState.camPosY = 0;
             GameState.keyLock = false;
@@ -68,7 +68,7 @@ namespace Startron.Tests
             moon.lastPlayerY = 3;
 
             Frame(new Input { iKey = true });
-            Assert.Equal(Constant.LOCATION_BATTLE, GameState.location);
+            Assert.Equal(Constant.LOCATION_BODY, GameState.location);
             Assert.Equal(-20, GameState.bodyPosX);
             Assert.Equal(3, GameState.bodyPosY);
 
@@ -88,7 +88,7 @@ namespace Startron.Tests
             GameState.flipSide = true;
 
             Frame(new Input());
-            Assert.Equal(Constant.LOCATION_BATTLE, GameState.location);
+            Assert.Equal(Constant.LOCATION_BODY, GameState.location);
         }
 
         [Fact]
@@ -245,7 +245,7 @@ namespace Startron.Tests
             station.map[16, 8] = 104;
             Frame(new Input { gKey = true });
             Assert.Equal(5, GameState.perspective);
-            Assert.Equal(Constant.LOCATION_BATTLE, GameState.location);
+            Assert.Equal(Constant.LOCATION_BODY, GameState.location);
         }
     }
 }

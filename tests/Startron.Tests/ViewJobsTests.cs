@@ -165,7 +165,7 @@ namespace Startron.Tests
             AttributeUtil.Add(GameState.collectibles, 241);
 
             Frame(game, new Input { aKey = true });
-            Assert.Equal(Constant.CAREER, GameState.perspective);
+            Assert.Equal(Constant.READY_ROOM, GameState.perspective);
             Assert.Contains(GameState.text.GetText("noCollectible"), Screen());
 
             Frame(game, new Input { rightKey = true });

@@ -10,9 +10,9 @@ namespace Startron
                 {
                     // The line being typed is written back before the index moves, so edits
                     // survive switching lines; skipping this would discard them.
-                    GameState.captainsLog[(int)GameState.captainsLogLine] = GameState.typedString;
+                    GameState.captainsLog[GameState.captainsLogLine] = GameState.typedString;
                     GameState.captainsLogLine--;
-                    GameState.typedString = GameState.captainsLog[(int)GameState.captainsLogLine];
+                    GameState.typedString = GameState.captainsLog[GameState.captainsLogLine];
                 } //end up key
 
                 // Down and enter act the same, and this check runs after up, so both can apply in
@@ -23,15 +23,15 @@ namespace Startron
                     // stops at line 0 and does not wrap.
                     if (GameState.captainsLogLine < 15)
                     {
-                        GameState.captainsLog[(int)GameState.captainsLogLine] = GameState.typedString;
+                        GameState.captainsLog[GameState.captainsLogLine] = GameState.typedString;
                         GameState.captainsLogLine++;
-                        GameState.typedString = GameState.captainsLog[(int)GameState.captainsLogLine];
+                        GameState.typedString = GameState.captainsLog[GameState.captainsLogLine];
                     }
                     else
                     {
-                        GameState.captainsLog[(int)GameState.captainsLogLine] = GameState.typedString;
+                        GameState.captainsLog[GameState.captainsLogLine] = GameState.typedString;
                         GameState.captainsLogLine = 0;
-                        GameState.typedString = GameState.captainsLog[(int)GameState.captainsLogLine];
+                        GameState.typedString = GameState.captainsLog[GameState.captainsLogLine];
                     }
                 } //end down key
             } //end key lock

@@ -4,8 +4,7 @@ namespace Startron
     {
         public static void Draw()
         {
-            // The box width is written as 41 + 10.
-            GeneralDrawUtil.DrawBox(8, 1, 10, 41 + 10, 30);
+            GeneralDrawUtil.DrawBox(8, 1, 10, 51, 30);
             GeneralDrawUtil.DrawText(GameState.text.GetText("captainsLog"), 2, 11);
 
             // Sixteen log lines are drawn. The line being edited shows the typed text instead of

@@ -13,26 +13,26 @@ namespace Startron {
 					// Only bodies with a surface map are handled; beaming is possible only on
 					// planets, moons, gas giants and rocks.
 					if(host.type == Constant.ENTITY_PLANET || host.type == Constant.ENTITY_MOON || host.type == Constant.ENTITY_GAS_GIANT || host.type == Constant.ENTITY_ROCKS) {
-						// tx and ty are the surface column and row under the ship; ta is how far
+						// tx and ty are the surface column and row under the ship; beamOffset is how far
 						// below ty the beamed tile lands. The offsets depend on the body type, and
 						// flipSide shifts to the far half of moons and planets.
-						int tx, ty, ta;
+						int tx, ty, beamOffset;
 
 						switch(host.type) {
 							default:
-								tx = ty = ta = 0;
+								tx = ty = beamOffset = 0;
 								break;
 							case Constant.ENTITY_GAS_GIANT:
 								tx = GameState.bodyPosX + Constant.SCREEN_V;
 								ty = GameState.bodyPosY + (Constant.DOCK_GROUND_H * 2);
-								ta = Constant.SCREEN_V;
+								beamOffset = Constant.SCREEN_V;
 								if(tx >= 0 && tx < host.width && ty >= 0 && ty < host.height) {
 									// The air reading comes from the same column half the map
 									// height lower.
-									int ay = ty + (host.height / 2);
-									if(tx >= 0 && tx < host.width && ay >= 0 && ay < host.height) {
+									int airY = ty + (host.height / 2);
+									if(tx >= 0 && tx < host.width && airY >= 0 && airY < host.height) {
 										GameState.levelGround = host.map[tx, ty];
-										GameState.levelAir = host.map[tx, ay];
+										GameState.levelAir = host.map[tx, airY];
 									}
 									else {
 										GameState.levelGround = GameState.levelAir = 0;
@@ -45,12 +45,12 @@ namespace Startron {
 							case Constant.ENTITY_ROCKS:
 								tx = GameState.bodyPosX + (Constant.BLOCK_SIZE / 2);
 								ty = GameState.bodyPosY + (Constant.BLOCK_SIZE / 4);
-								ta = Constant.BLOCK_SIZE / 2;
+								beamOffset = Constant.BLOCK_SIZE / 2;
 								if(tx >= 0 && tx < host.width && ty >= 0 && ty < host.height) {
-									int ay = ty + (host.height / 2);
-									if(tx >= 0 && tx < host.width && ay >= 0 && ay < host.height) {
+									int airY = ty + (host.height / 2);
+									if(tx >= 0 && tx < host.width && airY >= 0 && airY < host.height) {
 										GameState.levelGround = host.map[tx, ty];
-										GameState.levelAir = host.map[tx, ay];
+										GameState.levelAir = host.map[tx, airY];
 									}
 									else {
 										GameState.levelGround = GameState.levelAir = 0;
@@ -63,12 +63,12 @@ namespace Startron {
 							case Constant.ENTITY_MOON:
 								tx = GameState.bodyPosX + Constant.SCREEN_V + (GameState.flipSide ? Constant.SCREEN_V : 0);
 								ty = GameState.bodyPosY + Constant.DOCK_GROUND_H;
-								ta = Constant.SCREEN_V / 2;
+								beamOffset = Constant.SCREEN_V / 2;
 								if(tx >= 0 && tx < host.width && ty >= 0 && ty < host.height) {
-									int ay = ty + (host.height / 2);
-									if(tx >= 0 && tx < host.width && ay >= 0 && ay < host.height) {
+									int airY = ty + (host.height / 2);
+									if(tx >= 0 && tx < host.width && airY >= 0 && airY < host.height) {
 										GameState.levelGround = host.map[tx, ty];
-										GameState.levelAir = host.map[tx, ay];
+										GameState.levelAir = host.map[tx, airY];
 									}
 									else {
 										GameState.levelGround = GameState.levelAir = 0;
@@ -81,12 +81,12 @@ namespace Startron {
 							case Constant.ENTITY_PLANET:
 								tx = GameState.bodyPosX + (Constant.SCREEN_H * 2) + (GameState.flipSide ? (Constant.SCREEN_H * 2) : 0);
 								ty = GameState.bodyPosY + (Constant.DOCK_GROUND_H * 2);
-								ta = Constant.SCREEN_V;
+								beamOffset = Constant.SCREEN_V;
 								if(tx >= 0 && tx < host.width && ty >= 0 && ty < host.height) {
-									int ay = ty + (host.height / 2);
-									if(tx >= 0 && tx < host.width && ay >= 0 && ay < host.height) {
+									int airY = ty + (host.height / 2);
+									if(tx >= 0 && tx < host.width && airY >= 0 && airY < host.height) {
 										GameState.levelGround = host.map[tx, ty];
-										GameState.levelAir = host.map[tx, ay];
+										GameState.levelAir = host.map[tx, airY];
 									}
 									else {
 										GameState.levelGround = GameState.levelAir = 0;
@@ -110,7 +110,7 @@ namespace Startron {
 									if(GameState.inventory[GameState.cargoChoice, 0] == 0 || GameState.inventory[GameState.cargoChoice, 1] <= 0) {
 										GameUtil.SetWarning(GameState.text.GetText("nothingToBeam"));
 									}
-									else if(tx < 0 || tx >= host.width || ty + ta < 0 || ty + ta >= host.height) {
+									else if(tx < 0 || tx >= host.width || ty + beamOffset < 0 || ty + beamOffset >= host.height) {
 										// Off the edge of the map there is no site to beam to.
 										GameUtil.SetWarning(GameState.text.GetText("noBeamSite"));
 									}
@@ -120,8 +120,8 @@ namespace Startron {
 										// body has all ratings at zero, it also raises a colony
 										// headline.
 										if(GameState.inventory[GameState.cargoChoice, 0] == 97
-										   && host.map[tx, ty+ta] == 103) {
-											host.map[tx, ty+ta] = 121;
+										   && host.map[tx, ty+beamOffset] == 103) {
+											host.map[tx, ty+beamOffset] = 121;
 											InventoryUtil.Take(GameState.inventory, (byte)GameState.inventory[GameState.cargoChoice, 0]);
 											TileUtil.ClearSupply(host, tx, ty);
 											GameState.supplyTicks = Constant.SHOP_COOLDOWN_TIME;
@@ -129,8 +129,8 @@ namespace Startron {
 												GameState.headline = GameState.text.GetText("eventColony") + host.name;
 											}
 										}
-										else if(host.map[tx, ty+ta] == 0 || host.map[tx, ty+ta] == 15 || host.map[tx, ty+ta] == 17) {
-											host.map[tx, ty+ta] = TileUtil.GetTileFromResource((byte)GameState.inventory[GameState.cargoChoice, 0]);
+										else if(host.map[tx, ty+beamOffset] == 0 || host.map[tx, ty+beamOffset] == 15 || host.map[tx, ty+beamOffset] == 17) {
+											host.map[tx, ty+beamOffset] = TileUtil.GetTileFromResource((byte)GameState.inventory[GameState.cargoChoice, 0]);
 											InventoryUtil.Take(GameState.inventory, (byte)GameState.inventory[GameState.cargoChoice, 0]);
 										}
 										else {
@@ -152,7 +152,7 @@ namespace Startron {
 					GameUtil.Transition(GameState.location, Constant.ENGINEERING);
 				}
 				else if(input.vKey || input.cKey) {
-					GameUtil.Transition(GameState.location, 0);
+					GameUtil.Transition(GameState.location, Constant.OVERVIEW);
 				}
 				else if(input.rKey) {
 					if(GameUtil.SystemHasBlackHole(GameState.systems[GameState.inSystem])) {

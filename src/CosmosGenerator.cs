@@ -37,12 +37,12 @@ namespace Startron {
             gridY[0] = random.Next(-4, 5);
             taken[gridX[0] + GRID_RADIUS, gridY[0] + GRID_RADIUS] = true;
             systems[0] = new System("Sol", 12, gridX[0] * GRID_X, gridY[0] * GRID_Y, 6);
-            systems[0].entities[0] = MakeEntity("Earth", 3, CommunityType.metropolis, 60);
-            systems[0].entities[1] = MakeEntity(LanguageUtil.GenerateUnknownName(), 7, 0, 80);
-            systems[0].entities[2] = MakeEntity("Luna", 2, 0, 100);
-            systems[0].entities[3] = MakeEntity(LanguageUtil.GenerateUnknownName(), 1, 0, 120);
-            systems[0].entities[4] = MakeEntity(LanguageUtil.GenerateUnknownName(), 4, 0, 140);
-            systems[0].entities[5] = MakeEntity(LanguageUtil.GenerateUnknownName(), 5, 0, 160);
+            systems[0].entities[0] = MakeEntity("Earth", Constant.ENTITY_PLANET, CommunityType.metropolis, 60);
+            systems[0].entities[1] = MakeEntity(LanguageUtil.GenerateUnknownName(), Constant.ENTITY_STATION, 0, 80);
+            systems[0].entities[2] = MakeEntity("Luna", Constant.ENTITY_MOON, 0, 100);
+            systems[0].entities[3] = MakeEntity(LanguageUtil.GenerateUnknownName(), Constant.ENTITY_ROCKS, 0, 120);
+            systems[0].entities[4] = MakeEntity(LanguageUtil.GenerateUnknownName(), Constant.ENTITY_GAS_GIANT, 0, 140);
+            systems[0].entities[5] = MakeEntity(LanguageUtil.GenerateUnknownName(), Constant.ENTITY_TREASURE_CACHE, 0, 160);
 
             // Each new system hangs off one random system already placed, in a free grid direction
             // (0 n, 1 e, 2 s, 3 w), so the links are two-way and form a tree with no loop.
@@ -77,7 +77,7 @@ namespace Startron {
                     continue;
                 }
                 Entity body = systems[1 + random.Next(SYSTEM_COUNT - 1)].entities[0];
-                while(body.map == null || body.type == 7) {
+                while(body.map == null || body.type == Constant.ENTITY_STATION) {
                     body = systems[1 + random.Next(SYSTEM_COUNT - 1)].entities[0];
                 }
                 Scatter(body.map, c, true, 1);
@@ -131,7 +131,7 @@ namespace Startron {
             for(int i = 0; i < system.entities.Length; i++) {
                 byte entityType = ENTITY_LOTS[random.Next(ENTITY_LOTS.Length)];
                 // A third of the planets hold a community (town, city, metropolis or outpost)
-                byte subType = entityType == 3 && random.Next(3) == 0 ? (byte)random.Next(1, 5) : (byte)0;
+                byte subType = entityType == Constant.ENTITY_PLANET && random.Next(3) == 0 ? (byte)random.Next(1, 5) : (byte)0;
                 system.entities[i] = MakeEntity(LanguageUtil.GenerateUnknownName(), entityType, subType, 40 + i * 18 + random.Next(10));
             }
             return system;
@@ -144,13 +144,13 @@ namespace Startron {
             Entity entity;
 
             switch(type) {
-                case 6:
+                case Constant.ENTITY_SHIP:
                     entity = new Entity(LanguageUtil.GenerateVesselName(), type, 0, distance, angle, true, 0, 0, 0);
                     break;
-                case 8:
+                case Constant.ENTITY_WORM:
                     entity = new Entity(name, type, 0, distance, angle, true, 30, 4, 100);
                     break;
-                case 9:
+                case Constant.ENTITY_WHALE:
                     entity = new Entity(name, type, 0, distance, angle, false, 20, 100, 25);
                     break;
                 default:
@@ -168,7 +168,7 @@ namespace Startron {
                 entity.ratingProduction = random.Next(10, 60);
             }
 
-            if(type <= 4 || type == 7) {
+            if(type <= 4 || type == Constant.ENTITY_STATION) {
                 GeneratePlanetMap(entity, subType > 0, subType > 0);
             }
             return entity;
@@ -178,10 +178,10 @@ namespace Startron {
         ///
         public static void GeneratePlanetMap(Entity entity, bool settlement, bool petroop) {
             switch(entity.type) {
-                case 1: entity.width = 64; entity.height = 64; break;
-                case 2: entity.width = 128; entity.height = 64; break;
-                case 3: entity.width = 256; entity.height = 128; break;
-                case 4: entity.width = 128; entity.height = 128; break;
+                case Constant.ENTITY_ROCKS: entity.width = 64; entity.height = 64; break;
+                case Constant.ENTITY_MOON: entity.width = 128; entity.height = 64; break;
+                case Constant.ENTITY_PLANET: entity.width = 256; entity.height = 128; break;
+                case Constant.ENTITY_GAS_GIANT: entity.width = 128; entity.height = 128; break;
                 default: entity.width = 32; entity.height = 32; break;
             }
 
@@ -190,7 +190,7 @@ namespace Startron {
             entity.map = map;
             entity.tempMap = new byte[entity.width, entity.height];
 
-            if(entity.type == 7) {
+            if(entity.type == Constant.ENTITY_STATION) {
                 // Hull with solar panels either side and the dock where the ship arrives (bodyPos 0,0)
                 for(int x = 2; x < 30; x++) {
                     for(int y = 5; y < 11; y++) {
@@ -208,8 +208,8 @@ namespace Startron {
 
             // Ground: a disc on each side of a sphere (moon 64x32, planet 128x64), a cluster of
             // rocks, or a few floating platforms over a gas giant
-            byte baseTile = entity.type == 3 ? (byte)99 : (byte)98;
-            if(entity.type == 2 || entity.type == 3) {
+            byte baseTile = entity.type == Constant.ENTITY_PLANET ? (byte)99 : (byte)98;
+            if(entity.type == Constant.ENTITY_MOON || entity.type == Constant.ENTITY_PLANET) {
                 int side = entity.width / 2;
                 for(int x = 0; x < entity.width; x++) {
                     for(int y = 0; y < half; y++) {
@@ -222,9 +222,9 @@ namespace Startron {
                 }
             }
             else {
-                int blobs = entity.type == 1 ? 6 : 3;
+                int blobs = entity.type == Constant.ENTITY_ROCKS ? 6 : 3;
                 for(int i = 0; i < blobs; i++) {
-                    int r = entity.type == 1 ? random.Next(3, 8) : 2;
+                    int r = entity.type == Constant.ENTITY_ROCKS ? random.Next(3, 8) : 2;
                     Fill(map, baseTile, r * 2 + random.Next(entity.width - r * 4), r + random.Next(half - r * 2), r, false);
                 }
             }
@@ -233,7 +233,7 @@ namespace Startron {
             for(int i = 0; i < entity.width / 4; i++) {
                 Fill(map, ORES[random.Next(ORES.Length)], random.Next(entity.width), random.Next(half), random.Next(1, 4), true);
             }
-            if(entity.type == 3) {
+            if(entity.type == Constant.ENTITY_PLANET) {
                 for(int i = 0; i < 8; i++) {
                     Fill(map, 1, random.Next(entity.width), random.Next(half), random.Next(2, 6), true);
                 }
@@ -250,14 +250,14 @@ namespace Startron {
             }
 
             // Trojan hives on some wild planets
-            if(entity.type == 3 && !settlement && random.Next(4) == 0) {
+            if(entity.type == Constant.ENTITY_PLANET && !settlement && random.Next(4) == 0) {
                 Scatter(map, 205, false, 3);
             }
 
             // Streets on the front side: roads every 8 columns and 6 rows, wires between, houses
             // (121, some still empty 103) beside them
             if(settlement) {
-                int blocks = entity.subType == 0 || entity.subType == CommunityType.outpost ? 2 : entity.subType + 1;
+                int blocks = entity.subType == CommunityType.minimal || entity.subType == CommunityType.outpost ? 2 : entity.subType + 1;
                 int left = 64 - blocks * 4;
                 int top = 32 - blocks * 3;
                 for(int x = left; x <= left + blocks * 8; x++) {

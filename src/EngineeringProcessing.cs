@@ -17,15 +17,15 @@ namespace Startron
 
             if (input.bKey)
             {
-                GameUtil.Transition(GameState.location, 4);
+                GameUtil.Transition(GameState.location, Constant.BRIDGE);
             }
             else if (input.cKey)
             {
-                GameUtil.Transition(GameState.location, 2);
+                GameUtil.Transition(GameState.location, Constant.CARGO_BAY);
             }
             else if (input.vKey || input.eKey)
             {
-                GameUtil.Transition(GameState.location, 0);
+                GameUtil.Transition(GameState.location, Constant.OVERVIEW);
             }
             else if (input.rKey)
             {
@@ -77,8 +77,7 @@ namespace Startron
 
                         for (int j = 0; j < repair.resources.GetLength(0); j++)
                         {
-                            // The cast to byte assumes each required amount fits in 0 to 255.
-                            InventoryUtil.Take(GameState.inventory, repair.resources[j, 0], (byte)(repair.resources[j, 1]));
+                            InventoryUtil.Take(GameState.inventory, repair.resources[j, 0], repair.resources[j, 1]);
                         }
 
                         break;
@@ -119,7 +118,7 @@ namespace Startron
 
                         if (!GameState.buildUnlimited)
                         {
-                            InventoryUtil.Take(GameState.inventory, (byte)144, (byte)10);
+                            InventoryUtil.Take(GameState.inventory, 144, 10);
                         }
 
                         GameState.maxPetroop++;
@@ -128,7 +127,7 @@ namespace Startron
                     }
                     else
                     {
-                        beeper.Beep(262, 50);
+                        beeper.Beep(Constant.ARP_FAIL, 50);
 
                         GameUtil.SetWarning(GameState.text.GetText("petroopUpgradeWarning"));
                     }
@@ -146,7 +145,7 @@ namespace Startron
 
                         if (!GameState.buildUnlimited)
                         {
-                            InventoryUtil.Take(GameState.inventory, (byte)138, (byte)10);
+                            InventoryUtil.Take(GameState.inventory, 138, 10);
                         }
 
                         GameState.petroop++;
@@ -155,7 +154,7 @@ namespace Startron
                     }
                     else
                     {
-                        beeper.Beep(262, 50);
+                        beeper.Beep(Constant.ARP_FAIL, 50);
 
                         GameUtil.SetWarning(GameState.text.GetText("fuelConvertWarning"));
                     }

@@ -157,8 +157,8 @@ namespace Startron {
             GameState.playerDataObfuscated = false;
 
             // Place
-            GameState.location = 0;
-            GameState.perspective = 0;
+            GameState.location = Constant.LOCATION_COSMOS;
+            GameState.perspective = Constant.OVERVIEW;
             GameState.flipSide = false;
             GameState.cosmosPosX = 0;
             GameState.cosmosPosY = 0;
@@ -240,7 +240,7 @@ namespace Startron {
             GameState.systemPosX = 0;
             GameState.systemPosY = 0;
 
-            Transition(Constant.LOCATION_SYSTEM, 0);
+            Transition(Constant.LOCATION_SYSTEM, Constant.OVERVIEW);
         }
 
         /// <summary> Gets a random portrait frame for a card player </summary>

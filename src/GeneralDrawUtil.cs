@@ -337,14 +337,14 @@ namespace Startron
         public static void DrawBox(short colour, int startX, int startY, int endX, int endY)
         {
             short frame = IsLight(colour) ? (short)8 : (short)7;
-            string corners = colour == 6 ? "╭╮╰╯" : "┌┐└┘";
+            string corners = colour == (short)BoxStyle.rounded ? "╭╮╰╯" : "┌┐└┘";
 
             for (int x = startX; x < endX; x++)
             {
                 for (int y = startY; y < endY; y++)
                 {
                     char character = ' ';
-                    if (colour != 0)
+                    if (colour != (short)BoxStyle.black)
                     {
                         bool left = x == startX, right = x == endX - 1, top = y == startY, bottom = y == endY - 1;
                         if (top && left) character = corners[0];

@@ -26,10 +26,10 @@ namespace Startron
                 }
                 for(int distance = 1; distance <= spokeLength; distance++)
                 {
-                    int drawX = (int)(Math.Sin((angle + degrees) * (Math.PI / 180)) * distance);
+                    int drawX = (int)(Math.Sin((angle + degrees) * Constant.ANGLE_TO_RADIAN) * distance);
                     // Y is halved because console cells are about twice as tall as they are wide;
                     // the minus sign makes angle 0 point up.
-                    int drawY = (int)(-Math.Cos((angle + degrees) * (Math.PI / 180)) * distance * 0.5);
+                    int drawY = (int)(-Math.Cos((angle + degrees) * Constant.ANGLE_TO_RADIAN) * distance * 0.5);
                     if(drawX + x >= leftBound && drawX + x < rightBound && drawY + y >= topBound && drawY + y < bottomBound)
                     {
                         GeneralDrawUtil.DrawCharacter(frontColour, backColour, character, drawX + x, drawY + y);
@@ -80,26 +80,26 @@ namespace Startron
                 13 => 'K',
                 _ => value.ToString()[0],
             };
-            char face;
+            char suitChar;
             if(card < MiniGameConstant.DIAMONDS_ACE)
             {
-                face = '♥';
+                suitChar = '♥';
                 // Colour 4 for red suits, 0 for black.
                 colour = 4;
             }
             else if(card < MiniGameConstant.CLUBS_ACE)
             {
-                face = '♦';
+                suitChar = '♦';
                 colour = 4;
             }
             else if(card < MiniGameConstant.SPADES_ACE)
             {
-                face = '♣';
+                suitChar = '♣';
                 colour = 0;
             }
             else
             {
-                face = '♠';
+                suitChar = '♠';
                 colour = 0;
             }
 
@@ -109,13 +109,13 @@ namespace Startron
             {
                 if(sideways)
                 {
-                    GeneralDrawUtil.DrawCharacter(colour, face, x + 3, y + 1);
-                    GeneralDrawUtil.DrawCharacter(colour, face, x + width - 4, y + height - 2);
+                    GeneralDrawUtil.DrawCharacter(colour, suitChar, x + 3, y + 1);
+                    GeneralDrawUtil.DrawCharacter(colour, suitChar, x + width - 4, y + height - 2);
                 }
                 else
                 {
-                    GeneralDrawUtil.DrawCharacter(colour, face, x + 1, y + 2);
-                    GeneralDrawUtil.DrawCharacter(colour, face, x + width - 2, y + height - 3);
+                    GeneralDrawUtil.DrawCharacter(colour, suitChar, x + 1, y + 2);
+                    GeneralDrawUtil.DrawCharacter(colour, suitChar, x + width - 2, y + height - 3);
                 }
                 GeneralDrawUtil.DrawCharacter(colour, valueChar, x + 1, y + 1);
                 GeneralDrawUtil.DrawCharacter(colour, valueChar, x + width - 3, y + height - 2);
@@ -127,13 +127,13 @@ namespace Startron
             {
                 if(sideways)
                 {
-                    GeneralDrawUtil.DrawCharacter(colour, face, x + 2, y + 1);
-                    GeneralDrawUtil.DrawCharacter(colour, face, x + width - 3, y + height - 2);
+                    GeneralDrawUtil.DrawCharacter(colour, suitChar, x + 2, y + 1);
+                    GeneralDrawUtil.DrawCharacter(colour, suitChar, x + width - 3, y + height - 2);
                 }
                 else
                 {
-                    GeneralDrawUtil.DrawCharacter(colour, face, x + 1, y + 2);
-                    GeneralDrawUtil.DrawCharacter(colour, face, x + width - 2, y + height - 3);
+                    GeneralDrawUtil.DrawCharacter(colour, suitChar, x + 1, y + 2);
+                    GeneralDrawUtil.DrawCharacter(colour, suitChar, x + width - 2, y + height - 3);
                 }
                 GeneralDrawUtil.DrawCharacter(colour, valueChar, x + 1, y + 1);
                 GeneralDrawUtil.DrawCharacter(colour, valueChar, x + width - 2, y + height - 2);
@@ -171,14 +171,14 @@ namespace Startron
                     {
                         if(i % 2 == 0)
                         {
-                            GeneralDrawUtil.DrawCharacter((short)1, '▓', i, j);
+                            GeneralDrawUtil.DrawCharacter(1, '▓', i, j);
                         }
                     }
                     else
                     {
                         if(i % 2 == 1)
                         {
-                            GeneralDrawUtil.DrawCharacter((short)1, '▓', i, j);
+                            GeneralDrawUtil.DrawCharacter(1, '▓', i, j);
                         }
                     }
                 }

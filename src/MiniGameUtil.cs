@@ -11,8 +11,8 @@ namespace Startron
         /// </summary>
         public static byte GetCardValue(byte card)
         {
-            int val = card % (MiniGameConstant.CARDS_IN_DECK / 4) + 1;
-            return (byte)(val > 10 ? 10 : val);
+            int rank = card % (MiniGameConstant.CARDS_IN_DECK / 4) + 1;
+            return (byte)(rank > 10 ? 10 : rank);
         }
 
         public static void ResetSpacejack()

@@ -19,15 +19,15 @@ namespace Startron
                 GameState.leftBridgeChat = new string[6];
                 GameState.rightBridgeChat = new string[6];
                 GameState.shields = false;
-                GameUtil.Transition(GameState.location, 4);
+                GameUtil.Transition(GameState.location, Constant.BRIDGE);
             }
             else if (input.cKey)
             {
-                GameUtil.Transition(GameState.location, 2);
+                GameUtil.Transition(GameState.location, Constant.CARGO_BAY);
             }
             else if (input.eKey)
             {
-                GameUtil.Transition(GameState.location, 1);
+                GameUtil.Transition(GameState.location, Constant.ENGINEERING);
             }
             else if (input.rKey)
             {

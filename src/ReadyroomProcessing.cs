@@ -14,20 +14,20 @@ namespace Startron
 
             if (input.cKey)
             {
-                GameUtil.Transition(GameState.location, 2);
+                GameUtil.Transition(GameState.location, Constant.CARGO_BAY);
             }
             else if (input.eKey)
             {
-                GameUtil.Transition(GameState.location, 1);
+                GameUtil.Transition(GameState.location, Constant.ENGINEERING);
             }
             else if (input.vKey)
             {
-                GameUtil.Transition(GameState.location, 0);
+                GameUtil.Transition(GameState.location, Constant.OVERVIEW);
             }
             else if (input.bKey || input.aKey)
             {
                 // Both b and a lead to the same destination.
-                GameUtil.Transition(GameState.location, 4);
+                GameUtil.Transition(GameState.location, Constant.BRIDGE);
             }
             else if (input.rKey)
             {

@@ -241,13 +241,13 @@ namespace Startron
                 bgOffsetEntityX = (int)((360 - inEntity.angle + (GameState.cam3DAY * 2d) + 90d) / 360d * GameState.screenWidth * 4d);
 
                 // No offset adjustments if standing beside a celestial body in a building to be able to use the doorways normally
-                if ((GameState.perspective != 0 || GameState.location != 2) && GameState.mode != 3)
+                if ((GameState.perspective != Constant.OVERVIEW || GameState.location != Constant.LOCATION_BODY) && GameState.mode != Constant.MODE_MENU)
                 {
                     // Offset to the side of the screen to use as backdrops
                     bgOffsetEntityY = -(int)(GameState.halfMidScreenY + GameState.cam3DAX);
 
                     // Check if the target is in a building and adjust the min and max screen width shifts accordingly so the action scene seems to move
-                    if (inEntity.type == 7)
+                    if (inEntity.type == Constant.ENTITY_STATION)
                     {
                         // Each room shifts the backdrop by 48 columns, so changing rooms scrolls
                         // the distant centre.
@@ -471,29 +471,29 @@ namespace Startron
         /// <summary>
         /// Draws a wormhole centre object to the screen with the specified characteristics
         /// </summary>
-        public static void DrawWormHole(int x, int y, int radius, int gapSize, float masterAngleOffset)
+        public static void DrawWormHole(int x, int y, int radius, int gapSize, float masterAngle)
         {
             // The '▓' layer is drawn after the '░' layer, so it covers it where they overlap.
-            DrawSwirl(x, y, radius, gapSize, 0.2f, masterAngleOffset, '░');
-            DrawSwirl(x, y, radius, gapSize, 0.1f, masterAngleOffset, '▓');
+            DrawSwirl(x, y, radius, gapSize, 0.2f, masterAngle, '░');
+            DrawSwirl(x, y, radius, gapSize, 0.1f, masterAngle, '▓');
         }
 
         /// <summary>
         /// Draws swirls from the specified parameters over each other to give the effect of galaxies
         /// </summary>
-        public static void DrawGalaxy(int x, int y, int radius, float masterAngleOffset)
+        public static void DrawGalaxy(int x, int y, int radius, float masterAngle)
         {
             // Each layer uses a different rotation rate. The last two layers use '▓' and are drawn
             // on top of the '░' layers.
-            DrawSwirl(x, y, radius, 5, 0.2f, masterAngleOffset, '░');
-            DrawSwirl(x, y, radius, 5, 0.3f, masterAngleOffset, '░');
-            DrawSwirl(x, y, radius, 5, 0.4f, masterAngleOffset, '░');
-            DrawSwirl(x, y, radius, 5, 0.5f, masterAngleOffset, '░');
-            DrawSwirl(x, y, radius, 5, 0.6f, masterAngleOffset, '░');
-            DrawSwirl(x, y, radius, 5, 0.8f, masterAngleOffset, '░');
-            DrawSwirl(x, y, radius, 5, 0.9f, masterAngleOffset, '░');
-            DrawSwirl(x, y, radius, 25, 0.1f, masterAngleOffset, '▓');
-            DrawSwirl(x, y, radius, 3, 0.7f, masterAngleOffset, '▓');
+            DrawSwirl(x, y, radius, 5, 0.2f, masterAngle, '░');
+            DrawSwirl(x, y, radius, 5, 0.3f, masterAngle, '░');
+            DrawSwirl(x, y, radius, 5, 0.4f, masterAngle, '░');
+            DrawSwirl(x, y, radius, 5, 0.5f, masterAngle, '░');
+            DrawSwirl(x, y, radius, 5, 0.6f, masterAngle, '░');
+            DrawSwirl(x, y, radius, 5, 0.8f, masterAngle, '░');
+            DrawSwirl(x, y, radius, 5, 0.9f, masterAngle, '░');
+            DrawSwirl(x, y, radius, 25, 0.1f, masterAngle, '▓');
+            DrawSwirl(x, y, radius, 3, 0.7f, masterAngle, '▓');
         }
 
         /// <summary>
@@ -671,14 +671,14 @@ namespace Startron
                 // radiusMax, nothing is drawn.
                 for (float j = radiusMin; j <= radiusMax + 0.5f; j += 0.5f)
                 {
-                    int increaseX = x + (int)(Math.Sin(i * DegreesToRadians) * j);
-                    int increaseY = y + (int)(-Math.Cos(i * DegreesToRadians) * j * 0.5f);
+                    int posX = x + (int)(Math.Sin(i * DegreesToRadians) * j);
+                    int posY = y + (int)(-Math.Cos(i * DegreesToRadians) * j * 0.5f);
 
                     // Points off screen are skipped rather than wrapped. Only the background
                     // colour is set, so whatever character is already in the cell remains.
-                    if (increaseX >= 0 && increaseX < GameState.screenWidth && increaseY >= 0 && increaseY < GameState.screenHeight)
+                    if (posX >= 0 && posX < GameState.screenWidth && posY >= 0 && posY < GameState.screenHeight)
                     {
-                        GeneralDrawUtil.screen[increaseX, increaseY].BackColour = colour;
+                        GeneralDrawUtil.screen[posX, posY].BackColour = colour;
                     }
                 }
             }
@@ -692,18 +692,18 @@ namespace Startron
             float offset = 360;
             int innerRadius = radius / 2;
 
-            for (int masterAngle = 1; masterAngle <= radius; masterAngle++)
+            for (int ringRadius = 1; ringRadius <= radius; ringRadius++)
             {
                 // The inner loop always covers 360 degrees, but its start angle drops by
                 // angleOffset on each ring, which twists the bands.
                 for (int i = (int)offset; i < 360 + offset; i += 3)
                 {
-                    int increaseX = (int)(Math.Sin((masterAngleOffset + i) * DegreesToRadians) * masterAngle);
-                    int increaseY = (int)(-Math.Cos((masterAngleOffset + i) * DegreesToRadians) * masterAngle * 0.5f);
+                    int increaseX = (int)(Math.Sin((masterAngleOffset + i) * DegreesToRadians) * ringRadius);
+                    int increaseY = (int)(-Math.Cos((masterAngleOffset + i) * DegreesToRadians) * ringRadius * 0.5f);
 
                     // The inner half of the radius uses the secondary colour and the outer half
                     // the primary colour.
-                    GeneralDrawUtil.DrawCharacter(masterAngle < innerRadius ? secondaryColour
+                    GeneralDrawUtil.DrawCharacter(ringRadius < innerRadius ? secondaryColour
                          : primaryColour, '≡', x + increaseX, y + increaseY);
                 }
 
@@ -1159,7 +1159,7 @@ namespace Startron
         /// </summary>
         public static void DrawConnector(byte tile, int x, int y, int mapX, int mapY, bool lit, bool n, bool e, bool s, bool w)
         {
-            char manualCharacter;
+            char character;
             short groundColour = lit ? GameState.litGroundColour : GameState.darkGroundColour;
             short shadeColour = lit ? (short)ConsoleColor.DarkGray : (short)ConsoleColor.Black;
 
@@ -1197,12 +1197,12 @@ namespace Startron
                 case 193:
                 case 194:
                 case 195:
-                    manualCharacter = GetDoubleConnector(n, e, s, w);
+                    character = GetDoubleConnector(n, e, s, w);
                     if (IsAnimatedFrameTile(mapX, mapY))
                     {
-                        manualCharacter = '☺';
+                        character = '☺';
                     }
-                    GeneralDrawUtil.DrawCharacter(shadeColour, groundColour, manualCharacter, x, y);
+                    GeneralDrawUtil.DrawCharacter(shadeColour, groundColour, character, x, y);
                     break;
 
                 // Single lines
@@ -1218,18 +1218,18 @@ namespace Startron
                 case 201:
                 case 202:
                 case 203:
-                    manualCharacter = GetSingleConnector(n, e, s, w);
+                    character = GetSingleConnector(n, e, s, w);
 
                     // Cells where mapX and mapY have the same parity are yellow on one flash
                     // phase, and the others are yellow on the other phase, so the checkerboard
                     // inverts each toggle.
                     if ((GameState.flash && mapX % 2 == mapY % 2) || (!GameState.flash && mapX % 2 != mapY % 2))
                     {
-                        GeneralDrawUtil.DrawCharacter((short)ConsoleColor.DarkYellow, groundColour, manualCharacter, x, y);
+                        GeneralDrawUtil.DrawCharacter((short)ConsoleColor.DarkYellow, groundColour, character, x, y);
                     }
                     else
                     {
-                        GeneralDrawUtil.DrawCharacter((short)ConsoleColor.DarkBlue, groundColour, manualCharacter, x, y);
+                        GeneralDrawUtil.DrawCharacter((short)ConsoleColor.DarkBlue, groundColour, character, x, y);
                     }
                     break;
 
@@ -1272,19 +1272,19 @@ namespace Startron
             // straight cases. A single neighbour, or none at all, ends in a straight line ('─'
             // when north and south are both absent, '│' otherwise). Every combination assigns a
             // character, so the initial value is never what gets returned.
-            char manualCharacter = '┼';
-            if (n && e && s && w) { manualCharacter = '┼'; }
-            else if (!n && e && s && w) { manualCharacter = '┬'; }
-            else if (n && !e && s && w) { manualCharacter = '┤'; }
-            else if (n && e && !s && w) { manualCharacter = '┴'; }
-            else if (n && e && s && !w) { manualCharacter = '├'; }
-            else if (!n && !e && s && w) { manualCharacter = '┐'; }
-            else if (!n && e && s && !w) { manualCharacter = '┌'; }
-            else if (n && !e && !s && w) { manualCharacter = '┘'; }
-            else if (n && e && !s && !w) { manualCharacter = '└'; }
-            else if (!n && !s) { manualCharacter = '─'; }
-            else if (!e && !w) { manualCharacter = '│'; }
-            return manualCharacter;
+            char character = '┼';
+            if (n && e && s && w) { character = '┼'; }
+            else if (!n && e && s && w) { character = '┬'; }
+            else if (n && !e && s && w) { character = '┤'; }
+            else if (n && e && !s && w) { character = '┴'; }
+            else if (n && e && s && !w) { character = '├'; }
+            else if (!n && !e && s && w) { character = '┐'; }
+            else if (!n && e && s && !w) { character = '┌'; }
+            else if (n && !e && !s && w) { character = '┘'; }
+            else if (n && e && !s && !w) { character = '└'; }
+            else if (!n && !s) { character = '─'; }
+            else if (!e && !w) { character = '│'; }
+            return character;
         }
 
         /// <summary>
@@ -1293,19 +1293,19 @@ namespace Startron
         private static char GetDoubleConnector(bool n, bool e, bool s, bool w)
         {
             // Same decision order as GetSingleConnector, using double-line characters.
-            char manualCharacter = '╬';
-            if (n && e && s && w) { manualCharacter = '╬'; }
-            else if (!n && e && s && w) { manualCharacter = '╦'; }
-            else if (n && !e && s && w) { manualCharacter = '╣'; }
-            else if (n && e && !s && w) { manualCharacter = '╩'; }
-            else if (n && e && s && !w) { manualCharacter = '╠'; }
-            else if (!n && !e && s && w) { manualCharacter = '╗'; }
-            else if (!n && e && s && !w) { manualCharacter = '╔'; }
-            else if (n && !e && !s && w) { manualCharacter = '╝'; }
-            else if (n && e && !s && !w) { manualCharacter = '╚'; }
-            else if (!n && !s) { manualCharacter = '═'; }
-            else if (!e && !w) { manualCharacter = '║'; }
-            return manualCharacter;
+            char character = '╬';
+            if (n && e && s && w) { character = '╬'; }
+            else if (!n && e && s && w) { character = '╦'; }
+            else if (n && !e && s && w) { character = '╣'; }
+            else if (n && e && !s && w) { character = '╩'; }
+            else if (n && e && s && !w) { character = '╠'; }
+            else if (!n && !e && s && w) { character = '╗'; }
+            else if (!n && e && s && !w) { character = '╔'; }
+            else if (n && !e && !s && w) { character = '╝'; }
+            else if (n && e && !s && !w) { character = '╚'; }
+            else if (!n && !s) { character = '═'; }
+            else if (!e && !w) { character = '║'; }
+            return character;
         }
 
         /// <summary>
@@ -1336,12 +1336,12 @@ namespace Startron
         /// <summary>
         /// Gets the appropriate star colour for drawing in the galaxy backdrop
         /// </summary>
-        public static short GetGalaxyColour(int typeCount)
+        public static short GetGalaxyColour(int counter)
         {
             short colour;
 
             // Values outside 1 to 7 all give cyan.
-            switch (typeCount)
+            switch (counter)
             {
                 case 1: colour = (short)ConsoleColor.White; break;
                 case 2: colour = (short)ConsoleColor.Gray; break;

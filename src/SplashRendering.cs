@@ -14,7 +14,7 @@ namespace Startron {
             } else {
                 xpos = GameState.creditsSplashPosition2;
             }
-            GeneralDrawUtil.DrawBox((short) 9, xpos - 7, GameState.midScreenY - 2, xpos + 8, GameState.midScreenY + 2);
+            GeneralDrawUtil.DrawBox(9, xpos - 7, GameState.midScreenY - 2, xpos + 8, GameState.midScreenY + 2);
             GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits1"), xpos, GameState.midScreenY - 1);
             GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits2"), xpos, GameState.midScreenY);
         }

@@ -43,11 +43,11 @@ namespace Startron
         // Frames 24 and 25 are the static frames; they flicker with the flash state while the
         // comms are damaged, while the static timer runs, or when the sender's own frame is
         // static.
-        if(transmission.frame == 24 || transmission.frame == 25 ||
-          AttributeUtil.Contains(GameState.damages, 3) ||
+        if(transmission.frame == Constant.EVENT_STATIC || transmission.frame == 25 ||
+          AttributeUtil.Contains(GameState.damages, Tile.COMMS) ||
           GameState.transmissionStaticUpdate > ProgramUtil.GetMillis())
         {
-          ImageDrawUtil.DrawCharacterFrame(GameState.flash ? (byte)24 : (byte)25, 3, 13);
+          ImageDrawUtil.DrawCharacterFrame(GameState.flash ? Constant.EVENT_STATIC : (byte)25, 3, 13);
         }
         else
         {
@@ -56,7 +56,7 @@ namespace Startron
 
         // Damage type 3 or a black hole in the current system garbles the text again on every
         // draw.
-        if(AttributeUtil.Contains(GameState.damages, 3) || GameUtil.SystemHasBlackHole(GameState.systems[GameState.inSystem]))
+        if(AttributeUtil.Contains(GameState.damages, Tile.COMMS) || GameUtil.SystemHasBlackHole(GameState.systems[GameState.inSystem]))
         {
           string text = "";
 

@@ -3,7 +3,7 @@
 namespace WMPLib
 {
     /// <summary>The player's transport controls: play and stop.</summary>
-    public class Controls
+    public class IWMPControls
     {
         public bool playing;
 
@@ -13,7 +13,7 @@ namespace WMPLib
     }
 
     /// <summary>The player's settings: the modes set through setMode, such as "loop".</summary>
-    public class Settings
+    public class IWMPSettings
     {
         public bool loop;
 
@@ -29,14 +29,14 @@ namespace WMPLib
     public interface WindowsMediaPlayer
     {
         string URL { get; set; }
-        Controls controls { get; }
-        Settings settings { get; }
+        IWMPControls controls { get; }
+        IWMPSettings settings { get; }
     }
 
     public class WindowsMediaPlayerClass : WindowsMediaPlayer
     {
         public string URL { get; set; }
-        public Controls controls { get; } = new Controls();
-        public Settings settings { get; } = new Settings();
+        public IWMPControls controls { get; } = new IWMPControls();
+        public IWMPSettings settings { get; } = new IWMPSettings();
     }
 }

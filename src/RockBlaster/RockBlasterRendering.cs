@@ -1,3 +1,5 @@
+using Startron.Draw;
+
 namespace Startron.RockBlaster
 {
     /// <summary>
@@ -14,7 +16,7 @@ namespace Startron.RockBlaster
             int bottom = RockBlasterProcessing.Bottom();
 
             // The frame, then a black play area inside it
-            GeneralDrawUtil.DrawBox(1, left - 1, top - 1, right + 1, bottom + 1);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.blue, left - 1, top - 1, right + 1, bottom + 1);
             GeneralDrawUtil.DrawBox(Constant.BLACK, left, top, right, bottom);
 
             for (int i = 0; i < RockBlasterProcessing.MAX_ROCKS; i++)
@@ -53,7 +55,7 @@ namespace Startron.RockBlaster
             // Side panel
             int panelX = right + 2;
 
-            GeneralDrawUtil.DrawBox(1, panelX, top - 1, panelX + 24, top + 11);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.blue, panelX, top - 1, panelX + 24, top + 11);
             GeneralDrawUtil.DrawText(GameState.text.GetText("rockBlasterTitle"), panelX + 2, top + 1);
             GeneralDrawUtil.DrawText(GameState.text.GetText("score") + RockBlasterProcessing.score, panelX + 2, top + 3);
             GeneralDrawUtil.DrawText(GameState.text.GetText("highScore") + GameState.rockBlasterHighScore, panelX + 2, top + 4);

@@ -32,13 +32,13 @@ namespace Startron.Spacejack
             }
 
             // The opponents: portrait, bet or fold and, once the round is over, their total.
-            GeneralDrawUtil.DrawBox(0, midX - 57, midY - 8, midX - 49, midY - 4);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.black, midX - 57, midY - 8, midX - 49, midY - 4);
             ImageDrawUtil.DrawCharacterFrame(SpacejackGameState.leftFrame, midX - 56, midY - 8);
             DrawSeat(1, midX - 56, midY - 3);
-            GeneralDrawUtil.DrawBox(0, midX - 37, midY - 17, midX - 29, midY - 13);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.black, midX - 37, midY - 17, midX - 29, midY - 13);
             ImageDrawUtil.DrawCharacterFrame(SpacejackGameState.topFrame, midX - 36, midY - 17);
             DrawSeat(2, midX - 36, midY - 12);
-            GeneralDrawUtil.DrawBox(0, midX + 48, midY - 8, midX + 56, midY - 4);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.black, midX + 48, midY - 8, midX + 56, midY - 4);
             ImageDrawUtil.DrawCharacterFrame(SpacejackGameState.rightFrame, midX + 49, midY - 8);
             DrawSeat(3, midX + 49, midY - 3);
 

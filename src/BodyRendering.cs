@@ -1,4 +1,5 @@
 using System;
+using Startron.Draw;
 
 namespace Startron
 {
@@ -52,31 +53,31 @@ namespace Startron
             {
                 // Each size is the full map width. Sphere types show only halfWidth columns at a
                 // time.
-                case 1: // 64x32
+                case Constant.ENTITY_ROCKS: // 64x32
                     width = 64;
                     height = 32;
                     halfWidth = 32;
                     halfHeight = 16;
                     break;
-                case 2: // 128x32
+                case Constant.ENTITY_MOON: // 128x32
                     width = 128;
                     height = 32;
                     halfWidth = 64;
                     halfHeight = 16;
                     break;
-                case 3: // 256x64
+                case Constant.ENTITY_PLANET: // 256x64
                     width = 256;
                     height = 64;
                     halfWidth = 128;
                     halfHeight = 32;
                     break;
-                case 4: // 128x64
+                case Constant.ENTITY_GAS_GIANT: // 128x64
                     width = 128;
                     height = 64;
                     halfWidth = 64;
                     halfHeight = 32;
                     break;
-                case 7:
+                case Constant.ENTITY_STATION:
                     width = 32;
                     height = 16;
                     halfWidth = 16;
@@ -156,12 +157,12 @@ namespace Startron
             switch (entity.type)
             {
                 // Normal map
-                case 1:
-                case 4:
+                case Constant.ENTITY_ROCKS:
+                case Constant.ENTITY_GAS_GIANT:
                     int offsetX = GameState.midScreenX - halfWidth - GameState.camPosX;
                     int offsetY = GameState.midScreenY - halfHeight - GameState.camPosY;
 
-                    if (entity.type == 4)
+                    if (entity.type == Constant.ENTITY_GAS_GIANT)
                     {
                         // The brightness term cycles through 0.0 to 0.9 in steps of 0.1 with the
                         // system index, so different systems give their gas giants a different
@@ -230,7 +231,7 @@ namespace Startron
                             // are the ground layer and rows height..2*height-1 are the layer above
                             // it, so y + height reads the same cell one layer up. Values 0 and 15
                             // are skipped there, so nothing is drawn over the ground for them.
-                            if (entity.map[n, y + height] != 15 && entity.map[n, y + height] != 0)
+                            if (entity.map[n, y + height] != Tile.air && entity.map[n, y + height] != Tile.emptiness)
                             {
                                 SpaceDrawUtil.DrawTile(entity.map[n, y + height], offsetX + n, offsetY + y, systemLit & backLit);
                             }
@@ -238,8 +239,8 @@ namespace Startron
                     }
                     break;
                 // Sphere map
-                case 2:
-                case 3:
+                case Constant.ENTITY_MOON:
+                case Constant.ENTITY_PLANET:
                     offsetX = GameState.midScreenX - halfWidth - GameState.camPosX;
                     offsetY = GameState.midScreenY - halfHeight - GameState.camPosY;
 
@@ -249,7 +250,7 @@ namespace Startron
                     int halfDiskStart = (int)(((360 - entity.angle - 90) / 360f) * width);
                     int halfDiskEnd = (int)(((360 - entity.angle + 90) / 360f) * width);
 
-                    if (entity.type == 3)
+                    if (entity.type == Constant.ENTITY_PLANET)
                     {
                         switch (entity.subType)
                         {
@@ -308,7 +309,7 @@ namespace Startron
                                     break;
                             }
 
-                            if (entity.map[lookX, y + height] != 15 && entity.map[lookX, y + height] != 0)
+                            if (entity.map[lookX, y + height] != Tile.air && entity.map[lookX, y + height] != Tile.emptiness)
                             {
                                 switch (entity.map[lookX, y + height])
                                 {
@@ -340,7 +341,7 @@ namespace Startron
                         {
                             // Draw detail bands
 
-                            if (entity.map[lookX, y + height] != 15 && entity.map[lookX, y + height] != 0)
+                            if (entity.map[lookX, y + height] != Tile.air && entity.map[lookX, y + height] != Tile.emptiness)
                             {
                                 switch (entity.map[lookX, y + height])
                                 {
@@ -412,7 +413,7 @@ namespace Startron
                         GameState.flash ? (short)4 : (short)1,
                         GameState.flash ? (short)1 : (short)4, '→', offsetX + halfWidth + 2, offsetY + halfHeight);
                     break;
-                case 7:
+                case Constant.ENTITY_STATION:
                     offsetX = GameState.midScreenX - halfWidth - GameState.camPosX;
                     offsetY = GameState.midScreenY - halfHeight - GameState.camPosY;
 
@@ -472,7 +473,7 @@ namespace Startron
 
         private static void DrawClouds(Entity entity, bool systemLit)
         {
-            if (entity.type == 3)
+            if (entity.type == Constant.ENTITY_PLANET)
             {
                 // 256 is the type 3 map width. Clouds use the same lit-half span and wrap tests as
                 // the sphere surface, so they share its day and night boundary.
@@ -562,19 +563,19 @@ namespace Startron
             switch (GameState.userInterface)
             {
                 default:
-                    GeneralDrawUtil.DrawBox(colour: 6, startX: 0, startY: GameState.screenHeight - 11, endX: 16, endY: GameState.screenHeight);
+                    GeneralDrawUtil.DrawBox(colour: (short)BoxStyle.rounded, startX: 0, startY: GameState.screenHeight - 11, endX: 16, endY: GameState.screenHeight);
 
                     // These air tiles (215 to 217) open a structure interface with the i key.
                     if (GameState.levelAir == 215 || GameState.levelAir == 216 || GameState.levelAir == 217)
                     {
                         GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "interface"), x: 1, y: GameState.screenHeight - 10, highlightedChar: 'i'); // line 7
                     }
-                    if (inEntity.type == 2 || inEntity.type == 3)
+                    if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET)
                     {
                         GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "flip"), x: 1, y: GameState.screenHeight - 9, highlightedChar: 'f'); // line 8
                     }
 
-                    if ((inEntity.type == 2 || inEntity.type == 3 || inEntity.type == 1 || inEntity.type == 4) && (GameState.inSystem != 0 || GameState.inEntity != 0))
+                    if ((inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET || inEntity.type == Constant.ENTITY_ROCKS || inEntity.type == Constant.ENTITY_GAS_GIANT) && (GameState.inSystem != 0 || GameState.inEntity != 0))
                     {
                         if (GameState.buildMenuOpen)
                         {
@@ -583,21 +584,21 @@ namespace Startron
                         }
                         else
                         {
-                            GeneralDrawUtil.DrawBox(colour: 6, startX: GameState.screenWidth - 24, startY: 1, endX: GameState.screenWidth, endY: 4); // right panel
+                            GeneralDrawUtil.DrawBox(colour: (short)BoxStyle.rounded, startX: GameState.screenWidth - 24, startY: 1, endX: GameState.screenWidth, endY: 4); // right panel
                             GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "buildMenu"), x: GameState.screenWidth - 23, y: 2, highlightedChar: 'u'); // (line 2)
                             GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "beamUp"), x: 1, y: GameState.screenHeight - 8); // line 9
                         }
                     }
                     else
                     {
-                        GeneralDrawUtil.DrawBox(colour: 6, startX: 0, startY: GameState.screenHeight - 13, endX: 16, endY: GameState.screenHeight); // extend left panel for additional UI
+                        GeneralDrawUtil.DrawBox(colour: (short)BoxStyle.rounded, startX: 0, startY: GameState.screenHeight - 13, endX: 16, endY: GameState.screenHeight); // extend left panel for additional UI
                     }
 
                     if (GameState.inSystem != 0 || GameState.inEntity != 0)
                     {
                         GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "deconstruct"), x: 1, y: GameState.screenHeight - 7, highlightedChar: 't'); // line 10
 
-                        if (inEntity.type != 7)
+                        if (inEntity.type != Constant.ENTITY_STATION)
                         {
                             GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "collect"), x: 1, y: GameState.screenHeight - 6, highlightedChar: 'l'); // line 11
                         }
@@ -614,17 +615,17 @@ namespace Startron
                             // This builds a cycling string of 0 to 3 dots while mining. For
                             // example, mineTick 1 gives 4 - 1 = 3 loop passes and two dots;
                             // mineTick 3 gives one pass and no dots.
-                            string builder = "";
+                            string dots = "";
 
                             for (int n = 0; n < 4 - GameState.mineTick % 4; n++)
                             {
                                 if (n > 0)
                                 {
-                                    builder += ".";
+                                    dots += ".";
                                 }
                             }
 
-                            GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "mining") + builder, x: 1, y: GameState.screenHeight - 5); // line 12
+                            GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "mining") + dots, x: 1, y: GameState.screenHeight - 5); // line 12
                         }
                     }
 
@@ -653,22 +654,22 @@ namespace Startron
                     GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "quit"), x: 1, y: GameState.screenHeight - 2, highlightedChar: 'q'); // line 15
 
                     // Tiles UI
-                    if (Constant.STRUCTURE_CHARACTERS.TryGetValue((short)GameState.levelAir, out char character))
+                    if (Constant.STRUCTURE_CHARACTERS.TryGetValue(GameState.levelAir, out char airCharacter))
                     {
-                        GeneralDrawUtil.DrawButton(text: GameState.text.GetText(key: "aboveGround") + GameState.text.GetTileName((byte)GameState.levelAir) + " " + character, colour: 1, x: 18, y: GameState.screenHeight - 5); // line 12
+                        GeneralDrawUtil.DrawButton(text: GameState.text.GetText(key: "aboveGround") + GameState.text.GetTileName(GameState.levelAir) + " " + airCharacter, colour: 1, x: 18, y: GameState.screenHeight - 5); // line 12
                     }
                     else
                     {
-                        GeneralDrawUtil.DrawButton(text: GameState.text.GetText(key: "aboveGround") + GameState.text.GetTileName((byte)GameState.levelAir), colour: 1, x: 18, y: GameState.screenHeight - 5); // line 12
+                        GeneralDrawUtil.DrawButton(text: GameState.text.GetText(key: "aboveGround") + GameState.text.GetTileName(GameState.levelAir), colour: 1, x: 18, y: GameState.screenHeight - 5); // line 12
                     }
 
-                    if (Constant.STRUCTURE_CHARACTERS.TryGetValue((short)GameState.levelGround, out char character2))
+                    if (Constant.STRUCTURE_CHARACTERS.TryGetValue(GameState.levelGround, out char groundCharacter))
                     {
-                        GeneralDrawUtil.DrawButton(text: GameState.text.GetText(key: "onGround") + GameState.text.GetTileName((byte)GameState.levelGround) + " " + character2, colour: 1, x: 18, y: GameState.screenHeight - 3); // line 14
+                        GeneralDrawUtil.DrawButton(text: GameState.text.GetText(key: "onGround") + GameState.text.GetTileName(GameState.levelGround) + " " + groundCharacter, colour: 1, x: 18, y: GameState.screenHeight - 3); // line 14
                     }
                     else
                     {
-                        GeneralDrawUtil.DrawButton(text: GameState.text.GetText(key: "onGround") + GameState.text.GetTileName((byte)GameState.levelGround), colour: 1, x: 18, y: GameState.screenHeight - 3); // line 14
+                        GeneralDrawUtil.DrawButton(text: GameState.text.GetText(key: "onGround") + GameState.text.GetTileName(GameState.levelGround), colour: 1, x: 18, y: GameState.screenHeight - 3); // line 14
                     }
 
                     break;
@@ -677,11 +678,11 @@ namespace Startron
                     int yMin = GameState.halfMidScreenY;
                     int xMax = GameState.screenWidth - GameState.halfMidScreenX;
 
-                    GeneralDrawUtil.DrawBox(colour: 1, startX: xMin, startY: yMin, endX: xMax, endY: yMin + 20);
+                    GeneralDrawUtil.DrawBox(colour: (short)BoxStyle.blue, startX: xMin, startY: yMin, endX: xMax, endY: yMin + 20);
                     GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "terraformer"), x: xMin + 2, y: yMin + 1);
                     GeneralDrawUtil.DrawText(text: GameState.text.GetText(key: "soilColour"), x: xMin + 3, y: yMin + 3);
 
-                    if (inEntity.type == 3)
+                    if (inEntity.type == Constant.ENTITY_PLANET)
                     {
                         GeneralDrawUtil.DrawCharacter(4, '█', xMin + 4, yMin + 4);
                         GeneralDrawUtil.DrawCharacter(6, '█', xMin + 6, yMin + 4);
@@ -705,9 +706,9 @@ namespace Startron
                     yMin = GameState.halfMidScreenY;
                     xMax = GameState.screenWidth - GameState.halfMidScreenX;
 
-                    GeneralDrawUtil.DrawBox(1, xMin, yMin, xMax, yMin + 20);
+                    GeneralDrawUtil.DrawBox((short)BoxStyle.blue, xMin, yMin, xMax, yMin + 20);
                     GeneralDrawUtil.DrawText(GameState.text.GetText("energyFunnel"), xMin + 2, yMin + 1);
-                    GeneralDrawUtil.DrawBox(0, xMax - 30, yMin + 1, xMax - 2, yMin + 14);
+                    GeneralDrawUtil.DrawBox((short)BoxStyle.black, xMax - 30, yMin + 1, xMax - 2, yMin + 14);
 
                     if (GameState.levelAir == 216)
                     {
@@ -779,7 +780,7 @@ namespace Startron
 
                                 switch (targetEntity.type)
                                 {
-                                    case 2:
+                                    case Constant.ENTITY_MOON:
                                         if (systemLit)
                                         {
                                             SpaceDrawUtil.DrawSphere(7, 8, previewOriginX, previewOriginY, 3, targetEntity.angle);
@@ -789,7 +790,7 @@ namespace Startron
                                             SpaceDrawUtil.DrawFilledCircle(8, previewOriginX, previewOriginY, 3);
                                         }
                                         break;
-                                    case 3:
+                                    case Constant.ENTITY_PLANET:
                                         if (systemLit)
                                         {
 
@@ -820,7 +821,7 @@ namespace Startron
                                             SpaceDrawUtil.DrawFilledCircle(4, previewOriginX, previewOriginY, 4);
                                         }
                                         break;
-                                    case 4:
+                                    case Constant.ENTITY_GAS_GIANT:
                                         if (systemLit)
                                         {
                                             SpaceDrawUtil.DrawSphere(10, 2, previewOriginX, previewOriginY, 5, targetEntity.angle);
@@ -836,7 +837,7 @@ namespace Startron
                                             previewOriginX,
                                             previewOriginY, 9, '≡');
                                         break;
-                                    case 8:
+                                    case Constant.ENTITY_WORM:
                                         SpaceDrawUtil.DrawSphere(12, 4, previewOriginX, previewOriginY, 3, targetEntity.angle);
 
                                         // Worm segments are spaced 3 columns apart, and each is
@@ -851,7 +852,7 @@ namespace Startron
                                         GeneralDrawUtil.DrawCharacter(7, GameState.wipeColour, '◄', previewOriginX - 3, previewOriginY - 1);
                                         GeneralDrawUtil.DrawCharacter(7, GameState.wipeColour, '◄', previewOriginX - 3, previewOriginY);
                                         break;
-                                    case 9:
+                                    case Constant.ENTITY_WHALE:
                                         SpaceDrawUtil.DrawSphere(8, 5, previewOriginX, previewOriginY, 2, targetEntity.angle);
                                         SpaceDrawUtil.DrawSphere(8, 9, previewOriginX + 3, (int)(previewOriginY + (Math.Sin((GameState.wormHoleAngle + 10) * ProgramUtil.DEGREES_TO_RADIANS) + 0.5)), 3, targetEntity.angle);
                                         SpaceDrawUtil.DrawSphere(8, 5, previewOriginX + 6, (int)(previewOriginY + (Math.Sin((GameState.wormHoleAngle + 20) * ProgramUtil.DEGREES_TO_RADIANS) + 0.5)), 3, targetEntity.angle);
@@ -860,9 +861,9 @@ namespace Startron
                                         SpaceDrawUtil.DrawSphere(8, 5, previewOriginX + 12, (int)(previewOriginY + (Math.Sin((GameState.wormHoleAngle + 40) * ProgramUtil.DEGREES_TO_RADIANS) + 0.5)), 2, targetEntity.angle);
                                         break;
                                     default:
-                                        Constant.ENTITY_CHARACTERS.TryGetValue((short)targetEntity.type, out char arrow);
+                                        Constant.ENTITY_CHARACTERS.TryGetValue(targetEntity.type, out char entityCharacter);
 
-                                        GeneralDrawUtil.DrawCharacter(15, arrow, previewOriginX, previewOriginY);
+                                        GeneralDrawUtil.DrawCharacter(15, entityCharacter, previewOriginX, previewOriginY);
                                         break;
                                 }
                             }
@@ -872,7 +873,7 @@ namespace Startron
                             GeneralDrawUtil.DrawRightText(GameState.text.GetText("energyFunnelAimCosmos"), xMax - 3, yMin + aimRangeModeUY + 10);
                             GeneralDrawUtil.DrawRightText(GameState.text.GetText("energyFunnelZoomIn"), xMax - 3, yMin + aimRangeModeUY + 11, GameState.energyFunnelZoomedIn ? 'o' : 'i');
 
-                            Constant.CENTRE_CHARACTERS.TryGetValue((short)targetSystem.type, out char markerCharacter);
+                            Constant.CENTRE_CHARACTERS.TryGetValue(targetSystem.type, out char markerCharacter);
                             GeneralDrawUtil.DrawCharacter(15, 0, markerCharacter, previewOriginX, previewOriginY);
 
                             // Each compass neighbour index is -1 when there is no link in that
@@ -880,30 +881,30 @@ namespace Startron
                             // and marker are drawn 5 rows or 10 columns out.
                             if (targetSystem.n > -1)
                             {
-                                Constant.CENTRE_CHARACTERS.TryGetValue((short)GameState.systems[targetSystem.n].type, out char scriptedCharacter);
-                                GeneralDrawUtil.DrawLine(8, previewOriginX, previewOriginY - 1, previewOriginX, previewOriginY - 5, 0);
-                                GeneralDrawUtil.DrawCharacter(15, 0, scriptedCharacter, previewOriginX, previewOriginY - 5);
+                                Constant.CENTRE_CHARACTERS.TryGetValue(GameState.systems[targetSystem.n].type, out char neighbourCharacter);
+                                GeneralDrawUtil.DrawLine(8, previewOriginX, previewOriginY - 1, previewOriginX, previewOriginY - 5, Constant.DIRECTION_NORTH);
+                                GeneralDrawUtil.DrawCharacter(15, 0, neighbourCharacter, previewOriginX, previewOriginY - 5);
                             }
 
                             if (targetSystem.e > -1)
                             {
-                                Constant.CENTRE_CHARACTERS.TryGetValue((short)GameState.systems[targetSystem.e].type, out char scriptedCharacter);
-                                GeneralDrawUtil.DrawLine(8, previewOriginX + 1, previewOriginY, previewOriginX + 10, previewOriginY, 1);
-                                GeneralDrawUtil.DrawCharacter(15, 0, scriptedCharacter, previewOriginX + 10, previewOriginY);
+                                Constant.CENTRE_CHARACTERS.TryGetValue(GameState.systems[targetSystem.e].type, out char neighbourCharacter);
+                                GeneralDrawUtil.DrawLine(8, previewOriginX + 1, previewOriginY, previewOriginX + 10, previewOriginY, Constant.DIRECTION_EAST);
+                                GeneralDrawUtil.DrawCharacter(15, 0, neighbourCharacter, previewOriginX + 10, previewOriginY);
                             }
 
                             if (targetSystem.s > -1)
                             {
-                                Constant.CENTRE_CHARACTERS.TryGetValue((short)GameState.systems[targetSystem.s].type, out char scriptedCharacter);
-                                GeneralDrawUtil.DrawLine(8, previewOriginX, previewOriginY + 1, previewOriginX, previewOriginY + 5, 2);
-                                GeneralDrawUtil.DrawCharacter(15, 0, scriptedCharacter, previewOriginX, previewOriginY + 5);
+                                Constant.CENTRE_CHARACTERS.TryGetValue(GameState.systems[targetSystem.s].type, out char neighbourCharacter);
+                                GeneralDrawUtil.DrawLine(8, previewOriginX, previewOriginY + 1, previewOriginX, previewOriginY + 5, Constant.DIRECTION_SOUTH);
+                                GeneralDrawUtil.DrawCharacter(15, 0, neighbourCharacter, previewOriginX, previewOriginY + 5);
                             }
 
                             if (targetSystem.w > -1)
                             {
-                                Constant.CENTRE_CHARACTERS.TryGetValue((short)GameState.systems[targetSystem.w].type, out char scriptedCharacter);
-                                GeneralDrawUtil.DrawLine(8, previewOriginX - 1, previewOriginY, previewOriginX - 10, previewOriginY, 3);
-                                GeneralDrawUtil.DrawCharacter(15, 0, scriptedCharacter, previewOriginX - 10, previewOriginY);
+                                Constant.CENTRE_CHARACTERS.TryGetValue(GameState.systems[targetSystem.w].type, out char neighbourCharacter);
+                                GeneralDrawUtil.DrawLine(8, previewOriginX - 1, previewOriginY, previewOriginX - 10, previewOriginY, Constant.DIRECTION_WEST);
+                                GeneralDrawUtil.DrawCharacter(15, 0, neighbourCharacter, previewOriginX - 10, previewOriginY);
                             }
                         }
                     }
@@ -917,7 +918,7 @@ namespace Startron
         {
             // The panel height grows with the number of build entries, so the instruction line at
             // 4 + Length still falls inside it.
-            GeneralDrawUtil.DrawBox(colour: 6, startX: GameState.screenWidth - 24, startY: 1, endX: GameState.screenWidth, endY: 6 + Constant.BUILD_MENU.Length); // right panel
+            GeneralDrawUtil.DrawBox(colour: (short)BoxStyle.rounded, startX: GameState.screenWidth - 24, startY: 1, endX: GameState.screenWidth, endY: 6 + Constant.BUILD_MENU.Length); // right panel
 
             GeneralDrawUtil.DrawCharacter(4, '→', GameState.screenWidth - 23, 3 + GameState.buildChoice);
             GeneralDrawUtil.DrawCharacter(4, '←', GameState.screenWidth - 3, 3 + GameState.buildChoice);
@@ -926,7 +927,7 @@ namespace Startron
             int line = 0;
             foreach (BuildTemplate template in Constant.BUILD_MENU)
             {
-                if (Constant.STRUCTURE_CHARACTERS.TryGetValue((short)template.tile, out char character))
+                if (Constant.STRUCTURE_CHARACTERS.TryGetValue(template.tile, out char character))
                 {
                     GeneralDrawUtil.DrawText(character + " " + GameState.text.GetTileName(template.tile), x: GameState.screenWidth - 22, y: 3 + line);
                 }
@@ -945,9 +946,9 @@ namespace Startron
         {
             BuildTemplate buildTemplate = Constant.BUILD_MENU[GameState.buildChoice];
 
-            GeneralDrawUtil.DrawBox(6, 0, 1, 30, 20);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, 0, 1, 30, 20);
 
-            if (Constant.STRUCTURE_CHARACTERS.TryGetValue((short)buildTemplate.tile, out char character))
+            if (Constant.STRUCTURE_CHARACTERS.TryGetValue(buildTemplate.tile, out char character))
             {
                 GeneralDrawUtil.DrawText(GameState.text.GetText("build") + GameState.text.GetTileName(buildTemplate.tile) + " " + character, x: 1, y: 2);
             }
@@ -971,7 +972,7 @@ namespace Startron
             // Only templates that have an image get the preview box.
             if (Constant.BUILDING_IMAGES.TryGetValue(buildTemplate.tile, out short[,] image))
             {
-                GeneralDrawUtil.DrawBox(0, 1, 11, 19, 19);
+                GeneralDrawUtil.DrawBox((short)BoxStyle.black, 1, 11, 19, 19);
                 ImageDrawUtil.DrawImage(image, 2, 12);
             }
         }

@@ -55,7 +55,7 @@ namespace Startron {
 				}
 				else {
 					if(input.cKey) {
-						GameUtil.Transition(GameState.location, 2);
+						GameUtil.Transition(GameState.location, Constant.CARGO_BAY);
 					}
 					if(input.eKey) {
 						GameUtil.Transition(GameState.location, Constant.ENGINEERING);
@@ -90,11 +90,11 @@ namespace Startron {
 										// not if the clue was the last transmission already.
 										if(GameState.GetLastTransmission() != null && GameState.GetLastTransmission().systemIndex == GameState.inSystem && GameState.GetLastTransmission().entityIndex == GameState.inEntity) {
 											if(!GameState.GetLastTransmission().text.Equals(GameState.text.GetText("pirateClue"))) {
-												GameUtil.SendTransmission(8, GameState.inSystem, GameState.inEntity, GameState.text.GetText("pirateClue"));
+												GameUtil.SendTransmission(Constant.EVENT_PIRATE_CLUE, GameState.inSystem, GameState.inEntity, GameState.text.GetText("pirateClue"));
 											}
 										}
 										else {
-											GameUtil.SendTransmission(8, GameState.inSystem, GameState.inEntity, GameState.text.GetText("pirate1") + currentEntity.name + GameState.text.GetText("pirate2"));
+											GameUtil.SendTransmission(Constant.EVENT_PIRATE_CLUE, GameState.inSystem, GameState.inEntity, GameState.text.GetText("pirate1") + currentEntity.name + GameState.text.GetText("pirate2"));
 										}
 										break;
 									case Constant.ENTITY_WORM:
@@ -327,7 +327,7 @@ namespace Startron {
 						// Swings the view 18 degrees per tick, a sine with amplitude 5 columns
 						// about mid-screen; 20 ticks cover one full cycle.
 						GameState.evasionAngle = ProgramUtil.WrapValue(GameState.evasionAngle + 18);
-						GameState.drawOffsetX = (short)(GameState.midScreenX + (Math.Sin((GameState.evasionAngle * (Math.PI / 180d))) * 5d));
+						GameState.drawOffsetX = (short)(GameState.midScreenX + (Math.Sin((GameState.evasionAngle * Constant.ANGLE_TO_RADIAN)) * 5d));
 					}
 					GameState.encounterCountdown--;
 				}

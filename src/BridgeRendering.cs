@@ -43,7 +43,7 @@ namespace Startron
 			bool lit = inSystem.type != 1 && inSystem.type != 7 && inSystem.type != 3;
 			switch (entity.type)
 			{
-				case 2:
+				case Constant.ENTITY_MOON:
 					if (lit)
 					{
 						SpaceDrawUtil.DrawSphere(7, 8, x, y, 7, entity.angle);
@@ -53,7 +53,7 @@ namespace Startron
 						SpaceDrawUtil.DrawFilledCircle(8, x, y, 7);
 					}
 					break;
-				case 3:
+				case Constant.ENTITY_PLANET:
 					if (lit)
 					{
 						SpaceDrawUtil.DrawSphere(9, 1, x, y, 10, entity.angle);
@@ -82,7 +82,7 @@ namespace Startron
 						SpaceDrawUtil.DrawFilledCircle(4, x, y, 9);
 					}
 					break;
-				case 4:
+				case Constant.ENTITY_GAS_GIANT:
 					if (lit)
 					{
 						SpaceDrawUtil.DrawSphere(10, 2, x, y, 11, entity.angle);
@@ -91,7 +91,7 @@ namespace Startron
 					{
 						SpaceDrawUtil.DrawFilledCircle(2, x, y, 11);
 					}
-					SpaceDrawUtil.DrawCircle((short)15, GameState.wipeColour, x, y, 19, '≡');
+					SpaceDrawUtil.DrawCircle(15, GameState.wipeColour, x, y, 19, '≡');
 					break;
 				case Constant.ENTITY_SHIP:
 					SpaceDrawUtil.DrawEgg(15, 8, x, y, 6, entity.angle);
@@ -102,22 +102,22 @@ namespace Startron
 					SpaceDrawUtil.DrawSphere(12, 4, x - 12, y, 6, entity.angle);
 					for (int i = 1; i <= 4; i++)
 					{
-						SpaceDrawUtil.DrawSphere(12, 4, x - 12 + i * 6, (int)(y + Math.Sin((GameState.wormAngle + i * 30) * (Math.PI / 180)) * 2 + 0.5), 4, entity.angle);
+						SpaceDrawUtil.DrawSphere(12, 4, x - 12 + i * 6, (int)(y + Math.Sin((GameState.wormAngle + i * 30) * Constant.ANGLE_TO_RADIAN) * 2 + 0.5), 4, entity.angle);
 					}
 					break;
 				case Constant.ENTITY_WHALE:
 					// The whale of the system map at twice the size, its ☼ flashing.
 					SpaceDrawUtil.DrawSphere(8, 5, x - 12, y, 4, entity.angle);
-					SpaceDrawUtil.DrawSphere(8, 9, x - 6, (int)(y + Math.Sin((GameState.wormHoleAngle + 10) * (Math.PI / 180)) * 2 + 0.5), 6, entity.angle);
-					SpaceDrawUtil.DrawSphere(8, 5, x, (int)(y + Math.Sin((GameState.wormHoleAngle + 20) * (Math.PI / 180)) * 2 + 0.5), 6, entity.angle);
-					GeneralDrawUtil.DrawCharacter(GameState.flash ? (short)3 : (short)9, '☼', x - 6, (int)(y + Math.Sin((GameState.wormHoleAngle + 20) * (Math.PI / 180)) * 2 + 0.5));
-					SpaceDrawUtil.DrawSphere(8, 9, x + 6, (int)(y + Math.Sin((GameState.wormHoleAngle + 30) * (Math.PI / 180)) * 2 + 0.5), 4, entity.angle);
-					SpaceDrawUtil.DrawSphere(8, 5, x + 12, (int)(y + Math.Sin((GameState.wormHoleAngle + 40) * (Math.PI / 180)) * 2 + 0.5), 4, entity.angle);
+					SpaceDrawUtil.DrawSphere(8, 9, x - 6, (int)(y + Math.Sin((GameState.wormHoleAngle + 10) * Constant.ANGLE_TO_RADIAN) * 2 + 0.5), 6, entity.angle);
+					SpaceDrawUtil.DrawSphere(8, 5, x, (int)(y + Math.Sin((GameState.wormHoleAngle + 20) * Constant.ANGLE_TO_RADIAN) * 2 + 0.5), 6, entity.angle);
+					GeneralDrawUtil.DrawCharacter(GameState.flash ? (short)3 : (short)9, '☼', x - 6, (int)(y + Math.Sin((GameState.wormHoleAngle + 20) * Constant.ANGLE_TO_RADIAN) * 2 + 0.5));
+					SpaceDrawUtil.DrawSphere(8, 9, x + 6, (int)(y + Math.Sin((GameState.wormHoleAngle + 30) * Constant.ANGLE_TO_RADIAN) * 2 + 0.5), 4, entity.angle);
+					SpaceDrawUtil.DrawSphere(8, 5, x + 12, (int)(y + Math.Sin((GameState.wormHoleAngle + 40) * Constant.ANGLE_TO_RADIAN) * 2 + 0.5), 4, entity.angle);
 					break;
 				default:
 					char symbol;
 					Constant.ENTITY_CHARACTERS.TryGetValue(entity.type, out symbol);
-					GeneralDrawUtil.DrawCharacter((short)15, symbol, x, y);
+					GeneralDrawUtil.DrawCharacter(15, symbol, x, y);
 					break;
 			}
 		}
@@ -149,7 +149,7 @@ namespace Startron
 					case 7:
 						GeneralDrawUtil.DrawText(inSystem.name + " " + GameState.text.GetText("nebula"), x, 3);
 						break;
-					case 3:
+					case Constant.SYSTEM_WORMHOLE:
 						GeneralDrawUtil.DrawText(inSystem.name + " " + GameState.text.GetText("wormHole"), x, 3);
 						break;
 					default:

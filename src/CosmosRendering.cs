@@ -1,4 +1,5 @@
 using System;
+using Startron.Draw;
 namespace Startron
 {
 	/// <summary>
@@ -19,7 +20,7 @@ namespace Startron
 			DrawStars();
 			DrawSystems();
 			DrawFlags();
-			DrawEntities();
+			DrawShip();
 			DrawUi();
 		}
 
@@ -66,52 +67,52 @@ namespace Startron
 			DrawLines(0, 255);
 			System currentSystem = GameUtil.GetCurrentSystem();
 
-			bool drewFullLine = false;
+			bool viewCentred = false;
 			for (int i = 0; i < GameState.systemCount; i++)
 			{
 				System system = GameState.systems[i];
 				int systemScreenPosX = system.x - GameState.cosmosPosX + GameState.midScreenX;
 				int systemScreenPosY = system.y - GameState.cosmosPosY + GameState.midScreenY;
-				// Only the system you are in sets drewFullLine. While the view is panned away from
+				// Only the system you are in sets viewCentred. While the view is panned away from
 				// it, a line is drawn from screen centre to that system and the route arrows are
 				// turned off.
 				if (i == GameState.inSystem)
 				{
-					// drewFullLine is carried across loop iterations, so the arrow branch below
+					// viewCentred is carried across loop iterations, so the arrow branch below
 					// only works for systems that come after inSystem in the array.
 					if (systemScreenPosX == GameState.midScreenX && systemScreenPosY == GameState.midScreenY)
 					{
-						drewFullLine = true;
+						viewCentred = true;
 					}
 					else
 					{
-						drewFullLine = false;
+						viewCentred = false;
 						GeneralDrawUtil.DrawLine((short)10, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY);
 					}
 				}
-				if (drewFullLine)
+				if (viewCentred)
 				{
 					// The n, s, e and w indices of the current system mark its neighbours. Each
 					// neighbour gets a line in its direction and an arrow showing which way to
 					// move.
 					if (i == currentSystem.n)
 					{
-						GeneralDrawUtil.DrawLine((short)1, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY, 0);
+						GeneralDrawUtil.DrawLine((short)1, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY, Constant.DIRECTION_NORTH);
 						GeneralDrawUtil.DrawCharacter((short)10, '↑', systemScreenPosX + 1, systemScreenPosY + 1);
 					}
 					if (i == currentSystem.s)
 					{
-						GeneralDrawUtil.DrawLine((short)1, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY, 2);
+						GeneralDrawUtil.DrawLine((short)1, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY, Constant.DIRECTION_SOUTH);
 						GeneralDrawUtil.DrawCharacter((short)10, '↓', systemScreenPosX + 1, systemScreenPosY + 1);
 					}
 					if (i == currentSystem.e)
 					{
-						GeneralDrawUtil.DrawLine((short)1, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY, 1);
+						GeneralDrawUtil.DrawLine((short)1, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY, Constant.DIRECTION_EAST);
 						GeneralDrawUtil.DrawCharacter((short)10, '→', systemScreenPosX + 1, systemScreenPosY + 1);
 					}
 					if (i == currentSystem.w)
 					{
-						GeneralDrawUtil.DrawLine((short)1, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY, 3);
+						GeneralDrawUtil.DrawLine((short)1, GameState.midScreenX, GameState.midScreenY, systemScreenPosX, systemScreenPosY, Constant.DIRECTION_WEST);
 						GeneralDrawUtil.DrawCharacter((short)10, '←', systemScreenPosX + 1, systemScreenPosY + 1);
 					}
 				}
@@ -130,7 +131,7 @@ namespace Startron
 			}
 
 			// The current system's name is shown only when the view is centred on it.
-			if (drewFullLine)
+			if (viewCentred)
 			{
 				currentSystem = GameUtil.GetCurrentSystem();
 				int currentSystemScreenPosX = currentSystem.x - GameState.cosmosPosX + GameState.midScreenX;
@@ -191,7 +192,7 @@ namespace Startron
 			short lineColour = systemIndex == GameState.inSystem ? (short)1 : (short)8;
 			int systemScreenPosX = system.x - GameState.cosmosPosX + GameState.midScreenX;
 			int systemScreenPosY = system.y - GameState.cosmosPosY + GameState.midScreenY;
-			if (excludeDirection != 0 && system.n > -1)
+			if (excludeDirection != Constant.DIRECTION_NORTH && system.n > -1)
 			{
 				int neighbourScreenPosX = GameState.systems[system.n].x - GameState.cosmosPosX + GameState.midScreenX;
 				int neighbourScreenPosY = GameState.systems[system.n].y - GameState.cosmosPosY + GameState.midScreenY;
@@ -199,63 +200,63 @@ namespace Startron
 				// points back toward it.
 				if (system.n == GameState.inSystem)
 				{
-					GeneralDrawUtil.DrawLine((short)1, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, 0);
+					GeneralDrawUtil.DrawLine((short)1, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, Constant.DIRECTION_NORTH);
 					GeneralDrawUtil.DrawCharacter((short)10, '↓', systemScreenPosX + 1, systemScreenPosY + 1);
 				}
 				else
 				{
-					GeneralDrawUtil.DrawLine(lineColour, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, 0);
+					GeneralDrawUtil.DrawLine(lineColour, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, Constant.DIRECTION_NORTH);
 				}
-				DrawLines(system.n, 2);
+				DrawLines(system.n, Constant.DIRECTION_SOUTH);
 			}
-			if (excludeDirection != 2 && system.s > -1)
+			if (excludeDirection != Constant.DIRECTION_SOUTH && system.s > -1)
 			{
 				int neighbourScreenPosX = GameState.systems[system.s].x - GameState.cosmosPosX + GameState.midScreenX;
 				int neighbourScreenPosY = GameState.systems[system.s].y - GameState.cosmosPosY + GameState.midScreenY;
 				if (system.s == GameState.inSystem)
 				{
-					GeneralDrawUtil.DrawLine((short)1, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, 2);
+					GeneralDrawUtil.DrawLine((short)1, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, Constant.DIRECTION_SOUTH);
 					GeneralDrawUtil.DrawCharacter((short)10, '↑', systemScreenPosX + 1, systemScreenPosY + 1);
 				}
 				else
 				{
-					GeneralDrawUtil.DrawLine(lineColour, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, 2);
+					GeneralDrawUtil.DrawLine(lineColour, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, Constant.DIRECTION_SOUTH);
 				}
-				DrawLines(system.s, 0);
+				DrawLines(system.s, Constant.DIRECTION_NORTH);
 			}
-			if (excludeDirection != 1 && system.e > -1)
+			if (excludeDirection != Constant.DIRECTION_EAST && system.e > -1)
 			{
 				int neighbourScreenPosX = GameState.systems[system.e].x - GameState.cosmosPosX + GameState.midScreenX;
 				int neighbourScreenPosY = GameState.systems[system.e].y - GameState.cosmosPosY + GameState.midScreenY;
 				if (system.e == GameState.inSystem)
 				{
-					GeneralDrawUtil.DrawLine((short)1, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, 1);
+					GeneralDrawUtil.DrawLine((short)1, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, Constant.DIRECTION_EAST);
 					GeneralDrawUtil.DrawCharacter((short)10, '←', systemScreenPosX + 1, systemScreenPosY + 1);
 				}
 				else
 				{
-					GeneralDrawUtil.DrawLine(lineColour, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, 1);
+					GeneralDrawUtil.DrawLine(lineColour, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, Constant.DIRECTION_EAST);
 				}
-				DrawLines(system.e, 3);
+				DrawLines(system.e, Constant.DIRECTION_WEST);
 			}
-			if (excludeDirection != 3 && system.w > -1)
+			if (excludeDirection != Constant.DIRECTION_WEST && system.w > -1)
 			{
 				int neighbourScreenPosX = GameState.systems[system.w].x - GameState.cosmosPosX + GameState.midScreenX;
 				int neighbourScreenPosY = GameState.systems[system.w].y - GameState.cosmosPosY + GameState.midScreenY;
 				if (system.w == GameState.inSystem)
 				{
-					GeneralDrawUtil.DrawLine((short)1, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, 3);
+					GeneralDrawUtil.DrawLine((short)1, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, Constant.DIRECTION_WEST);
 					GeneralDrawUtil.DrawCharacter((short)10, '→', systemScreenPosX + 1, systemScreenPosY + 1);
 				}
 				else
 				{
-					GeneralDrawUtil.DrawLine(lineColour, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, 3);
+					GeneralDrawUtil.DrawLine(lineColour, systemScreenPosX, systemScreenPosY, neighbourScreenPosX, neighbourScreenPosY, Constant.DIRECTION_WEST);
 				}
-				DrawLines(system.w, 1);
+				DrawLines(system.w, Constant.DIRECTION_EAST);
 			}
 		}
 
-		private static void DrawEntities()
+		private static void DrawShip()
 		{
 			GeneralDrawUtil.DrawCharacter((short)15, GeneralDrawUtil.GetArrow4(GameState.shipDirection), GameState.midScreenX, GameState.midScreenY);
 		}
@@ -268,7 +269,7 @@ namespace Startron
 			String label = symbol.ToString() + " " + currentSystem.name;
 			GeneralDrawUtil.DrawButton(label, (short)1, 0, 0);
 
-			GeneralDrawUtil.DrawBox(6, 0, GameState.screenHeight - 6, 16, GameState.screenHeight);
+			GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, 0, GameState.screenHeight - 6, 16, GameState.screenHeight);
 			GeneralDrawUtil.DrawText(GameState.text.GetText("flag"), 1, GameState.screenHeight - 5, 'f');
 			if (GameState.systemAvailable)
 			{

@@ -105,7 +105,7 @@ namespace Startron
                     }
                     IntroProcessing.Process(input, beeper);
                     break;
-                case 3:
+                case Constant.MODE_MENU:
                     // Menu
                     if (ProgramUtil.isWindows)
                     {
@@ -125,7 +125,7 @@ namespace Startron
                     }
                     MenuProcessing.Process(input, beeper);
                     break;
-                case 4:
+                case Constant.MODE_PLAY:
                     // Play
                     if (ProgramUtil.isWindows)
                     {
@@ -144,17 +144,17 @@ namespace Startron
                         {
                             // Unknown perspective values fall back to the overview, so the switch
                             // always processes some view.
-                            case 0:
+                            case Constant.OVERVIEW:
                             default:
                                 // Split perspective with chat at top and cosmic readouts at bottom
                                 OverviewProcessing.Process(input, beeper);
                                 break;
-                            case 4:
+                            case Constant.BRIDGE:
                                 // Bridge - overview of ship's status at the top of the screen and space in 3D in the centre of the screen
                                 // and weapons systems and time display at bottom of screen
                                 BridgeProcessing.Process(input, beeper);
                                 break;
-                            case 1:
+                            case Constant.ENGINEERING:
                                 // Engineering - overview of ship's status at the top of the screen and engineering and diagnostics in the bottom of the screen
                                 EngineeringProcessing.Process(input, beeper);
                                 break;
@@ -162,11 +162,11 @@ namespace Startron
                                 // If in a base, secure storage - storage unlocked at base, shops at base, recreation at base
                                 StationProcessing.Process(input, beeper);
                                 break;
-                            case 6:
+                            case Constant.READY_ROOM:
                                 // Ready room - battle stations and damage control room
                                 ReadyroomProcessing.Process(input, beeper);
                                 break;
-                            case 2:
+                            case Constant.CARGO_BAY:
                                 // Cargobay - crew manifest, inventory (and ship status) and build room
                                 CargoBayProcessing.Process(input, beeper);
                                 break;
@@ -177,16 +177,16 @@ namespace Startron
                         {
                             // Location is processed as well as perspective, every frame; unknown
                             // locations fall back to the cosmos map.
-                            case 0:
+                            case Constant.LOCATION_COSMOS:
                             default:
                                 // Cosmos map
                                 CosmosProcessing.Process(input, beeper);
                                 break;
-                            case 1:
+                            case Constant.LOCATION_SYSTEM:
                                 // System map
                                 SystemProcessing.Process(input, beeper);
                                 break;
-                            case 2:
+                            case Constant.LOCATION_BODY:
                                 // Body map / encounter
                                 BodyProcessing.Process(input, beeper);
                                 break;
@@ -233,30 +233,30 @@ namespace Startron
                 case 2:
                     IntroRendering.Draw();
                     break;
-                case 3:
+                case Constant.MODE_MENU:
                     MenuRendering.Draw();
                     break;
-                case 4:
+                case Constant.MODE_PLAY:
                     // Perspective switch
                     switch (GameState.perspective)
                     {
                         // Only the overview perspective draws the map background first; the other
                         // perspectives fill the screen themselves.
-                        case 0:
+                        case Constant.OVERVIEW:
                         default:
                             // First render the cosmos background
                             switch (GameState.location)
                             {
-                                case 0:
+                                case Constant.LOCATION_COSMOS:
                                 default:
                                     // Cosmos map
                                     CosmosRendering.Draw();
                                     break;
-                                case 1:
+                                case Constant.LOCATION_SYSTEM:
                                     // System map
                                     SystemRendering.Draw();
                                     break;
-                                case 2:
+                                case Constant.LOCATION_BODY:
                                     // Body map / encounter
                                     BodyRendering.Draw();
                                     break;
@@ -265,20 +265,20 @@ namespace Startron
                             // Now render the overview system
                             OverviewRendering.Draw();
                             break;
-                        case 4:
+                        case Constant.BRIDGE:
                             // Bridge - overview of ship's status at the top of the screen and space in 3D in the centre of the screen
                             // and shuttle operations, weapons systems and status at bottom of screen
                             BridgeRendering.Draw();
                             break;
-                        case 6:
+                        case Constant.READY_ROOM:
                             // Ready room - battle stations and damage control room
                             ReadyroomRendering.Draw();
                             break;
-                        case 2:
+                        case Constant.CARGO_BAY:
                             // Cargobay - manifest, inventory and build room
                             CargoBayRendering.Draw();
                             break;
-                        case 1:
+                        case Constant.ENGINEERING:
                             // Engineering - overview of ship's status at the top of the screen and engineering and diagnostics in the bottom of the screen
                             EngineeringRendering.Draw();
                             break;
@@ -393,7 +393,7 @@ namespace Startron
                     }
 
                     ProgramUtil.Save();
-                    GameState.mode = 3;
+                    GameState.mode = Constant.MODE_MENU;
                 }
 
                 // Captain's log

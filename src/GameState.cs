@@ -99,7 +99,7 @@ namespace Startron
 
         // Player state data
         public static byte perspective = 0;
-        public static byte location = 0;
+        public static byte location = Constant.LOCATION_COSMOS;
         public static byte storyPoint = 0;
         /// <summary>
         /// Fixed-size player arrays; code indexing them must stay inside these bounds, for example
@@ -141,9 +141,9 @@ namespace Startron
         /// Fixed pools of 64 particles each, with the matching last* index tracking the slot used
         /// most recently.
         /// </summary>
-        public static Particle[] particles = new Particle[64];
-        public static DustParticle[] dustParticles = new DustParticle[64];
-        public static CoronaParticle[] coronaParticles = new CoronaParticle[64];
+        public static Particle[] particles = new Particle[Constant.PARTICLE_COUNT];
+        public static DustParticle[] dustParticles = new DustParticle[Constant.PARTICLE_COUNT];
+        public static CoronaParticle[] coronaParticles = new CoronaParticle[Constant.PARTICLE_COUNT];
         public static Cloud[] clouds = new Cloud[512];
         public static System[] systems;
         public static bool buildMenuOpen = false;
@@ -164,7 +164,7 @@ namespace Startron
         /// <summary>
         /// Starts at 5.
         /// </summary>
-        public static byte room = 5;
+        public static byte room = Constant.OUTSIDE;
         public static byte page = 0;
         public static byte captainsLogLine = 0;
         public static byte supplyTicks = 0;

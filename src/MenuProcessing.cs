@@ -272,7 +272,7 @@ namespace Startron {
 							// A cloud leaving the left edge of its row, 3 columns past the limb at
 							// 64 minus the limit, reappears 3 columns past the right limb at 64
 							// plus the limit.
-							if(cloud.x < 64 - GameState.cloudLimits[cloud.y] + -3) {
+							if(cloud.x < 64 - GameState.cloudLimits[cloud.y] - 3) {
 								cloud.x = 64 + GameState.cloudLimits[cloud.y] + 3;
 							}
 						}

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Startron.Draw;
 
 namespace Startron {
 
@@ -49,8 +50,8 @@ namespace Startron {
             // The lit half spans 90 degrees either side of the facing angle, scaled to a
             // 256-column circumference. With angle 0: start = 270/360*256 = 192, end = 450/360*256
             // = 320, so the window runs past the circumference.
-            int startCounter = (int) ((360 - entity.angle - 90) / 360f * circumference);
-            int endCounter = (int) ((360 - entity.angle + 90) / 360f * circumference);
+            int litStart = (int) ((360 - entity.angle - 90) / 360f * circumference);
+            int litEnd = (int) ((360 - entity.angle + 90) / 360f * circumference);
 
             if (entity.type == EntityType.PLANET) {
                 switch (entity.subType) {
@@ -94,57 +95,55 @@ namespace Startron {
             // Only the first 128 columns are drawn, and each column is placed at originX + i
             // scaled by menuZoom.
             for (int i = 0; i < columnCount; i++) {
-                int convertedx = i;
-
                 for (int j = 0; j < layerDepth; j++) {
-                    tile = entity.map[convertedx, j];
+                    tile = entity.map[i, j];
 
                     // Road connectors and wire connectors take the same neighbour rules but
                     // different link tests. Every other tile is drawn plainly.
                     if (TileUtil.IsConnector(tile)) {
                         SpaceDrawUtil.DrawConnector(
-                            entity.map[convertedx, j],
+                            entity.map[i, j],
                             (int) ((originX + i) * GameState.menuZoom),
                             (int) ((originY + j) * GameState.menuZoom),
                             i,
                             j,
-                            (convertedx > startCounter && convertedx < endCounter) || (convertedx > circumference + startCounter) || (convertedx < endCounter - circumference),
-                            j > 0 && (TileUtil.ConnectsRoad(entity.map[convertedx, j - 1]) || TileUtil.ConnectsRoad(entity.map[convertedx, j + layerDepth - 1])),
-                            convertedx < circumference - 1 && (TileUtil.ConnectsRoad(entity.map[convertedx + 1, j]) || TileUtil.ConnectsRoad(entity.map[convertedx + 1, j + layerDepth])),
-                            j < layerDepth - 1 && (TileUtil.ConnectsRoad(entity.map[convertedx, j + 1]) || TileUtil.ConnectsRoad(entity.map[convertedx, j + layerDepth + 1])),
-                            convertedx > 0 && (TileUtil.ConnectsRoad(entity.map[convertedx - 1, j]) || TileUtil.ConnectsRoad(entity.map[convertedx - 1, j + layerDepth]))
+                            (i > litStart && i < litEnd) || (i > circumference + litStart) || (i < litEnd - circumference),
+                            j > 0 && (TileUtil.ConnectsRoad(entity.map[i, j - 1]) || TileUtil.ConnectsRoad(entity.map[i, j + layerDepth - 1])),
+                            i < circumference - 1 && (TileUtil.ConnectsRoad(entity.map[i + 1, j]) || TileUtil.ConnectsRoad(entity.map[i + 1, j + layerDepth])),
+                            j < layerDepth - 1 && (TileUtil.ConnectsRoad(entity.map[i, j + 1]) || TileUtil.ConnectsRoad(entity.map[i, j + layerDepth + 1])),
+                            i > 0 && (TileUtil.ConnectsRoad(entity.map[i - 1, j]) || TileUtil.ConnectsRoad(entity.map[i - 1, j + layerDepth]))
                         );
                     } else if (TileUtil.IsConnectorWire(tile)) {
                         SpaceDrawUtil.DrawConnector(
-                            entity.map[convertedx, j],
+                            entity.map[i, j],
                             (int) ((originX + i) * GameState.menuZoom),
                             (int) ((originY + j) * GameState.menuZoom),
                             i,
                             j,
-                            (convertedx > startCounter && convertedx < endCounter) || (convertedx > circumference + startCounter) || (convertedx < endCounter - circumference),
-                            j > 0 && (TileUtil.ConnectsWire(entity.map[convertedx, j - 1]) || TileUtil.ConnectsWire(entity.map[convertedx, j + layerDepth - 1])),
-                            convertedx < circumference - 1 && (TileUtil.ConnectsWire(entity.map[convertedx + 1, j]) || TileUtil.ConnectsWire(entity.map[convertedx + 1, j + layerDepth])),
-                            j < layerDepth - 1 && (TileUtil.ConnectsWire(entity.map[convertedx, j + 1]) || TileUtil.ConnectsWire(entity.map[convertedx, j + layerDepth + 1])),
-                            convertedx > 0 && (TileUtil.ConnectsWire(entity.map[convertedx - 1, j]) || TileUtil.ConnectsWire(entity.map[convertedx - 1, j + layerDepth]))
+                            (i > litStart && i < litEnd) || (i > circumference + litStart) || (i < litEnd - circumference),
+                            j > 0 && (TileUtil.ConnectsWire(entity.map[i, j - 1]) || TileUtil.ConnectsWire(entity.map[i, j + layerDepth - 1])),
+                            i < circumference - 1 && (TileUtil.ConnectsWire(entity.map[i + 1, j]) || TileUtil.ConnectsWire(entity.map[i + 1, j + layerDepth])),
+                            j < layerDepth - 1 && (TileUtil.ConnectsWire(entity.map[i, j + 1]) || TileUtil.ConnectsWire(entity.map[i, j + layerDepth + 1])),
+                            i > 0 && (TileUtil.ConnectsWire(entity.map[i - 1, j]) || TileUtil.ConnectsWire(entity.map[i - 1, j + layerDepth]))
                         );
                     } else {
                         SpaceDrawUtil.DrawTile(
-                            entity.map[convertedx, j],
+                            entity.map[i, j],
                             (int) ((originX + i) * GameState.menuZoom),
                             (int) ((originY + j) * GameState.menuZoom),
-                            (convertedx > startCounter && convertedx < endCounter) || (convertedx > circumference + startCounter) || (convertedx < endCounter - circumference)
+                            (i > litStart && i < litEnd) || (i > circumference + litStart) || (i < litEnd - circumference)
                         );
                     }
 
                     // The map holds two layers stacked in the second index: rows 0 to layerDepth-1
                     // are the front layer and rows layerDepth onward the back layer. A back tile
                     // is drawn over the front one only when it is neither air nor emptiness.
-                    if (entity.map[convertedx, j + layerDepth] != Tile.air && entity.map[convertedx, j + layerDepth] != Tile.emptiness) {
+                    if (entity.map[i, j + layerDepth] != Tile.air && entity.map[i, j + layerDepth] != Tile.emptiness) {
                         SpaceDrawUtil.DrawTile(
-                            entity.map[convertedx, j + layerDepth],
+                            entity.map[i, j + layerDepth],
                             (int) ((originX + i) * GameState.menuZoom),
                             (int) ((originY + j) * GameState.menuZoom),
-                            (convertedx > startCounter && convertedx < endCounter) || (convertedx > circumference + startCounter) || (convertedx < endCounter - circumference)
+                            (i > litStart && i < litEnd) || (i > circumference + litStart) || (i < litEnd - circumference)
                         );
                     }
                 }
@@ -154,17 +153,17 @@ namespace Startron {
         static void DrawClouds(Entity entity) {
             bool visible;
             int circumference = 256;
-            int startCounter = (int) ((360 - entity.angle - 90) / 360f * circumference);
-            int endCounter = (int) ((360 - entity.angle + 90) / 360f * circumference);
+            int litStart = (int) ((360 - entity.angle - 90) / 360f * circumference);
+            int litEnd = (int) ((360 - entity.angle + 90) / 360f * circumference);
 
             foreach (Cloud cloud in GameState.clouds) {
                 // Empty slots in the cloud array are skipped.
                 if (cloud != null) {
                     // The 4-column offset lines the light test up with cloud positions. The clouds
                     // themselves are drawn with a separate offset of 64 - 10.
-                    int calculatedx = cloud.x - 4;
+                    int lightTestX = cloud.x - 4;
 
-                    visible = (calculatedx > startCounter && calculatedx < endCounter) || (calculatedx > circumference + startCounter) || (calculatedx < endCounter - circumference);
+                    visible = (lightTestX > litStart && lightTestX < litEnd) || (lightTestX > circumference + litStart) || (lightTestX < litEnd - circumference);
 
                     GeneralDrawUtil.DrawCharacter(
                         (short) (visible ? 15 : 8),
@@ -191,8 +190,8 @@ namespace Startron {
             }
 
             if (GameState.squished) {
-                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("squishedHelp1"), (int) GameState.midScreenX, GameState.screenHeight - 4);
-                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("squishedHelp2"), (int) GameState.midScreenX, GameState.screenHeight - 3);
+                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("squishedHelp1"), GameState.midScreenX, GameState.screenHeight - 4);
+                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("squishedHelp2"), GameState.midScreenX, GameState.screenHeight - 3);
             }
 
             // New-game and regenerate can be clicked only while no save is pending or running.
@@ -233,7 +232,7 @@ namespace Startron {
 
             if (GameState.devMode) {
                 ImageDrawUtil.DrawColourTest();
-                GeneralDrawUtil.DrawBox(15, 23, 11, 41, 25);
+                GeneralDrawUtil.DrawBox(Constant.WHITE, 23, 11, 41, 25);
 
                 // The editor grid is 16 columns by DRAW_PAD_Y rows, drawn at the offset
                 // (DRAW_PAD_X, DRAW_PAD_Y). The picture value serves as both foreground and
@@ -263,26 +262,26 @@ namespace Startron {
 
             // A warning is drawn after a message at the same spot, so it covers it.
             if (GameState.message != null) {
-                GeneralDrawUtil.DrawButton(GameState.message, 9, 1, 5, 4);
+                GeneralDrawUtil.DrawButton(GameState.message, (short)ColourCore.good, 1, 5, 4);
             }
 
             if (GameState.warning != null) {
-                GeneralDrawUtil.DrawButton(GameState.warning, 4, 1, 5, 4);
+                GeneralDrawUtil.DrawButton(GameState.warning, (short)ColourCore.warning, 1, 5, 4);
             }
         }
 
         static void DrawCredits() {
-            GeneralDrawUtil.DrawBox(1, GameState.halfMidScreenX, (int) GameState.menuTitlePosition, GameState.screenWidth - GameState.halfMidScreenX, (int) GameState.menuTitlePosition + 21);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.blue, GameState.halfMidScreenX, (int) GameState.menuTitlePosition, GameState.screenWidth - GameState.halfMidScreenX, (int) GameState.menuTitlePosition + 21);
 
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits3"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 7);
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits4"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 8);
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits5"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 9);
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits6"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 11);
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits7"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 13);
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits8"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 14);
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits9"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 16);
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits10"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 17);
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits11"), (int) GameState.midScreenX, (int) GameState.menuTitlePosition + 19);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits3"), GameState.midScreenX, (int) GameState.menuTitlePosition + 7);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits4"), GameState.midScreenX, (int) GameState.menuTitlePosition + 8);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits5"), GameState.midScreenX, (int) GameState.menuTitlePosition + 9);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits6"), GameState.midScreenX, (int) GameState.menuTitlePosition + 11);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits7"), GameState.midScreenX, (int) GameState.menuTitlePosition + 13);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits8"), GameState.midScreenX, (int) GameState.menuTitlePosition + 14);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits9"), GameState.midScreenX, (int) GameState.menuTitlePosition + 16);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits10"), GameState.midScreenX, (int) GameState.menuTitlePosition + 17);
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("credits11"), GameState.midScreenX, (int) GameState.menuTitlePosition + 19);
 
             // The title is drawn after the box and text so it sits over the top edge of the
             // credits box.
@@ -300,46 +299,45 @@ namespace Startron {
             GeneralDrawUtil.DrawRightText(GameState.text.GetText("credits1") + " " + GameState.text.GetText("credits2"), GameState.screenWidth - 1, GameState.screenHeight - 1);
             GeneralDrawUtil.DrawText("v0.77", 0, GameState.screenHeight - 1);
 
-            GeneralDrawUtil.DrawBox(1, GameState.halfMidScreenX, GameState.midScreenY - 10, GameState.screenWidth - GameState.halfMidScreenX, GameState.midScreenY + 10);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.blue, GameState.halfMidScreenX, GameState.midScreenY - 10, GameState.screenWidth - GameState.halfMidScreenX, GameState.midScreenY + 10);
             GeneralDrawUtil.DrawText(GameState.text.GetText("options"), GameState.halfMidScreenX + 1, GameState.midScreenY - 9, 'o');
 
-            byte index = 0;
             // The options list depends on the platform, and optionsChoice indexes the same array.
             // It must stay below that array's length.
             string[] choiceArray = ProgramUtil.isWindows ? Constant.WINDOWS_OPTIONS : Constant.LINUX_OPTIONS;
 
             // Rows are 2 apart starting at midScreenY - 8, so a 20-row box holds at most 8 entries
             // before reaching the select hint at +8.
-            for (int i = 0; i < choiceArray.Length; index++, i++) {
+            for (int i = 0; i < choiceArray.Length; i++) {
                 string choice = choiceArray[i];
 
-                GeneralDrawUtil.DrawRightText(GameState.text.GetText(choice), GameState.midScreenX - 1, GameState.midScreenY + index * 2 - 8);
+                GeneralDrawUtil.DrawRightText(GameState.text.GetText(choice), GameState.midScreenX - 1, GameState.midScreenY + i * 2 - 8);
 
                 switch (choice) {
                     case "language": {
-                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.language), GameState.midScreenX + 3, GameState.midScreenY + index * 2 - 8);
+                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.language), GameState.midScreenX + 3, GameState.midScreenY + i * 2 - 8);
                         break;
                     }
                     case "autosave": {
                         // Autosave reads as off at intervals of 10000 or less, so only a larger
                         // interval counts as on.
-                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.autosaveInterval <= 10000 ? "off" : "on"), GameState.midScreenX + 3, GameState.midScreenY + index * 2 - 8);
+                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.autosaveInterval <= 10000 ? "off" : "on"), GameState.midScreenX + 3, GameState.midScreenY + i * 2 - 8);
                         break;
                     }
                     case "obfuscateSave": {
-                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.obfuscatePlayerData ? "on" : "off"), GameState.midScreenX + 3, GameState.midScreenY + index * 2 - 8);
+                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.obfuscatePlayerData ? "on" : "off"), GameState.midScreenX + 3, GameState.midScreenY + i * 2 - 8);
                         break;
                     }
                     case "transitionCinematics": {
-                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.transitionCinematics ? "on" : "off"), GameState.midScreenX + 3, GameState.midScreenY + index * 2 - 8);
+                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.transitionCinematics ? "on" : "off"), GameState.midScreenX + 3, GameState.midScreenY + i * 2 - 8);
                         break;
                     }
                     case "interfaceBeep": {
-                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.beeperOn ? "on" : "off"), GameState.midScreenX + 3, GameState.midScreenY + index * 2 - 8);
+                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.beeperOn ? "on" : "off"), GameState.midScreenX + 3, GameState.midScreenY + i * 2 - 8);
                         break;
                     }
                     case "linuxWindowRefresh": {
-                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.refreshLinuxTerminalOnDraw ? "on" : "off"), GameState.midScreenX + 3, GameState.midScreenY + index * 2 - 8);
+                        GeneralDrawUtil.DrawText(GameState.text.GetText(GameState.refreshLinuxTerminalOnDraw ? "on" : "off"), GameState.midScreenX + 3, GameState.midScreenY + i * 2 - 8);
                         break;
                     }
                 }
@@ -352,11 +350,11 @@ namespace Startron {
             GeneralDrawUtil.DrawText(GameState.text.GetText("optionsSelect"), GameState.halfMidScreenX + 1, GameState.midScreenY + 8);
 
             if (GameState.message != null) {
-                GeneralDrawUtil.DrawButton(GameState.message, 9, 1, 5, 4);
+                GeneralDrawUtil.DrawButton(GameState.message, (short)ColourCore.good, 1, 5, 4);
             }
 
             if (GameState.warning != null) {
-                GeneralDrawUtil.DrawButton(GameState.warning, 4, 1, 5, 4);
+                GeneralDrawUtil.DrawButton(GameState.warning, (short)ColourCore.warning, 1, 5, 4);
             }
         }
     }

@@ -136,7 +136,7 @@ namespace Startron {
                     // lines without a colon are skipped.
                     if(values.Length == 2) {
 
-                        string[] temp;
+                        string[] entries;
 
                         switch(values[0].Trim()) {
                             case  "version":
@@ -160,12 +160,12 @@ namespace Startron {
                                 break;
 
                             case "inventory":
-                                temp = values[1].Split(';');
+                                entries = values[1].Split(';');
                                 // The serialised list ends with a trailing ';', so the last split
                                 // element is empty and is skipped; e.g. "1,2;3,4;" fills rows 0
                                 // and 1 only.
-                                for(int i = 0; i < temp.Length - 1; i++) {
-                                    string[] s = temp[i].Split(',');
+                                for(int i = 0; i < entries.Length - 1; i++) {
+                                    string[] s = entries[i].Split(',');
                                     for(int j = 0; j < s.Length; j++) {
                                         GameState.inventory[i,j] = short.Parse(s[j]);
                                     }
@@ -173,9 +173,9 @@ namespace Startron {
                                 break;
 
                             case "crew":
-                                temp = values[1].Split(';');
-                                for(int i = 0; i < temp.Length - 1; i++) {
-                                    string[] s = temp[i].Split(',');
+                                entries = values[1].Split(';');
+                                for(int i = 0; i < entries.Length - 1; i++) {
+                                    string[] s = entries[i].Split(',');
                                     for(int j = 0; j < s.Length; j++) {
                                         GameState.crew[i,j] = byte.Parse(s[j]);
                                     }
@@ -183,23 +183,23 @@ namespace Startron {
                                 break;
 
                             case "addons":
-                                temp = values[1].Split(';');
-                                for(int i = 0; i < temp.Length - 1; i++) {
-                                    GameState.addons[i] = byte.Parse(temp[i]);
+                                entries = values[1].Split(';');
+                                for(int i = 0; i < entries.Length - 1; i++) {
+                                    GameState.addons[i] = byte.Parse(entries[i]);
                                 }
                                 break;
 
                             case "damages":
-                                temp = values[1].Split(';');
-                                for(int i = 0; i < temp.Length - 1; i++) {
-                                    GameState.damages[i] = byte.Parse(temp[i]);
+                                entries = values[1].Split(';');
+                                for(int i = 0; i < entries.Length - 1; i++) {
+                                    GameState.damages[i] = byte.Parse(entries[i]);
                                 }
                                 break;
 
                             case "collectibles":
-                                temp = values[1].Split(';');
-                                for(int i = 0; i < temp.Length - 1; i++) {
-                                    GameState.collectibles[i] = byte.Parse(temp[i]);
+                                entries = values[1].Split(';');
+                                for(int i = 0; i < entries.Length - 1; i++) {
+                                    GameState.collectibles[i] = byte.Parse(entries[i]);
                                 }
                                 break;
 
@@ -428,7 +428,7 @@ namespace Startron {
                 short[,] image = null;
 
                 string[] fileLines = File.ReadAllLines("res/"+imageName+".img");
-                int c = 0;
+                int y = 0;
 
                 foreach (string line in fileLines) {
                     string[] values = line.Split(',');
@@ -441,10 +441,10 @@ namespace Startron {
                     }
                     
                     for(int x = 0; x < values.Length - 1; x++) {
-                        image[x,c] = short.Parse(values[x]);
+                        image[x,y] = short.Parse(values[x]);
                     }
                     
-                    c++;
+                    y++;
                 }
 
                 return image;

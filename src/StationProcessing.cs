@@ -150,7 +150,7 @@ namespace Startron
                     {
                         GameState.target3DAngleFrom = -1;
                         GameState.target3DAngleTo = -1;
-                        GameUtil.Transition(GameState.location, 0);
+                        GameUtil.Transition(GameState.location, Constant.OVERVIEW);
                     }
                     else
                     {
@@ -263,8 +263,8 @@ namespace Startron
             // The angle is wrapped before use. The camera orbits at radius 20 with a 90 degree
             // offset, so it faces the centre; for example, at 180 degrees it sits at X = 0, Z = 20.
             GameState.cam3DAY = ProgramUtil.WrapValue(GameState.cam3DAY);
-            GameState.cam3DX = 20 * -Math.Cos((GameState.cam3DAY - 90) * (Math.PI / 180));
-            GameState.cam3DZ = 20 * Math.Sin((GameState.cam3DAY - 90) * (Math.PI / 180));
+            GameState.cam3DX = 20 * -Math.Cos((GameState.cam3DAY - 90) * Constant.ANGLE_TO_RADIAN);
+            GameState.cam3DZ = 20 * Math.Sin((GameState.cam3DAY - 90) * Constant.ANGLE_TO_RADIAN);
         }
 
         private static void HandleAddonShop(Input input)
@@ -356,7 +356,7 @@ namespace Startron
                 if (input.lKey)
                 {
                     GameState.menuChoice = 0;
-                    GameState.room = 5;
+                    GameState.room = Constant.OUTSIDE;
                 }
             }
         }
@@ -398,7 +398,7 @@ namespace Startron
                 if (input.lKey)
                 {
                     GameState.menuChoice = 0;
-                    GameState.room = 5;
+                    GameState.room = Constant.OUTSIDE;
                 }
             }
         }
@@ -445,7 +445,7 @@ namespace Startron
                     if (input.lKey)
                     {
                         GameState.menuChoice = 0;
-                        GameState.room = 5;
+                        GameState.room = Constant.OUTSIDE;
                     }
                 }
                 else
@@ -467,7 +467,7 @@ namespace Startron
                 if (input.lKey)
                 {
                     GameState.menuChoice = 0;
-                    GameState.room = 5;
+                    GameState.room = Constant.OUTSIDE;
                 }
             }
         }
@@ -481,7 +481,7 @@ namespace Startron
                 if (input.lKey)
                 {
                     GameState.menuChoice = 0;
-                    GameState.room = 5;
+                    GameState.room = Constant.OUTSIDE;
                 }
             }
         }
@@ -495,7 +495,7 @@ namespace Startron
                 if (input.lKey)
                 {
                     GameState.menuChoice = 0;
-                    GameState.room = 5;
+                    GameState.room = Constant.OUTSIDE;
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using Startron.Draw;
 
 namespace Startron
 {
@@ -215,8 +216,8 @@ namespace Startron
       System system = GameUtil.GetCurrentSystem();
       Entity entity = GameUtil.GetCurrentEntity(system);
 
-      bool isPirates = ((system.n <= -1 || system.s <= -1 || system.e <= -1 || system.w <= -1)
-                        && (system.type == 1 || system.type == 3 || system.type == 7));
+      bool isPiratePort = ((system.n <= -1 || system.s <= -1 || system.e <= -1 || system.w <= -1)
+                           && (system.type == 1 || system.type == 3 || system.type == 7));
 
       switch(GameState.room)
       {
@@ -230,23 +231,23 @@ namespace Startron
 
           // Each door label shows only while the camera yaw lies in that door's bearing range; the
           // database label appears in two ranges that together cover 340 to 20 degrees.
-          if(GameState.cam3DAY >= 0 && GameState.cam3DAY <= 20) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[Constant.DATABASE_NODE].drawX, (int)(GameState.midScreenY), 1, 'd');
+          if(GameState.cam3DAY >= 0 && GameState.cam3DAY <= 20) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[Constant.DATABASE_NODE].drawX, GameState.midScreenY, 1, 'd');
 
           if(GameState.cam3DAY >= 12 && GameState.cam3DAY <= 42)
           {
             // Even station numbers sell addons and odd ones sell parts behind the same door.
-            if(GameState.inEntity % 2 == 0) GeneralDrawUtil.DrawButton(GameState.text.GetText("addonsShop"), 1, GameState.currentMap.nodes[21].drawX + GameState.midScreenX, (int)(GameState.midScreenY), 1, 'a');
-            else GeneralDrawUtil.DrawButton(GameState.text.GetText("partsShop"), 1, GameState.currentMap.nodes[21].drawX + GameState.midScreenX, (int)(GameState.midScreenY), 1, 'p');
+            if(GameState.inEntity % 2 == 0) GeneralDrawUtil.DrawButton(GameState.text.GetText("addonsShop"), 1, GameState.currentMap.nodes[21].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'a');
+            else GeneralDrawUtil.DrawButton(GameState.text.GetText("partsShop"), 1, GameState.currentMap.nodes[21].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'p');
           }
-          if(GameState.cam3DAY >= 102 && GameState.cam3DAY <= 132) GeneralDrawUtil.DrawButton(GameState.text.GetText("scrapShop"), 1, GameState.currentMap.nodes[9].drawX + GameState.midScreenX, (int)(GameState.midScreenY), 1, 'c');
+          if(GameState.cam3DAY >= 102 && GameState.cam3DAY <= 132) GeneralDrawUtil.DrawButton(GameState.text.GetText("scrapShop"), 1, GameState.currentMap.nodes[9].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'c');
 
-          if(GameState.cam3DAY >= 160 && GameState.cam3DAY <= 200) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[44].drawX, (int)(GameState.midScreenY), 1, 'd');
+          if(GameState.cam3DAY >= 160 && GameState.cam3DAY <= 200) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[44].drawX, GameState.midScreenY, 1, 'd');
 
-          if(GameState.cam3DAY >= 238 && GameState.cam3DAY <= 270) GeneralDrawUtil.DrawButton(GameState.text.GetText("leave"), 1, GameState.currentMap.nodes[15].drawX + GameState.midScreenX, (int)(GameState.midScreenY), 1, 'l');
+          if(GameState.cam3DAY >= 238 && GameState.cam3DAY <= 270) GeneralDrawUtil.DrawButton(GameState.text.GetText("leave"), 1, GameState.currentMap.nodes[15].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'l');
 
-          if(GameState.cam3DAY >= 282 && GameState.cam3DAY <= 312) GeneralDrawUtil.DrawButton(GameState.text.GetText("bar"), 1, GameState.currentMap.nodes[17].drawX + GameState.midScreenX, (int)(GameState.midScreenY), 1, 'b');
+          if(GameState.cam3DAY >= 282 && GameState.cam3DAY <= 312) GeneralDrawUtil.DrawButton(GameState.text.GetText("bar"), 1, GameState.currentMap.nodes[17].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'b');
 
-          if(GameState.cam3DAY >= 340 && GameState.cam3DAY <= 360) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[Constant.DATABASE_NODE].drawX, (int)(GameState.midScreenY), 1, 'd');
+          if(GameState.cam3DAY >= 340 && GameState.cam3DAY <= 360) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[Constant.DATABASE_NODE].drawX, GameState.midScreenY, 1, 'd');
 
           break;
         }
@@ -275,18 +276,18 @@ namespace Startron
           {
             DrawShop(GameState.text.GetText("bar"));
 
-            GeneralDrawUtil.DrawText(GameState.text.GetText("talk"), (int)GameState.midScreenX, GameState.midScreenY + 8, 't');
+            GeneralDrawUtil.DrawText(GameState.text.GetText("talk"), GameState.midScreenX, GameState.midScreenY + 8, 't');
 
             GeneralDrawUtil.DrawText(GameState.text.GetText("playSpacejack"), GameState.midScreenX - 19, GameState.midScreenY + 8, 'p');
           }
           else
           {
-            GeneralDrawUtil.DrawBox(1, 10, 20, 76, 29 + GameState.conversation.lineCount);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.blue, 10, 20, 76, 29 + GameState.conversation.lineCount);
 
             GeneralDrawUtil.DrawText(GameState.text.GetText("randomPatron"), 11, 21);
 
-            GeneralDrawUtil.DrawBox(0, 11, 23, 19, 27);
-            GeneralDrawUtil.DrawBox(0, 20, 23, 74, 26 + GameState.conversation.lineCount);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.black, 11, 23, 19, 27);
+            GeneralDrawUtil.DrawBox((short)BoxStyle.black, 20, 23, 74, 26 + GameState.conversation.lineCount);
 
             ImageDrawUtil.DrawCharacterFrame(GameState.conversation.frame, 12, 23);
 
@@ -310,7 +311,7 @@ namespace Startron
         {
           ImageDrawUtil.DrawScene(Resource.addonsScene);
 
-          GeneralDrawUtil.DrawBox(6, GameState.midScreenX - 40, GameState.midScreenY - 5, GameState.midScreenX + 20, GameState.midScreenY + 8);
+          GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, GameState.midScreenX - 40, GameState.midScreenY - 5, GameState.midScreenX + 20, GameState.midScreenY + 8);
 
           GeneralDrawUtil.DrawText(GameState.text.GetText("addonsShop"), GameState.midScreenX - 39, GameState.midScreenY - 4);
           GeneralDrawUtil.DrawRightText("¢" + GameState.chits, GameState.midScreenX + 18, GameState.midScreenY - 4);
@@ -348,7 +349,7 @@ namespace Startron
 
           GeneralDrawUtil.DrawText(GameState.text.GetText("database"), GameState.midScreenX - 29, GameState.midScreenY - 9);
 
-          if(isPirates)
+          if(isPiratePort)
           {
             // The second dimension holds the lines of a page and the first holds pages, so page
             // must stay below GetLength(0).
@@ -399,7 +400,7 @@ namespace Startron
 
     private static void DrawShop(string title)
     {
-      GeneralDrawUtil.DrawBox(6, GameState.midScreenX - 40, GameState.midScreenY - 10, GameState.midScreenX + 20, GameState.midScreenY + 10);
+      GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, GameState.midScreenX - 40, GameState.midScreenY - 10, GameState.midScreenX + 20, GameState.midScreenY + 10);
 
       GeneralDrawUtil.DrawText(title, GameState.midScreenX - 39, GameState.midScreenY - 9);
       GeneralDrawUtil.DrawRightText("¢" + GameState.chits, GameState.midScreenX + 18, GameState.midScreenY - 9);
@@ -444,23 +445,23 @@ namespace Startron
 
     private static void DrawGeneralUi()
     {
-      GeneralDrawUtil.DrawBox(6, 0, GameState.screenHeight - 4, 16, GameState.screenHeight);
+      GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, 0, GameState.screenHeight - 4, 16, GameState.screenHeight);
 
       // The music option is shown only on Windows.
       if(ProgramUtil.isWindows) GeneralDrawUtil.DrawText(GameState.text.GetText("music"), 1, GameState.screenHeight - 3, 'm');
       GeneralDrawUtil.DrawText(GameState.text.GetText("quit"), 1, GameState.screenHeight - 2, 'q');
 
-      GeneralDrawUtil.DrawBox(6, GameState.screenWidth - 16, GameState.screenHeight - 8, GameState.screenWidth, GameState.screenHeight);
+      GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, GameState.screenWidth - 16, GameState.screenHeight - 8, GameState.screenWidth, GameState.screenHeight);
 
       GeneralDrawUtil.DrawText(GameState.text.GetText("log"), GameState.screenWidth - 15, GameState.screenHeight - 7, '`');
       GeneralDrawUtil.DrawText(GameState.text.GetText("transmissions") + (GameState.flashTransmission ? "‼" : ""), GameState.screenWidth - 15, GameState.screenHeight - 6, 'r');
       if(GameState.room == Constant.OUTSIDE) GeneralDrawUtil.DrawText(GameState.text.GetText("walk"), GameState.screenWidth - 15, GameState.screenHeight - 2);
 
       // The transmission banner flashes between two texts until the latest message is marked seen.
-      if(GameState.GetLastTransmission() != null && !GameState.GetLastTransmission().seen) GeneralDrawUtil.DrawButton((GameState.flashTransmission) ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), 1, GameState.midScreenX - 13, -1, 2, 'r');
-      if(GameState.message != null) GeneralDrawUtil.DrawButton(GameState.message, 9, 18, GameState.screenHeight - 8);
+      if(GameState.GetLastTransmission() != null && !GameState.GetLastTransmission().seen) GeneralDrawUtil.DrawButton((GameState.flashTransmission) ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), (short)ColourCore.cursor, GameState.midScreenX - 13, -1, 2, 'r');
+      if(GameState.message != null) GeneralDrawUtil.DrawButton(GameState.message, (short)ColourCore.good, 18, GameState.screenHeight - 8);
       // Drawn after the message in the same place, so a warning hides any message.
-      if(GameState.warning != null) GeneralDrawUtil.DrawButton(GameState.warning, 4, 18, GameState.screenHeight - 8);
+      if(GameState.warning != null) GeneralDrawUtil.DrawButton(GameState.warning, (short)ColourCore.warning, 18, GameState.screenHeight - 8);
     }
   }
 }

@@ -11,12 +11,12 @@ namespace Startron
             // The first transmission is sent only while none exist yet, so it is not sent again.
             if (GameState.storyPoint == 0 && GameState.cosmosClock == 10 && GameState.transmissions.Count == 0)
             {
-                GameUtil.SendTransmission((byte)(0), 0, 1, GameState.text.GetText("story1"));
+                GameUtil.SendTransmission(Constant.EVENT_GENERIC, 0, 1, GameState.text.GetText("story1"));
             }
 
             if (GameState.storyPoint == 0 && GameState.perspective == 5)
             {
-                GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story2"));
+                GameUtil.SendTransmission(Constant.EVENT_GENERIC, GameState.text.GetText("story2"));
                 GameState.storyPoint++;
             }
 
@@ -29,15 +29,15 @@ namespace Startron
                     && (InventoryUtil.GetAmount(GameState.inventory, 136) >= 4)
                     && (InventoryUtil.GetAmount(GameState.inventory, 141) >= 7))
                 {
-                    GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story3"));
+                    GameUtil.SendTransmission(Constant.EVENT_GENERIC, GameState.text.GetText("story3"));
                     GameState.storyPoint++;
                 }
             }
 
             if (GameState.storyPoint == 2)
             {
-                bool foundAsteroid = false;
-                bool foundSilver = false;
+                bool foundMine = false;
+                bool foundOre = false;
 
                 Entity inEntity = GameUtil.GetCurrentEntity();
 
@@ -53,12 +53,12 @@ namespace Startron
                         {
                             for (int j = 0; j < halfHeight; j++)
                             {
-                                // Tile 105 in the lower layer marks an asteroid, and the tile in
-                                // the same column of the upper layer decides whether silver counts
+                                // Tile 105 in the lower layer marks a mine, and the tile in
+                                // the same column of the upper layer decides whether ore counts
                                 // as found.
                                 if (inEntity.map[i, j + halfHeight] == 105)
                                 {
-                                    foundAsteroid = true;
+                                    foundMine = true;
 
                                     switch (inEntity.map[i, j])
                                     {
@@ -74,7 +74,7 @@ namespace Startron
                                         case 12:
                                         case 13:
                                         case 14:
-                                            foundSilver = true;
+                                            foundOre = true;
                                             break;
                                     }
                                 }
@@ -82,17 +82,17 @@ namespace Startron
                         }
                     }
 
-                    if (foundAsteroid)
+                    if (foundMine)
                     {
-                        if (foundSilver)
+                        if (foundOre)
                         {
-                            GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story4"));
+                            GameUtil.SendTransmission(Constant.EVENT_GENERIC, GameState.text.GetText("story4"));
                             GameState.storyPoint++;
                         }
-                        // Without silver the hint is sent once, unless it is already the last one.
+                        // Without ore the hint is sent once, unless it is already the last one.
                         else if (GameState.GetLastTransmission() == null || !GameState.GetLastTransmission().text.Equals(GameState.text.GetText("story4N")))
                         {
-                            GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story4N"));
+                            GameUtil.SendTransmission(Constant.EVENT_GENERIC, GameState.text.GetText("story4N"));
                         }
                     }
                 }
@@ -100,13 +100,13 @@ namespace Startron
 
             if (GameState.storyPoint == 3 && GameState.poweredMineFlag)
             {
-                GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story5"));
+                GameUtil.SendTransmission(Constant.EVENT_GENERIC, GameState.text.GetText("story5"));
                 GameState.storyPoint++;
             }
 
             if (GameState.storyPoint == 4)
             {
-                bool foundCollector = false;
+                bool foundRefinery = false;
 
                 Entity inEntity = GameUtil.GetCurrentEntity();
 
@@ -121,28 +121,28 @@ namespace Startron
                             // Only the upper half of the map is searched for tile 107.
                             if (inEntity.map[i, j] == 107)
                             {
-                                foundCollector = true;
+                                foundRefinery = true;
                             }
                         }
                     }
                 }
 
-                if (foundCollector)
+                if (foundRefinery)
                 {
-                    GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story6"));
+                    GameUtil.SendTransmission(Constant.EVENT_GENERIC, GameState.text.GetText("story6"));
                     GameState.storyPoint++;
                 }
             }
 
             if (GameState.storyPoint == 5 && GameState.poweredRefineryFlag)
             {
-                GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story7"));
+                GameUtil.SendTransmission(Constant.EVENT_GENERIC, GameState.text.GetText("story7"));
                 GameState.storyPoint++;
             }
 
             if (GameState.storyPoint == 6 && GameState.poweredYardFlag)
             {
-                GameUtil.SendTransmission((byte)(0), GameState.text.GetText("story8"));
+                GameUtil.SendTransmission(Constant.EVENT_GENERIC, GameState.text.GetText("story8"));
                 GameState.storyPoint++;
             }
         }

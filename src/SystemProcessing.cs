@@ -158,7 +158,7 @@ namespace Startron
                                 }
                             }
                             break;
-                        case 8:
+                        case Constant.ENTITY_WORM:
                         {
                             GameUtil.Transition(GameState.location, Constant.BRIDGE);
                     
@@ -168,7 +168,7 @@ namespace Startron
                             }
                         }
                             break;
-                        case 9:
+                        case Constant.ENTITY_WHALE:
                         {
                             GameUtil.Transition(GameState.location, Constant.BRIDGE);
 
@@ -238,7 +238,7 @@ namespace Startron
                                     {
                                         // The amount is drawn from 1 up to column 1 minus one,
                                         // because Random.Next's upper bound is exclusive.
-                                        InventoryUtil.Give(GameState.inventory, Constant.MATERIAL_LOOT_TABLE[l, 0], (short) (byte) random.Next(1, Constant.MATERIAL_LOOT_TABLE[l, 1]));
+                                        InventoryUtil.Give(GameState.inventory, Constant.MATERIAL_LOOT_TABLE[l, 0], (short) random.Next(1, Constant.MATERIAL_LOOT_TABLE[l, 1]));
                                     }
                                     rangeStart = Constant.MATERIAL_LOOT_TABLE[l, 2];
                                 }
@@ -252,7 +252,7 @@ namespace Startron
                 {
                     // Searches forward from the next system, then wraps round from index 0, for
                     // another wormhole.
-                    int tempStart = GameState.inSystem;
+                    int startSystem = GameState.inSystem;
                     bool hasWormhole = false;
 
                     for (int i = GameState.inSystem + 1; i < GameState.systemCount; i++)
@@ -280,7 +280,7 @@ namespace Startron
                 
                     // With no other wormhole, a failure message is shown; a found target starts
                     // the pull animation in the movement step.
-                    if (GameState.wormHoleTargetSystem == tempStart || !hasWormhole)
+                    if (GameState.wormHoleTargetSystem == startSystem || !hasWormhole)
                     {
                         GameUtil.SetMessage(GameState.text.GetText("wormHoledFail"));
                     }
@@ -433,9 +433,9 @@ namespace Startron
                 // the centre.
                 if (system.type == Constant.SYSTEM_ASTEROID_BELT)
                 {
-                    var an = random.Next(360);
-                    EmitDustParticle((int) (Math.Sin(an * Constant.ANGLE_TO_RADIAN) * 30), (int) (Math.Cos(an * Constant.ANGLE_TO_RADIAN) * 15), (float) (Math.Sin((an + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * Constant.PARTICLE_ACCELERATION_MULTIPLIER),
-                        (float) (Math.Cos((an + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * Constant.PARTICLE_ACCELERATION_MULTIPLIER), Constant.PARTICLE_FIRST_LIFESPAN,
+                    var angle = random.Next(360);
+                    EmitDustParticle((int) (Math.Sin(angle * Constant.ANGLE_TO_RADIAN) * 30), (int) (Math.Cos(angle * Constant.ANGLE_TO_RADIAN) * 15), (float) (Math.Sin((angle + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * Constant.PARTICLE_ACCELERATION_MULTIPLIER),
+                        (float) (Math.Cos((angle + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * Constant.PARTICLE_ACCELERATION_MULTIPLIER), Constant.PARTICLE_FIRST_LIFESPAN,
                         random.Next(2) == 0 ? Constant.DUST_DARK_COLOUR : Constant.DUST_LIGHT_COLOUR);
                 }
                 else  if (system.type == Constant.SYSTEM_WORMHOLE)
@@ -443,9 +443,9 @@ namespace Startron
                     // Wormholes emit dust once in 20 steps, with a fixed 0.2 speed.
                     if (random.Next(20) == 0)
                     {
-                        var an = random.Next(360);
-                        EmitDustParticle((int) (Math.Sin(an * Constant.ANGLE_TO_RADIAN) * 30), (int) (Math.Cos(an * Constant.ANGLE_TO_RADIAN) * 15), (float) (Math.Sin((an + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * 0.2f),
-                            (float) (Math.Cos((an + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * 0.2f), Constant.PARTICLE_FIRST_LIFESPAN,
+                        var angle = random.Next(360);
+                        EmitDustParticle((int) (Math.Sin(angle * Constant.ANGLE_TO_RADIAN) * 30), (int) (Math.Cos(angle * Constant.ANGLE_TO_RADIAN) * 15), (float) (Math.Sin((angle + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * 0.2f),
+                            (float) (Math.Cos((angle + Constant.ANGLE_OFFSET + random.Next(20)) * Constant.ANGLE_TO_RADIAN) * 0.2f), Constant.PARTICLE_FIRST_LIFESPAN,
                             random.Next(2) == 0 ? Constant.DUST_DARK_COLOUR : Constant.DUST_LIGHT_COLOUR);
                     }
                 }
@@ -732,17 +732,17 @@ namespace Startron
         {
             switch (type)
             {
-                case 1:
+                case Constant.ENTITY_ROCKS:
                     return 2;
-                case 3:
+                case Constant.ENTITY_PLANET:
                     return 9;
-                case 4:
+                case Constant.ENTITY_GAS_GIANT:
                     return 9;
                 case Constant.ENTITY_TREASURE_CACHE:
                     return 2;
                 case Constant.ENTITY_PIRATE:
                     return 2;
-                case 7:
+                case Constant.ENTITY_STATION:
                     return 2;
                 default:
                     return 7;
@@ -798,9 +798,9 @@ namespace Startron
         /// </summary>
         private static void EmitCoronaParticle(int radius, int ticks, short colour)
         {
-            var i = random.Next(360);
-            var x = (int) (Math.Cos(i * Constant.ANGLE_TO_RADIAN) * radius);
-            var y = (int) (Math.Sin(i * Constant.ANGLE_TO_RADIAN) * radius * 0.5);
+            var angle = random.Next(360);
+            var x = (int) (Math.Cos(angle * Constant.ANGLE_TO_RADIAN) * radius);
+            var y = (int) (Math.Sin(angle * Constant.ANGLE_TO_RADIAN) * radius * 0.5);
             
             if (GameState.coronaParticles[GameState.lastCoronaParticle] == null)
             {

@@ -1,4 +1,5 @@
 using System;
+using Startron.Draw;
 
 namespace Startron
 {
@@ -101,7 +102,7 @@ namespace Startron
 					Entity entity = inSystem.entities[i];
 					// Type 6 entities that have a target get a line to that target, drawn before
 					// the bodies so the bodies cover its ends.
-					if (entity != null && entity.type == 6 && entity.target != null)
+					if (entity != null && entity.type == Constant.ENTITY_PIRATE && entity.target != null)
 					{
 						int entityScreenPosX = entity.x - GameState.systemPosX + GameState.midScreenX;
 						int entityScreenPosY = entity.y - GameState.systemPosY + GameState.midScreenY;
@@ -118,7 +119,7 @@ namespace Startron
 		{
 			// System types 1, 7 and 3 draw their bodies as flat circles rather than shaded
 			// spheres.
-			bool inSpace = inSystem.type != 1 && inSystem.type != 7 && inSystem.type != 3;
+			bool inSpace = inSystem.type != 1 && inSystem.type != 7 && inSystem.type != Constant.SYSTEM_WORMHOLE;
 			if (inSystem.entities.Length > 0)
 			{
 				for (int i = 0; i < inSystem.entities.Length; i++)
@@ -139,7 +140,7 @@ namespace Startron
 						}
 						switch (entity.type)
 						{
-							case 2:
+							case Constant.ENTITY_MOON:
 								// The highlight for the latest transmission is drawn first, with a
 								// radius larger than the body, so it shows as a ring around it.
 								if (GameState.GetLastTransmission() != null && GameState.GetLastTransmission().systemIndex == GameState.inSystem && GameState.GetLastTransmission().entityIndex == i)
@@ -156,7 +157,7 @@ namespace Startron
 								}
 								GeneralDrawUtil.DrawColouredText(entity.name, 10, entityScreenPosX + 1, entityScreenPosY + 1);
 								break;
-							case 3:
+							case Constant.ENTITY_PLANET:
 								if (GameState.GetLastTransmission() != null && GameState.GetLastTransmission().systemIndex == GameState.inSystem && GameState.GetLastTransmission().entityIndex == i)
 								{
 									SpaceDrawUtil.DrawSphere(1, 9, entityScreenPosX, entityScreenPosY, 11, entity.angle);
@@ -190,7 +191,7 @@ namespace Startron
 								}
 								GeneralDrawUtil.DrawColouredText(entity.name, 10, entityScreenPosX + 1, entityScreenPosY + 1);
 								break;
-							case 4:
+							case Constant.ENTITY_GAS_GIANT:
 								if (GameState.GetLastTransmission() != null && GameState.GetLastTransmission().systemIndex == GameState.inSystem && GameState.GetLastTransmission().entityIndex == i)
 								{
 									SpaceDrawUtil.DrawFilledCircle(1, entityScreenPosX, entityScreenPosY, 13);
@@ -206,7 +207,7 @@ namespace Startron
 								SpaceDrawUtil.DrawCircle((short)15, GameState.wipeColour, entityScreenPosX, entityScreenPosY, 19, '≡');
 								GeneralDrawUtil.DrawColouredText(entity.name, 15, entityScreenPosX + 1, entityScreenPosY + 1);
 								break;
-							case 8:
+							case Constant.ENTITY_WORM:
 								if (GameState.GetLastTransmission() != null && GameState.GetLastTransmission().systemIndex == GameState.inSystem && GameState.GetLastTransmission().entityIndex == i)
 								{
 									GeneralDrawUtil.DrawCharacter((short)1, '►', entityScreenPosX - 5, entityScreenPosY);
@@ -219,14 +220,14 @@ namespace Startron
 								// the body ripples as the angle moves forward. Adding 0.5 before
 								// the int cast rounds values of 0 or more, but truncates toward
 								// zero for negative values.
-								SpaceDrawUtil.DrawSphere(12, 4, entityScreenPosX + 3, (int)(entityScreenPosY + Math.Sin((GameState.wormAngle + 30) * (Math.PI / 180)) + 0.5), 2, entity.angle);
-								SpaceDrawUtil.DrawSphere(12, 4, entityScreenPosX + 6, (int)(entityScreenPosY + Math.Sin((GameState.wormAngle + 60) * (Math.PI / 180)) + 0.5), 2, entity.angle);
-								SpaceDrawUtil.DrawSphere(12, 4, entityScreenPosX + 9, (int)(entityScreenPosY + Math.Sin((GameState.wormAngle + 90) * (Math.PI / 180)) + 0.5), 2, entity.angle);
-								SpaceDrawUtil.DrawSphere(12, 4, entityScreenPosX + 12, (int)(entityScreenPosY + Math.Sin((GameState.wormAngle + 120) * (Math.PI / 180)) + 0.5), 2, entity.angle);
+								SpaceDrawUtil.DrawSphere(12, 4, entityScreenPosX + 3, (int)(entityScreenPosY + Math.Sin((GameState.wormAngle + 30) * Constant.ANGLE_TO_RADIAN) + 0.5), 2, entity.angle);
+								SpaceDrawUtil.DrawSphere(12, 4, entityScreenPosX + 6, (int)(entityScreenPosY + Math.Sin((GameState.wormAngle + 60) * Constant.ANGLE_TO_RADIAN) + 0.5), 2, entity.angle);
+								SpaceDrawUtil.DrawSphere(12, 4, entityScreenPosX + 9, (int)(entityScreenPosY + Math.Sin((GameState.wormAngle + 90) * Constant.ANGLE_TO_RADIAN) + 0.5), 2, entity.angle);
+								SpaceDrawUtil.DrawSphere(12, 4, entityScreenPosX + 12, (int)(entityScreenPosY + Math.Sin((GameState.wormAngle + 120) * Constant.ANGLE_TO_RADIAN) + 0.5), 2, entity.angle);
 								GeneralDrawUtil.DrawCharacter((short)7, GameState.wipeColour, '◄', entityScreenPosX - 3, entityScreenPosY - 1);
 								GeneralDrawUtil.DrawCharacter((short)7, GameState.wipeColour, '◄', entityScreenPosX - 3, entityScreenPosY);
 								break;
-							case 9:
+							case Constant.ENTITY_WHALE:
 								if (GameState.GetLastTransmission() != null && GameState.GetLastTransmission().systemIndex == GameState.inSystem && GameState.GetLastTransmission().entityIndex == i)
 								{
 									GeneralDrawUtil.DrawCharacter((short)1, '►', entityScreenPosX - 5, entityScreenPosY);
@@ -235,12 +236,12 @@ namespace Startron
 									GeneralDrawUtil.DrawCharacter((short)1, '▲', entityScreenPosX, entityScreenPosY + 3);
 								}
 								SpaceDrawUtil.DrawSphere(8, 5, entityScreenPosX, entityScreenPosY, 2, entity.angle);
-								SpaceDrawUtil.DrawSphere(8, 9, entityScreenPosX + 3, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 10) * (Math.PI / 180)) + 0.5), 3, entity.angle);
-								SpaceDrawUtil.DrawSphere(8, 5, entityScreenPosX + 6, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 20) * (Math.PI / 180)) + 0.5), 3, entity.angle);
+								SpaceDrawUtil.DrawSphere(8, 9, entityScreenPosX + 3, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 10) * Constant.ANGLE_TO_RADIAN) + 0.5), 3, entity.angle);
+								SpaceDrawUtil.DrawSphere(8, 5, entityScreenPosX + 6, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 20) * Constant.ANGLE_TO_RADIAN) + 0.5), 3, entity.angle);
 								// The ☼ glyph alternates between colours 3 and 9 as flash toggles.
-								GeneralDrawUtil.DrawCharacter(GameState.flash ? (short)3 : (short)9, '☼', entityScreenPosX + 3, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 20) * (Math.PI / 180)) + 0.5));
-								SpaceDrawUtil.DrawSphere(8, 9, entityScreenPosX + 9, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 30) * (Math.PI / 180)) + 0.5), 2, entity.angle);
-								SpaceDrawUtil.DrawSphere(8, 5, entityScreenPosX + 12, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 40) * (Math.PI / 180)) + 0.5), 2, entity.angle);
+								GeneralDrawUtil.DrawCharacter(GameState.flash ? (short)3 : (short)9, '☼', entityScreenPosX + 3, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 20) * Constant.ANGLE_TO_RADIAN) + 0.5));
+								SpaceDrawUtil.DrawSphere(8, 9, entityScreenPosX + 9, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 30) * Constant.ANGLE_TO_RADIAN) + 0.5), 2, entity.angle);
+								SpaceDrawUtil.DrawSphere(8, 5, entityScreenPosX + 12, (int)(entityScreenPosY + Math.Sin((GameState.wormHoleAngle + 40) * Constant.ANGLE_TO_RADIAN) + 0.5), 2, entity.angle);
 								break;
 							default:
 								if (GameState.GetLastTransmission() != null && GameState.GetLastTransmission().systemIndex == GameState.inSystem && GameState.GetLastTransmission().entityIndex == i)
@@ -267,7 +268,7 @@ namespace Startron
 			{
 				if (particle != null && particle.ticks > 0)
 				{
-					if (particle.dir == 8)
+					if (particle.dir == Constant.DIRECTION_COUNT)
 					{
 						// Particles with direction 8 switch to lowColour once they have fewer than
 						// 4 ticks left.
@@ -315,7 +316,7 @@ namespace Startron
 					// the flag diamond at (0,0).
 					GeneralDrawUtil.DrawText(inSystem.name + " " + GameState.text.GetText("nebula"), inSystem.flag > 0 ? 1 : 0, 0);
 					break;
-				case 3:
+				case Constant.SYSTEM_WORMHOLE:
 					GeneralDrawUtil.DrawText(inSystem.name + " " + GameState.text.GetText("wormHole"), inSystem.flag > 0 ? 1 : 0, 0);
 					break;
 				default:
@@ -326,15 +327,15 @@ namespace Startron
 			{
 				// The list box is at least 5 characters wider than its frame and grows to fit the
 				// longest name. It has one row per entity slot, including null ones.
-				int longestEntityName = 5;
+				int longestNameLength = 5;
 				foreach (Entity entity in inSystem.entities)
 				{
-					if (entity != null && entity.name.Length > longestEntityName)
+					if (entity != null && entity.name.Length > longestNameLength)
 					{
-						longestEntityName = entity.name.Length;
+						longestNameLength = entity.name.Length;
 					}
 				}
-				GeneralDrawUtil.DrawBox(6, GameState.screenWidth - 7 - longestEntityName, 1, GameState.screenWidth - 1, inSystem.entities.Length + 3);
+				GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, GameState.screenWidth - 7 - longestNameLength, 1, GameState.screenWidth - 1, inSystem.entities.Length + 3);
 				for (int i = 0; i < inSystem.entities.Length; i++)
 				{
 					Entity entity = inSystem.entities[i];
@@ -357,7 +358,7 @@ namespace Startron
 						}
 						if (GameState.targetEntity == i)
 						{
-							GeneralDrawUtil.DrawCharacter((short)4, '→', GameState.screenWidth - 6 - longestEntityName, 2 + i);
+							GeneralDrawUtil.DrawCharacter((short)4, '→', GameState.screenWidth - 6 - longestNameLength, 2 + i);
 							GeneralDrawUtil.DrawCharacter((short)4, '←', GameState.screenWidth - 3, 2 + i);
 						}
 					}
@@ -371,26 +372,26 @@ namespace Startron
 					{
 						if (entity.ratingScience > 0 || entity.ratingTourism > 0 || entity.ratingProduction > 0)
 						{
-							GeneralDrawUtil.DrawBox(6, 0, 2, 40, 10);
+							GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, 0, 2, 40, 10);
 							GeneralDrawUtil.DrawText(entity.name, 1, 3);
 							GeneralDrawUtil.DrawRightText(GameState.text.GetText("science"), 12, 5);
 							GeneralDrawUtil.DrawRightText(GameState.text.GetText("tourism"), 12, 6);
 							GeneralDrawUtil.DrawRightText(GameState.text.GetText("production"), 12, 7);
 
-							GeneralDrawUtil.DrawBox(0, 13, 4, 39, 9);
+							GeneralDrawUtil.DrawBox((short)BoxStyle.black, 13, 4, 39, 9);
 							// Each full or partial 10 points draws one block. For example, a
 							// rating of 35 gives 4 blocks in columns 13 to 16.
 							for (short i = 0; i < entity.ratingScience; i += 10)
 							{
-								GeneralDrawUtil.DrawCharacter((short)9, (short)0, '■', 13 + (short)(i / 10), 5);
+								GeneralDrawUtil.DrawCharacter((short)9, (short)0, '■', 13 + i / 10, 5);
 							}
 							for (short i = 0; i < entity.ratingTourism; i += 10)
 							{
-								GeneralDrawUtil.DrawCharacter((short)13, (short)0, '■', 13 + (short)(i / 10), 6);
+								GeneralDrawUtil.DrawCharacter((short)13, (short)0, '■', 13 + i / 10, 6);
 							}
 							for (short i = 0; i < entity.ratingProduction; i += 10)
 							{
-								GeneralDrawUtil.DrawCharacter((short)10, (short)0, '■', 13 + (short)(i / 10), 7);
+								GeneralDrawUtil.DrawCharacter((short)10, (short)0, '■', 13 + i / 10, 7);
 							}
 						}
 					}
@@ -399,12 +400,12 @@ namespace Startron
 
 			// Key help entries appear only when their action is available: addon 2 enables
 			// wormhole travel, addon 1 the grabber, and music is shown only on Windows.
-			GeneralDrawUtil.DrawBox(6, 0, GameState.screenHeight - 9, 16, GameState.screenHeight);
-			if (AttributeUtil.Contains(GameState.addons, 2))
+			GeneralDrawUtil.DrawBox((short)BoxStyle.rounded, 0, GameState.screenHeight - 9, 16, GameState.screenHeight);
+			if (AttributeUtil.Contains(GameState.addons, Constant.ADDON_GRAVITON_DRIVE))
 			{
 				GeneralDrawUtil.DrawText(GameState.text.GetText("wormHoleTravel"), 1, GameState.screenHeight - 8, 'h');
 			}
-			if (AttributeUtil.Contains(GameState.addons, 1))
+			if (AttributeUtil.Contains(GameState.addons, Constant.ADDON_GRABBER))
 			{
 				GeneralDrawUtil.DrawText(GameState.text.GetText("grabber"), 1, GameState.screenHeight - 7, 'g');
 			}
@@ -423,7 +424,7 @@ namespace Startron
 			}
 			GeneralDrawUtil.DrawText(GameState.text.GetText("quit"), 1, GameState.screenHeight - 2, 'q');
 
-			GeneralDrawUtil.DrawBox(1, 18, GameState.screenHeight - 4, 34, GameState.screenHeight);
+			GeneralDrawUtil.DrawBox((short)BoxStyle.blue, 18, GameState.screenHeight - 4, 34, GameState.screenHeight);
 			GeneralDrawUtil.DrawText(GameState.text.GetText("select"), 19, GameState.screenHeight - 3);
 			GeneralDrawUtil.DrawText(GameState.text.GetText("goToEntity"), 19, GameState.screenHeight - 2, 'g');
 		}

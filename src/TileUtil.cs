@@ -55,27 +55,27 @@ namespace Startron {
                 case 17:
                     switch(entity.type) {
 
-                        case 3: // (a station)
-                            // A station ground tile of 0, 15 or 17 is treated as empty, so nothing
+                        case Constant.ENTITY_PLANET: // (a planet)
+                            // A planet ground tile of 0, 15 or 17 is treated as empty, so nothing
                             // is given or replaced.
                             if(entity.map[tileX, tileY] != 0 && entity.map[tileX, tileY] != 15 && entity.map[tileX, tileY] != 17) { // don't deconstruct road on empty space
                                 if(giveResourcesToPlayer) InventoryUtil.Give(GameState.inventory, GetResourceFromTile(entity.map[tileX, tileY]));
-                                // Stations and asteroids are refilled with a base tile (99 or 98)
+                                // Planets and moons are refilled with a base tile (99 or 98)
                                 // instead of being cleared to 0.
                                 AddTile(entity, tileX, tileY, 99);
                             }
                             break;
 
-                        case 2: // (an asteroid)
+                        case Constant.ENTITY_MOON: // (a moon)
                             if(entity.map[tileX, tileY] != 0 && entity.map[tileX, tileY] != 15 && entity.map[tileX, tileY] != 17) { // don't deconstruct road on empty space
                                 if(giveResourcesToPlayer) InventoryUtil.Give(GameState.inventory, GetResourceFromTile(entity.map[tileX, tileY]));
                                 AddTile(entity, tileX, tileY, 98);
                             }
                             break;
 
-                        default: // (a planet)
+                        default: // (other bodies)
                             if(giveResourcesToPlayer) InventoryUtil.Give(GameState.inventory, GetResourceFromTile(entity.map[tileX, tileY]));
-                            AddTile(entity, tileX, tileY, 0);
+                            AddTile(entity, tileX, tileY, Tile.emptiness);
                             break;
 
                     }
@@ -89,13 +89,13 @@ namespace Startron {
                     }
                     else {
                         if(giveResourcesToPlayer) InventoryUtil.Give(GameState.inventory, GetResourceFromTile(entity.map[tileX, tileY + entity.height / 2]));
-                        // On stations a removed functional tile becomes 15 rather than 0, matching
+                        // On planets a removed functional tile becomes 15 rather than 0, matching
                         // the empty values used elsewhere.
-                        if(entity.type != 3) {
-                            entity.map[tileX, tileY + entity.height / 2] = 0;
+                        if(entity.type != Constant.ENTITY_PLANET) {
+                            entity.map[tileX, tileY + entity.height / 2] = Tile.emptiness;
                         }
                         else {
-                            entity.map[tileX, tileY + entity.height / 2] = 15;
+                            entity.map[tileX, tileY + entity.height / 2] = Tile.air;
                         }
                     }
                     break;

@@ -61,7 +61,7 @@ namespace Startron
             // cosmosExists stays false for the whole write and is not set back here.
             GameState.cosmosExists = false;
             GameState.playerDataObfuscated = GameState.obfuscatePlayerData;
-            string str = "";
+            string line = "";
 
             using(StreamWriter file = new StreamWriter(name + ".cms"))
             {
@@ -104,38 +104,38 @@ namespace Startron
                 {
                     SaveLine(file, "captainsLog:" + GameState.captainsLog[i]);
                 }
-                str = "inventory:";
+                line = "inventory:";
                 for(int i = 0; i < 32; i++)
                 {
                     // Each inventory row is written as "a,b;", so two rows become
                     // "inventory:3,1;5,2;".
-                    str += GameState.inventory[i, 0] + "," + GameState.inventory[i, 1] + ";";
+                    line += GameState.inventory[i, 0] + "," + GameState.inventory[i, 1] + ";";
                 }
-                SaveLine(file, str);
-                str = "crew:";
+                SaveLine(file, line);
+                line = "crew:";
                 for(int i = 0; i < 12; i++)
                 {
-                    str += GameState.crew[i, 0] + "," + GameState.crew[i, 1] + ";";
+                    line += GameState.crew[i, 0] + "," + GameState.crew[i, 1] + ";";
                 }
-                SaveLine(file, str);
-                str = "addons:";
+                SaveLine(file, line);
+                line = "addons:";
                 for(int i = 0; i < 4; i++)
                 {
-                    str += GameState.addons[i] + ";";
+                    line += GameState.addons[i] + ";";
                 }
-                SaveLine(file, str);
-                str = "damages:";
+                SaveLine(file, line);
+                line = "damages:";
                 for(int i = 0; i < 4; i++)
                 {
-                    str += GameState.damages[i] + ";";
+                    line += GameState.damages[i] + ";";
                 }
-                SaveLine(file, str);
-                str = "collectibles:";
+                SaveLine(file, line);
+                line = "collectibles:";
                 for(int i = 0; i < 16; i++)
                 {
-                    str += GameState.collectibles[i] + ";";
+                    line += GameState.collectibles[i] + ";";
                 }
-                SaveLine(file, str);
+                SaveLine(file, line);
                 foreach(System system in systems)
                 {
                     if(system != null)

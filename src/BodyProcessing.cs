@@ -34,7 +34,7 @@ namespace Startron
 			// Fetch tile data consistent with the ship
 			switch (inEntity.type)
 			{
-				case 1:
+				case Constant.ENTITY_ROCKS:
 				{
 					// Requires data for a tile at a specific point
 					x = GameState.bodyPosX + 32;
@@ -48,12 +48,12 @@ namespace Startron
 					{
 						// The air tile over a ground cell is halfHeight rows further down the same
 						// column. Both reads must be in bounds, or the tiles count as 0.
-						int y2 = y + halfHeight;
+						int airY = y + halfHeight;
 
-						if (x >= 0 && x < inEntity.width && y2 >= 0 && y2 < inEntity.height)
+						if (x >= 0 && x < inEntity.width && airY >= 0 && airY < inEntity.height)
 						{
 							GameState.levelGround = inEntity.map[x, y];
-							GameState.levelAir = inEntity.map[x, y2];
+							GameState.levelAir = inEntity.map[x, airY];
 						}
 						else
 						{
@@ -70,7 +70,7 @@ namespace Startron
 					break;
 				}
 
-				case 2:
+				case Constant.ENTITY_MOON:
 				{
 					// Requires data for a tile at a specific point
 					x = GameState.bodyPosX + 64;
@@ -87,13 +87,13 @@ namespace Startron
 					// Store the tile(s) that the ship is sat on
 					if ((x >= 0 && x < inEntity.width && y >= 0 && y < inEntity.height))
 					{
-						int y2 = y + halfHeight;
+						int airY = y + halfHeight;
 
-						if ((x >= 0 && x < inEntity.width && y2 >= 0 && y2 < inEntity.height))
+						if ((x >= 0 && x < inEntity.width && airY >= 0 && airY < inEntity.height))
 							
 						{
 							GameState.levelGround = inEntity.map[x, y];
-							GameState.levelAir = inEntity.map[x, y2];
+							GameState.levelAir = inEntity.map[x, airY];
 						}
 						else
 						{
@@ -114,7 +114,7 @@ namespace Startron
 					break;
 				}
 
-				case 3:
+				case Constant.ENTITY_PLANET:
 				{
 					// Requires data for a tile at a specific point
 					x = GameState.bodyPosX + 128;
@@ -130,12 +130,12 @@ namespace Startron
 					// Store the tile(s) that the ship is sat on
 					if (x >= 0 && x < inEntity.width && y >= 0 && y < inEntity.height)
 					{
-						int y2 = y + halfHeight;
+						int airY = y + halfHeight;
 
-						if (x >= 0 && x < inEntity.width && y2 >= 0 && y2 < inEntity.height)
+						if (x >= 0 && x < inEntity.width && airY >= 0 && airY < inEntity.height)
 						{
 							GameState.levelGround = inEntity.map[x, y];
-							GameState.levelAir = inEntity.map[x, y2];
+							GameState.levelAir = inEntity.map[x, airY];
 						}
 						else
 						{
@@ -154,7 +154,7 @@ namespace Startron
 					break;
 				}
 
-				case 4:
+				case Constant.ENTITY_GAS_GIANT:
 				{
 					// Requires data for a tile at a specific point
 					x = GameState.bodyPosX + 64;
@@ -166,12 +166,12 @@ namespace Startron
 					// Store the tile(s) that the ship is sat on
 					if (x >= 0 && x < inEntity.width && y >= 0 && y < inEntity.height)
 					{
-						int y2 = y + halfHeight;
+						int airY = y + halfHeight;
 
-						if (x >= 0 && x < inEntity.width && y2 >= 0 && y2 < inEntity.height)
+						if (x >= 0 && x < inEntity.width && airY >= 0 && airY < inEntity.height)
 						{
 							GameState.levelGround = inEntity.map[x, y];
-							GameState.levelAir = inEntity.map[x, y2];
+							GameState.levelAir = inEntity.map[x, airY];
 						}
 						else
 						{
@@ -220,14 +220,14 @@ namespace Startron
 				{
 					// Movement and actions are blocked while mining counts down and in any
 					// perspective other than 0.
-					if (GameState.mineTick == 0 && GameState.perspective == 0)
+					if (GameState.mineTick == 0 && GameState.perspective == Constant.OVERVIEW)
 					{
 						if (!GameState.captainsLogOpen)
 						{
 							if (input.upKey)
 							{
 								GameState.bodyPosY -= 1;
-								GameState.shipDirection = 0;
+								GameState.shipDirection = Constant.DIRECTION_NORTH;
 								
 								// Check flippers
 								CheckFlippers(inEntity, beeper);
@@ -235,7 +235,7 @@ namespace Startron
 							if (input.downKey)
 							{
 								GameState.bodyPosY += 1;
-								GameState.shipDirection = 2;
+								GameState.shipDirection = Constant.DIRECTION_SOUTH;
 								
 								// Check flippers
 								CheckFlippers(inEntity, beeper);
@@ -243,7 +243,7 @@ namespace Startron
 							if (input.leftKey)
 							{
 								GameState.bodyPosX -= 1;
-								GameState.shipDirection = 3;
+								GameState.shipDirection = Constant.DIRECTION_WEST;
 								
 								// Check flippers
 								CheckFlippers(inEntity, beeper);
@@ -251,7 +251,7 @@ namespace Startron
 							if (input.rightKey)
 							{
 								GameState.bodyPosX += 1;
-								GameState.shipDirection = 1;
+								GameState.shipDirection = Constant.DIRECTION_EAST;
 								
 								// Check flippers
 								CheckFlippers(inEntity, beeper);
@@ -264,16 +264,16 @@ namespace Startron
 
 						if (!GameState.keyLock && !GameState.captainsLogOpen)
 						{
-							if (inEntity.type == 2 || inEntity.type == 3 || inEntity.type == 1 || inEntity.type == 4)
+							if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET || inEntity.type == Constant.ENTITY_ROCKS || inEntity.type == Constant.ENTITY_GAS_GIANT)
 							{
 								if (GameState.inSystem != 0 || GameState.inEntity != 0) // Not home system or Earth
 								{
 									if (input.tKey || input.backSpaceKey)
 									{
 										// We have a broken telepopper
-										if (AttributeUtil.Contains(GameState.damages, 4))
+										if (AttributeUtil.Contains(GameState.damages, Constant.COMPONENT_DISMANTLED_TELEPOPPER))
 										{
-											beeper.Beep(262, 50);
+											beeper.Beep(Constant.ARP_FAIL, 50);
 											GameUtil.SetWarning(GameState.text.GetText("damagedTelepopper"));
 										}
 										else
@@ -288,7 +288,7 @@ namespace Startron
 											int maxX = width;
 										
 											// Entities with two sides need care about the side we are on
-											if (inEntity.type == 2 || inEntity.type == 3)
+											if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET)
 											{
 												// On opposite side
 												if (GameState.flipSide)
@@ -347,7 +347,7 @@ namespace Startron
 										if (TileUtil.TileIsMinable(GameState.levelGround))
 										{
 											// Although we have a broken telepopper
-											if (AttributeUtil.Contains(GameState.damages, 4))
+											if (AttributeUtil.Contains(GameState.damages, Constant.COMPONENT_DISMANTLED_TELEPOPPER))
 											{
 												GameUtil.SetWarning(GameState.text.GetText("telepopperMiningDoubled"));
 												// A damaged telepopper doubles the mining time from
@@ -363,33 +363,33 @@ namespace Startron
 									else if (input.lKey)
 									{
 										// We have a broken telepopper
-										if (AttributeUtil.Contains(GameState.damages, 4))
+										if (AttributeUtil.Contains(GameState.damages, Constant.COMPONENT_DISMANTLED_TELEPOPPER))
 										{
-											beeper.Beep(262, 50);
+											beeper.Beep(Constant.ARP_FAIL, 50);
 											GameUtil.SetWarning(GameState.text.GetText("damagedTelepopper"));
 										}
 										else
 										{
 											// Is there a collection yard?
-											bool yardArea = false;
+											bool hasYard = false;
 
 											// Don't quite trust nested for loops... break if that tile is found
-											for (int j = 0; j < inEntity.width && yardArea == false; j++)
+											for (int j = 0; j < inEntity.width && hasYard == false; j++)
 											{
 												// The yard is searched in the air layer only. The
 												// break leaves the inner loop and the condition ends
 												// the outer one.
-												for (int k = halfHeight; k < inEntity.height && yardArea == false; k++)
+												for (int k = halfHeight; k < inEntity.height && hasYard == false; k++)
 												{
 													if (inEntity.map[j, k] == 109)
 													{
-														yardArea = true;
+														hasYard = true;
 														break;
 													}
 												}
 											}
 
-											if (yardArea)
+											if (hasYard)
 											{
 												// Collect the loot from the surface
 												for (int i = 0; i < inEntity.inventory.GetLength(0); i++)
@@ -410,7 +410,7 @@ namespace Startron
 											}
 											else
 											{
-												beeper.Beep(262, 50);
+												beeper.Beep(Constant.ARP_FAIL, 50);
 												GameUtil.SetMessage(GameState.text.GetText("noYard"));
 											}
 										}
@@ -418,7 +418,7 @@ namespace Startron
 									else if (input.iKey)
 									{
 										// Just play the beep
-										beeper.Beep(392, 50);
+										beeper.Beep(Constant.ARP_ENTER, 50);
 
 										// Terraformer
 										if (GameState.levelAir == 215)
@@ -435,14 +435,14 @@ namespace Startron
 									}
 								}
 							}
-							else if (inEntity.type == 7)
+							else if (inEntity.type == Constant.ENTITY_STATION)
 							{
 								if (input.tKey || input.backSpaceKey || input.nKey)
 								{
-									beeper.Beep(262, 50);
+									beeper.Beep(Constant.ARP_FAIL, 50);
 
 									// We have a broken telepopper
-									if (AttributeUtil.Contains(GameState.damages, 4))
+									if (AttributeUtil.Contains(GameState.damages, Constant.COMPONENT_DISMANTLED_TELEPOPPER))
 									{
 										GameUtil.SetWarning(GameState.text.GetText("damagedTelepopper"));
 									}
@@ -463,21 +463,21 @@ namespace Startron
 
 						if (!GameState.keyLock && !GameState.captainsLogOpen)
 						{
-							if (inEntity.type == 2 || inEntity.type == 3 || inEntity.type == 1 || inEntity.type == 4)
+							if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET || inEntity.type == Constant.ENTITY_ROCKS || inEntity.type == Constant.ENTITY_GAS_GIANT)
 							{
 								if (GameState.inSystem != 0 || GameState.inEntity != 0) // Not home system or Earth
 								{
 									if (input.uKey)
 									{
 										GameState.buildMenuOpen = !GameState.buildMenuOpen;
-										beeper.Beep(GameState.buildMenuOpen ? 392 : 349, 50);
+										beeper.Beep(GameState.buildMenuOpen ? Constant.ARP_ENTER : Constant.ARP_MODE_CHANGE, 50);
 									}
 									
 									if (GameState.buildMenuOpen)
 									{
 										if (input.minusKey)
 										{
-											beeper.Beep(349, 50);
+											beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 											
 											if (GameState.buildChoice > 0)
 											{
@@ -492,7 +492,7 @@ namespace Startron
 										}
 										else if (input.plusKey)
 										{
-											beeper.Beep(349, 50);
+											beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 											if (GameState.buildChoice < Constant.BUILD_MENU.Length - 1)
 											{
@@ -511,7 +511,7 @@ namespace Startron
 											int maxX = width;
 										
 											// Entities with two sides need care about the side we are on
-											if (inEntity.type == 2 || inEntity.type == 3)
+											if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET)
 											{
 												// On opposite side
 												if (GameState.flipSide)
@@ -555,7 +555,7 @@ namespace Startron
 													else
 													{
 														// Some tiles require something from the ground
-														if (inEntity.type == 1 || inEntity.type == 4)
+														if (inEntity.type == Constant.ENTITY_ROCKS || inEntity.type == Constant.ENTITY_GAS_GIANT)
 														{
 															if (TileUtil.RequiresGround(Constant.BUILD_MENU[GameState.buildChoice].tile))
 															{
@@ -605,28 +605,28 @@ namespace Startron
 													}
 													else
 													{
-														beeper.Beep(262, 50);
+														beeper.Beep(Constant.ARP_FAIL, 50);
 														GameUtil.SetWarning(GameState.text.GetText("buildWarningNotClear"));
 													}
 												}
 												else
 												{
-													beeper.Beep(262, 50);
+													beeper.Beep(Constant.ARP_FAIL, 50);
 													GameUtil.SetWarning(GameState.text.GetText("buildWarningInsufficient"));
 												}
 											}
 											else
 											{
-												beeper.Beep(262, 50);
+												beeper.Beep(Constant.ARP_FAIL, 50);
 												GameUtil.SetWarning(GameState.text.GetText("buildWarningInvalid"));
 											}
 										}
 									}
 									else if (input.enterKey || input.spaceKey)
 									{
-										if (AttributeUtil.Contains(GameState.damages, 4))
+										if (AttributeUtil.Contains(GameState.damages, Constant.COMPONENT_DISMANTLED_TELEPOPPER))
 										{
-											beeper.Beep(262, 50);
+											beeper.Beep(Constant.ARP_FAIL, 50);
 											GameUtil.SetWarning(GameState.text.GetText("damagedTelepopper"));
 										}
 										else
@@ -646,13 +646,13 @@ namespace Startron
 												// Type 3 uses 15 as its empty air value, and the
 												// other types use 0, which matches empty in
 												// ProcessMainTick.
-												if (inEntity.type != 3)
+												if (inEntity.type != Constant.ENTITY_PLANET)
 												{
-													inEntity.map[x, y + height] = 0;
+													inEntity.map[x, y + height] = Tile.emptiness;
 												}
 												else
 												{
-													inEntity.map[x, y + height] = 15;
+													inEntity.map[x, y + height] = Tile.air;
 												}
 
 											}
@@ -678,13 +678,13 @@ namespace Startron
 												                    GameState.text.GetResourceName(TileUtil.GetResourceFromTile(GameState.levelAir))
 												                    + " (x" + GameState.messageQuantity.ToString() + ")");
 
-												if (inEntity.type != 3)
+												if (inEntity.type != Constant.ENTITY_PLANET)
 												{
-													inEntity.map[x, y + height] = 0;
+													inEntity.map[x, y + height] = Tile.emptiness;
 												}
 												else
 												{
-													inEntity.map[x, y + height] = 15;
+													inEntity.map[x, y + height] = Tile.air;
 												}
 											}
 										}
@@ -695,9 +695,9 @@ namespace Startron
 							if (input.fKey)
 							{
 								// Some entities have two sides
-								if (inEntity.type == 2 || inEntity.type == 3)
+								if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET)
 								{
-									beeper.Beep(349, 50);
+									beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 									GameState.flipSide = !GameState.flipSide;
 								}
@@ -705,13 +705,13 @@ namespace Startron
 							// Refuel if possible
 							else if (input.gKey || input.spaceKey || input.iKey || input.kKey)
 							{
-								if (inEntity.type == 7)
+								if (inEntity.type == Constant.ENTITY_STATION)
 								{
 									// On a valid tile
 									if (GameState.levelGround == 104)
 									{
 										// Credit action with a boop
-										beeper.Beep(392, 50);
+										beeper.Beep(Constant.ARP_ENTER, 50);
 
 										// Do the thing
 										GameUtil.Transition(GameState.location, 5);
@@ -736,7 +736,7 @@ namespace Startron
 											}
 											else
 											{
-												beeper.Beep(262, 50);
+												beeper.Beep(Constant.ARP_FAIL, 50);
 
 												GameUtil.SetWarning(GameState.text.GetText("fuelPumpWarning"));
 											}
@@ -751,7 +751,7 @@ namespace Startron
 							// Depart
 							else if (input.oKey)
 							{
-								beeper.Beep(349, 50);
+								beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 
 								GameState.lastSystem = GameState.inSystem;
@@ -763,7 +763,7 @@ namespace Startron
 								GameState.systemPosY = inEntity.y;
 								GameState.levelAir = 0;
 								GameState.levelGround = 0;
-								GameUtil.Transition(1, GameState.perspective);
+								GameUtil.Transition(Constant.LOCATION_SYSTEM, GameState.perspective);
 
 								// Deplete any energy funnel
 								GameState.energyFunnelFired = 0;
@@ -777,11 +777,11 @@ namespace Startron
 				{
 					if (!GameState.captainsLogOpen)
 					{
-						if (inEntity.type == 3)
+						if (inEntity.type == Constant.ENTITY_PLANET)
 						{
 							if (input.leftKey)
 							{
-								beeper.Beep(349, 50);
+								beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 								if (inEntity.subType > 0)
 								{
@@ -795,7 +795,7 @@ namespace Startron
 							}
 							if (input.rightKey)
 							{
-								beeper.Beep(349, 50);
+								beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 								if (inEntity.subType < 3)
 								{
@@ -846,7 +846,7 @@ namespace Startron
 
 						if (input.lKey || input.oKey)
 						{
-							beeper.Beep(349, 50);
+							beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 							GameState.userInterface = 0;
 						}
@@ -879,7 +879,7 @@ namespace Startron
 						{
 							if (input.upKey)
 							{
-								beeper.Beep(349, 50);
+								beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 								if (GameState.energyFunnelAimEntity > 0)
 								{
@@ -894,7 +894,7 @@ namespace Startron
 							}
 							else if (input.downKey)
 							{
-								beeper.Beep(349, 50);
+								beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 								if (GameState.energyFunnelAimEntity < system.entities.Length - 1)
 								{
@@ -954,56 +954,56 @@ namespace Startron
 								// direction, and the low beep marks the refusal.
 								if (system.n > -1)
 								{
-									beeper.Beep(349, 50);
+									beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 									GameState.energyFunnelAimSystem = system.n;
 									GameState.energyFunnelAimEntity = 0;
 								}
 								else
 								{
-									beeper.Beep(262, 50);
+									beeper.Beep(Constant.ARP_FAIL, 50);
 								}
 							}
 							else if (input.downKey)
 							{
 								if (system.s > -1)
 								{
-									beeper.Beep(349, 50);
+									beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 									GameState.energyFunnelAimSystem = system.s;
 									GameState.energyFunnelAimEntity = 0;
 								}
 								else
 								{
-									beeper.Beep(262, 50);
+									beeper.Beep(Constant.ARP_FAIL, 50);
 								}
 							}
 							else if (input.leftKey)
 							{
 								if (system.w > -1)
 								{
-									beeper.Beep(349, 50);
+									beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 									GameState.energyFunnelAimSystem = system.w;
 									GameState.energyFunnelAimEntity = 0;
 								}
 								else
 								{
-									beeper.Beep(262, 50);
+									beeper.Beep(Constant.ARP_FAIL, 50);
 								}
 							}
 							else if (input.rightKey)
 							{
 								if (system.e > -1)
 								{
-									beeper.Beep(349, 50);
+									beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 									GameState.energyFunnelAimSystem = system.e;
 									GameState.energyFunnelAimEntity = 0;
 								}
 								else
 								{
-									beeper.Beep(262, 50);
+									beeper.Beep(Constant.ARP_FAIL, 50);
 								}
 							}
 							
@@ -1017,7 +1017,7 @@ namespace Startron
 
 					if (!GameState.captainsLogOpen && input.lKey)
 					{
-						beeper.Beep(349, 50);
+						beeper.Beep(Constant.ARP_MODE_CHANGE, 50);
 
 						GameState.userInterface = 0;
 					}
@@ -1040,8 +1040,8 @@ namespace Startron
 							// Positions are recomputed from angle every 30 ms. The y axis is
 							// halved, which draws each orbit as an ellipse. For example, angle 90
 							// and distance 100 give (100, 0), and angle 0 gives (0, -50).
-							entity.x = (int) (Math.Sin(entity.angle * (Math.PI / 180.0)) * entity.distance);
-							entity.y = (int) (-Math.Cos(entity.angle * (Math.PI / 180.0)) * 0.5 * entity.distance);
+							entity.x = (int) (Math.Sin(entity.angle * Constant.ANGLE_TO_RADIAN) * entity.distance);
+							entity.y = (int) (-Math.Cos(entity.angle * Constant.ANGLE_TO_RADIAN) * 0.5 * entity.distance);
 						}
 					}
 				}
@@ -1127,7 +1127,7 @@ namespace Startron
 				// advance once every 20 steps, about once a second.
 				if (GameState.cosmosTick == 0)
 				{
-					if (inEntity.type == 2 || inEntity.type == 3 || inEntity.type == 1 || inEntity.type == 4)
+					if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET || inEntity.type == Constant.ENTITY_ROCKS || inEntity.type == Constant.ENTITY_GAS_GIANT)
 					{
 						// Process tile-based game logic
 						ProcessTiles(inSystem, inEntity);
@@ -1145,14 +1145,14 @@ namespace Startron
 						}
 					}
 
-					GameState.cosmosTick = 20;
+					GameState.cosmosTick = Constant.COSMOS_UPDATE_RATE;
 
 					// Occasional hive outbreak
 					if ((GameState.cosmosClock > 0L) && (GameState.cosmosClock % 700L == 0L))
 					{
 						if ((GameState.inSystem != 0 || GameState.inEntity != 0)) // Not home system
 						{
-							if (inEntity.type == 2 || inEntity.type == 3)
+							if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET)
 							{
 								// Random position on the ground
 								int xPos = random.Next(inEntity.width);
@@ -1226,7 +1226,7 @@ namespace Startron
 				{
 					// The trail is emitted only when the position changed since the last 10 ms
 					// step, with a random lifetime of 0–49.
-					EmitParticle(8, GameState.bodyPosX, GameState.bodyPosY, random.Next(50), GameState.engineColour);
+					EmitParticle(Constant.DIRECTION_COUNT, GameState.bodyPosX, GameState.bodyPosY, random.Next(50), GameState.engineColour);
 				}
 
 				GameState.lastBodyPosX = GameState.bodyPosX;
@@ -1241,52 +1241,52 @@ namespace Startron
 					{
 						switch (particle.dir)
 						{
-							case 0:
+							case Constant.DIRECTION_NORTH:
 							{
 								particle.y -= 1;
 								break;
 							}
 
-							case 2:
+							case Constant.DIRECTION_SOUTH:
 							{
 								particle.y += 1;
 								break;
 							}
 
-							case 1:
+							case Constant.DIRECTION_EAST:
 							{
 								particle.x += 1;
 								break;
 							}
 
-							case 3:
+							case Constant.DIRECTION_WEST:
 							{
 								particle.x -= 1;
 								break;
 							}
 
-							case 4:
+							case Constant.DIRECTION_NORTHEAST:
 							{
 								particle.x += 1;
 								particle.y -= 1;
 								break;
 							}
 
-							case 5:
+							case Constant.DIRECTION_NORTHWEST:
 							{
 								particle.x -= 1;
 								particle.y -= 1;
 								break;
 							}
 
-							case 6:
+							case Constant.DIRECTION_SOUTHEAST:
 							{
 								particle.x += 1;
 								particle.y += 1;
 								break;
 							}
 
-							case 7:
+							case Constant.DIRECTION_SOUTHWEST:
 							{
 								particle.x -= 1;
 								particle.y += 1;
@@ -1303,7 +1303,7 @@ namespace Startron
 			}
 
 			// Cloud behaviour
-			if (inEntity.type == 3)
+			if (inEntity.type == Constant.ENTITY_PLANET)
 			{
 				// Calculate the cloud limits (only happens if nulled by entry to the surface)
 				if (GameState.cloudLimits == null)
@@ -1490,10 +1490,10 @@ namespace Startron
 
 		private static void ProcessMainTick(System system, Entity inEntity)
 		{
-			bool isPlanetOrAsteroid = system.type != 1 && system.type != 7 && system.type != 3;
+			bool systemLit = system.type != 1 && system.type != 7 && system.type != 3;
 
 			// Clear type
-			byte empty = inEntity.type == 3 ? (byte) 15 : (byte) 0;
+			byte empty = inEntity.type == Constant.ENTITY_PLANET ? Tile.air : Tile.emptiness;
 
 			for (int i = 0; i < inEntity.width; i++)
 			{
@@ -1846,7 +1846,7 @@ namespace Startron
 
 							case 110:
 							{
-								if (isPlanetOrAsteroid)
+								if (systemLit)
 								{
 									if (TileUtil.IsWire(inEntity, i - 1, j - halfHeight))
 									{
@@ -2036,13 +2036,13 @@ namespace Startron
 									{
 										switch (inEntity.type)
 										{
-											case 2:
+											case Constant.ENTITY_MOON:
 											{
 												inEntity.tempMap[i, j - halfHeight] = 98;
 												break;
 											}
 
-											case 3:
+											case Constant.ENTITY_PLANET:
 											{
 												inEntity.tempMap[i, j - halfHeight] = 99;
 												break;
@@ -2073,13 +2073,13 @@ namespace Startron
 									{
 										switch (inEntity.type)
 										{
-											case 2:
+											case Constant.ENTITY_MOON:
 											{
 												inEntity.tempMap[i, j - halfHeight] = 98;
 												break;
 											}
 
-											case 3:
+											case Constant.ENTITY_PLANET:
 											{
 												inEntity.tempMap[i, j - halfHeight] = 99;
 												break;
@@ -2533,11 +2533,11 @@ namespace Startron
 							{
 								// Either destination spawns at a random distance from 40 to 179,
 								// and its angle is a multiple of 10 from 0 to 350.
-								ents[ents.Length - 1] = new Entity(LanguageUtil.GenerateUnknownName(), 8, 0, random.Next(40, 180), random.Next(36) * 10, true, 30, 4, 100);
+								ents[ents.Length - 1] = new Entity(LanguageUtil.GenerateUnknownName(), Constant.ENTITY_WORM, 0, random.Next(40, 180), random.Next(36) * 10, true, 30, 4, 100);
 							}
 							else
 							{
-								ents[ents.Length - 1] = new Entity(LanguageUtil.GenerateUnknownName(), 9, 0, random.Next(40, 180), random.Next(36) * 10, false, 20, 100, 25);
+								ents[ents.Length - 1] = new Entity(LanguageUtil.GenerateUnknownName(), Constant.ENTITY_WHALE, 0, random.Next(40, 180), random.Next(36) * 10, false, 20, 100, 25);
 							}
 
 							// Ta dah
@@ -2589,9 +2589,9 @@ namespace Startron
 							}
 							
 							// Add three ships
-							ents[ents.Length - 3] = new Entity(LanguageUtil.GenerateVesselName(), 6, 0, random.Next(40, 200), random.Next(36) * 10, true, 0, 100, 100);
-							ents[ents.Length - 2] = new Entity(LanguageUtil.GenerateVesselName(), 6, 0, random.Next(40, 200), random.Next(36) * 10, true, 0, 100, 100);
-							ents[ents.Length - 1] = new Entity(LanguageUtil.GenerateVesselName(), 6, 0, random.Next(40, 200), random.Next(36) * 10, true, 0, 100, 100);
+							ents[ents.Length - 3] = new Entity(LanguageUtil.GenerateVesselName(), Constant.ENTITY_SHIP, 0, random.Next(40, 200), random.Next(36) * 10, true, 0, 100, 100);
+							ents[ents.Length - 2] = new Entity(LanguageUtil.GenerateVesselName(), Constant.ENTITY_SHIP, 0, random.Next(40, 200), random.Next(36) * 10, true, 0, 100, 100);
+							ents[ents.Length - 1] = new Entity(LanguageUtil.GenerateVesselName(), Constant.ENTITY_SHIP, 0, random.Next(40, 200), random.Next(36) * 10, true, 0, 100, 100);
 
 							// Ta dah
 							inSystem.entities = new Entity[ents.Length];
@@ -2662,7 +2662,7 @@ namespace Startron
 		private static void ProcessConveyor(Entity inEntity, int i, int j, int xOffset, int yOffset, int halfHeight, byte empty)
 		{
 			byte[,] map = inEntity.map;
-			byte[,] temp = inEntity.tempMap;
+			byte[,] tempMap = inEntity.tempMap;
 
 			switch (map[i + xOffset, j + yOffset])
 			{
@@ -2672,7 +2672,7 @@ namespace Startron
 					// Ensure that it is adjacent to a populated road and a wire
 					if (TileUtil.IsAdjacentToPopulatedRoad(inEntity, i + xOffset, j + yOffset - halfHeight) && TileUtil.IsAdjacentToWire(197, inEntity, i + xOffset, j + yOffset - halfHeight))
 					{
-						temp[i, j] = empty;
+						tempMap[i, j] = empty;
 						
 						// Fill the inventory
 						InventoryUtil.Give(inEntity.inventory, TileUtil.GetResourceFromTile(map[i, j]));
@@ -2692,7 +2692,7 @@ namespace Startron
 					if (TileUtil.IsAdjacentToPopulatedRoad(inEntity, i + xOffset, j + yOffset - halfHeight) &&
 					    TileUtil.IsAdjacentToWire(202, inEntity, i + xOffset, j + yOffset - halfHeight) && map[i, j] == 40)
 					{
-						temp[i, j] = empty;
+						tempMap[i, j] = empty;
 						
 						GameUtil.ModifyEntityRating(inEntity, 2, 1);
 						GameUtil.ModifyEntityRating(inEntity, 0, 5);
@@ -2704,14 +2704,14 @@ namespace Startron
 				default:
 				{
 					// Move along if there is ground ahead and the air is clear
-					if (temp[i + xOffset, j + yOffset - halfHeight] != 0 &&
-					    (temp[i + xOffset, j + yOffset] == 0 || temp[i + xOffset, j + yOffset] == 15 || temp[i + xOffset, j + yOffset] == 17))
+					if (tempMap[i + xOffset, j + yOffset - halfHeight] != 0 &&
+					    (tempMap[i + xOffset, j + yOffset] == 0 || tempMap[i + xOffset, j + yOffset] == 15 || tempMap[i + xOffset, j + yOffset] == 17))
 					{
-						temp[i, j] = empty;
-						// The item is read from map rather than temp, so it is the value from the
+						tempMap[i, j] = empty;
+						// The item is read from map rather than tempMap, so it is the value from the
 						// start of the pass. Another writer on this tick therefore cannot
 						// duplicate it.
-						temp[i + xOffset, j + yOffset] = map[i, j];
+						tempMap[i + xOffset, j + yOffset] = map[i, j];
 					}
 
 					break;
@@ -2725,17 +2725,17 @@ namespace Startron
 			// afterwards, so the 65th emission overwrites the oldest.
 			if (GameState.particles[GameState.lastParticle] == null)
 			{
-				GameState.particles[GameState.lastParticle] = new Particle((byte) random.Next(0, 8), x, y, random.Next(20), 7);
+				GameState.particles[GameState.lastParticle] = new Particle((byte) random.Next(0, Constant.DIRECTION_COUNT), x, y, random.Next(20), 7);
 			}
 			else
 			{
-				GameState.particles[GameState.lastParticle].Initialise((byte) random.Next(0, 8), x, y, random.Next(20), 7);
+				GameState.particles[GameState.lastParticle].Initialise((byte) random.Next(0, Constant.DIRECTION_COUNT), x, y, random.Next(20), 7);
 			}
 
 			// Rotate particles (counter)
 			GameState.lastParticle++;
 
-			if (GameState.lastParticle >= 64)
+			if (GameState.lastParticle >= Constant.PARTICLE_COUNT)
 			{
 				GameState.lastParticle = 0;
 			}
@@ -2755,7 +2755,7 @@ namespace Startron
 			// Rotate particles (counter)
 			GameState.lastParticle++;
 
-			if (GameState.lastParticle >= 64)
+			if (GameState.lastParticle >= Constant.PARTICLE_COUNT)
 			{
 				GameState.lastParticle = 0;
 			}
@@ -2769,18 +2769,18 @@ namespace Startron
 		private static void CheckFlippers(Entity inEntity, Beeper beeper)
 		{
 			// Entities with two sides
-			if (inEntity.type == 2 || inEntity.type == 3)
+			if (inEntity.type == Constant.ENTITY_MOON || inEntity.type == Constant.ENTITY_PLANET)
 			{
 				// Ship position on screen
-				int mapX = GameState.bodyPosX - GameState.camPosX + GameState.midScreenX;
-				int mapY = GameState.bodyPosY - GameState.camPosY + GameState.midScreenY;
+				int screenX = GameState.bodyPosX - GameState.camPosX + GameState.midScreenX;
+				int screenY = GameState.bodyPosY - GameState.camPosY + GameState.midScreenY;
 
 				// Corner of the surface on screen
 				int minLimitX = GameState.midScreenX - halfWidth - GameState.camPosX;
 				int minLimitY = GameState.midScreenY - halfHeight - GameState.camPosY;
 
 				// Moving from left
-				if (mapX == minLimitX - 2 && mapY == minLimitY + halfHeight)
+				if (screenX == minLimitX - 2 && screenY == minLimitY + halfHeight)
 				{
 					beeper.Beep(392, 50);
 
@@ -2791,7 +2791,7 @@ namespace Startron
 				}
 
 				// Moving from right
-				if (mapX == minLimitX + halfWidth + 2 && mapY == minLimitY + halfHeight)
+				if (screenX == minLimitX + halfWidth + 2 && screenY == minLimitY + halfHeight)
 				{
 					beeper.Beep(392, 50);
 

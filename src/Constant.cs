@@ -205,7 +205,7 @@ namespace Startron
             new BuildTemplate(Tile.COSMOS_DRIVE, new byte[,] { { 38, 5 }, { 39, 3 } }),
             new BuildTemplate(Tile.SYSTEM_DRIVE, new byte[,] { { 38, 3 }, { 39, 2 } }),
             new BuildTemplate(Tile.COMMS, new byte[,] { { 39, 3 }, { 33, 2 } }),
-            new BuildTemplate(Tile.TP, new byte[,] { { 40, 3 }, { 43, 1 } })
+            new BuildTemplate(Tile.TELEPOPPER, new byte[,] { { 40, 3 }, { 43, 1 } })
         };
 
         /// <summary> System centre type to map glyph </summary>

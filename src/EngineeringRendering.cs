@@ -63,7 +63,7 @@ namespace Startron
 					case Tile.COMMS:
 						GeneralDrawUtil.DrawText(GameState.text.GetText("communicationsDamage"), GameState.midScreenX - 17, GameState.midScreenY + i + 2);
 						break;
-					case Tile.TP:
+					case Tile.TELEPOPPER:
 						GeneralDrawUtil.DrawText(GameState.text.GetText("telepopperDamage"), GameState.midScreenX - 17, GameState.midScreenY + i + 2);
 						break;
 					default:

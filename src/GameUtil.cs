@@ -142,7 +142,7 @@ namespace Startron {
                         case Tile.COMMS:
                             SetWarning(GameState.text.GetText("communicationsDamage"));
                             break;
-                        case Tile.TP:
+                        case Tile.TELEPOPPER:
                             SetWarning(GameState.text.GetText("telepopperDamage"));
                             break;
                     }

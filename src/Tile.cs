@@ -11,6 +11,6 @@ namespace Startron
         public const byte COSMOS_DRIVE = 1;
         public const byte SYSTEM_DRIVE = 2;
         public const byte COMMS = 3;
-        public const byte TP = 4;
+        public const byte TELEPOPPER = 4;
     }
 }

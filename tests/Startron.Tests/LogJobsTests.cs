@@ -101,7 +101,7 @@ namespace Startron.Tests
             Assert.Equal(GameState.text.GetText("story2"), GameState.GetLastTransmission().text);
             Assert.Equal(1, GameState.storyPoint);
 
-            // At the mining step, a mine over no silver gives its hint once
+            // At the mining step, a mine over no ore gives its hint once
             GameState.storyPoint = 2;
             GameState.inEntity = 0;
             GameState.systems[0].entities[0].map[3, 20] = 105;
